@@ -1,0 +1,15 @@
+namespace MDSQCT.DataModel
+{
+    /// <summary>
+    /// One row comparing a score between the original and the reviewed assessment.
+    /// </summary>
+    public class ReviewScoreList
+    {
+        //List 1
+        public int ListRowNumber { get; set; }
+        public string? ScoreType { get; set; }
+        public string? OrginalAssessment { get; set; }
+        public string? ReviewAssesment { get; set; }
+    }
+
+}

@@ -1,0 +1,10 @@
+namespace MDSQCT.HelperClasses
+{
+    /// <summary>
+    /// Holds a variable by name.
+    /// </summary>
+    public class ClsVariables
+    {
+        public string name;
+    }
+}

@@ -1,0 +1,55 @@
+using MDSQCT.HelperClasses;
+using System.Windows;
+using System;
+using System.ComponentModel;
+
+namespace MDSQCT.Views;
+
+
+
+public partial class PauseWindow : Window
+{
+    public Globals myGlobals = new Globals();
+    public PauseWindow()
+    {
+        InitializeComponent();
+    }
+
+    private void BtnOk_Click(object sender, RoutedEventArgs e)
+    {
+        // Both sides are trimmed and lowercased, so case and surrounding spaces are ignored.
+        // Setting DialogResult closes the window, and Window_Closing then lets it close.
+        if (pwdbPassword.Password.ToString().Trim().ToLower() == myGlobals.PubPassword.Trim().ToLower())
+        {
+            this.DialogResult = true;
+        }
+        else if (pwdbPassword.Password.ToString().Trim().ToLower() == "")
+        {
+            Share.ShowMessageBox("Password is Required.", "Message", MessageBoxButton.OK, MessageBoxImage.Error);
+            pwdbPassword.Focus();
+        }
+        else
+        {
+            Share.ShowMessageBox("Invalid Password.", "Message", MessageBoxButton.OK, MessageBoxImage.Error);
+            pwdbPassword.Focus();
+        }
+    }
+
+    /// <summary>
+    /// The window cancels every close, including the title-bar button, until the box matches the
+    /// password. Keep this comparison the same as the one in BtnOk_Click.
+    /// </summary>
+    private void Window_Closing(object sender, CancelEventArgs e)
+    {
+        if (pwdbPassword.Password.ToString().Trim().ToLower() == myGlobals.PubPassword.Trim().ToLower())
+        {
+            e.Cancel = false;
+        }
+        else
+        {
+            Share.ShowMessageBox("To continue, enter the password and select OK.", "Message", MessageBoxButton.OK, MessageBoxImage.Error);
+            pwdbPassword.Focus();
+            e.Cancel = true;
+        }
+    }
+}

@@ -317,7 +317,7 @@ namespace MDSQCT.UserControls
 
             // Conversion uses the Section T flag and overwrites PubROScreenSet and PubROScreens
             // with the set for this assessment type.
-            ScreenConversion(PubROMdstandu, oldscreenset, oldscreens, ref PubROScreenSet, ref PubROScreens);
+            ScreenConversion(PubROMdstandu, oldscreenset, oldscreens, ref PubROScreenSet, ref PubROScreens, myReviewSettings.Rectype == "D");
 
             // _cancelClose must be false before Close, or Window_Closing would stop the close.
             myReviewOptionGlobals.PubCancel = false;

@@ -102,7 +102,7 @@ namespace MDSQCT.Views
         {
             // Reloading on every change refills the assessment list for the newly picked resident.
             // The list is single-select, so only one resident's assessments show at a time.
-            MyMDSData.LoadAssessmentData(myExchangeSendGlobals.QCDataConn, this.Lstv_assessments, blnLoadAll: true, "", this.Lstv_residents, ref this.AssessmentList, ref this.ResidentList);
+            MyMDSData.LoadAssessmentData(myExchangeSendGlobals.QCDataConn, this.Lstv_assessments, select_item: true, "", this.Lstv_residents, ref this.AssessmentList, ref this.ResidentList);
         }
 
         private void Btn_searchHIC_Click(object sender, RoutedEventArgs e)

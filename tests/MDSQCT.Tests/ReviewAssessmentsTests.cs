@@ -1,0 +1,24 @@
+using MDSQCT.Modules;
+using Xunit;
+
+namespace MDSQCT.Tests;
+
+public class ReviewAssessmentsTests
+{
+    /// <summary>A 3.0 record: the record type at offset 10, the reference date (yyyyMMdd) at 485.</summary>
+    internal static string Record30(string rectype, string date)
+    {
+        var record = new string(' ', 3688).ToCharArray();
+        rectype.CopyTo(0, record, 10, rectype.Length);
+        date.CopyTo(0, record, 485, date.Length);
+        record[0] = 'X';
+        return new string(record);
+    }
+
+    [Fact]
+    public void GetAssessmentType_Reads3_0RecordTypeAndDate()
+    {
+        Assert.Equal("MDS30_11", ReviewAssessments.GetAssessmentType(Record30("NC", "20241115")));
+        Assert.Equal("", ReviewAssessments.GetAssessmentType(Record30("QQ", "20241115")));
+    }
+}

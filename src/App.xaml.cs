@@ -1,5 +1,6 @@
 using MDSQCT.DataModel;
 using MDSQCT.HelperClasses;
+using MDSQCT.Modules;
 using MDSQCT.Views;
 using System;
 using System.IO;
@@ -76,6 +77,8 @@ namespace MDSQCT
                             myGlobals.PubRights = mdsUser.Rights;
                             myGlobals.PubUserid = mdsUser.UserId;
                             myGlobals.PubPassword = mdsUser.Password;
+                            // Marks the user as logged on; cleared again when the main screen closes.
+                            MDSSaveData.FreezeClearUser(myGlobals.QCDataConn, "F", myGlobals.PubUserid);
 
                             //The Login screen was successful, so the Main program may be displayed and used.
 
@@ -91,6 +94,7 @@ namespace MDSQCT
                             // Blocks until the main screen closes, after which the application is
                             // shut down explicitly.
                             MainMDSQCT.ShowDialog();
+                            MDSSaveData.FreezeClearUser(myGlobals.QCDataConn, "", myGlobals.PubUserid);
 
                             if (Current != null)
                             {

@@ -204,7 +204,7 @@ namespace MDSQCT.Modules
                 {
                     for (int intRows = 0; intRows <= LstvUsers.Items.Count - 1; intRows++)
                     {
-                        Users user = (Users)LstvUsers.Items[intRows];
+                        UserListItem user = (UserListItem)LstvUsers.Items[intRows];
                         if (user.UserId == userid)
                         {
                             LstvUsers.SelectedIndex = intRows;

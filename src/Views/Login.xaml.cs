@@ -32,7 +32,8 @@ namespace MDSQCT.Views
 
             //Connections needed
             pubGlobals = new Globals();
-            pubGlobals.SetDataConnVars(pubdblocation);
+            pubGlobals.InitializeGlobals();
+            lblMDSVersion.Content = "Version " + pubGlobals.PubVersion;
 
 
             mdsUser = new Users();
@@ -71,7 +72,7 @@ namespace MDSQCT.Views
 
             //Check the user/password against the current Access Database
             string strConn;
-            strConn = @"Provider=Microsoft.ACE.OLEDB.12.0;User ID=Admin;Data Source=" + AppDomain.CurrentDomain.BaseDirectory.ToString() + "mdsmain.mdb";
+            strConn = pubGlobals.QCDataConn;
             string mySQLStmt = "SELECT * FROM users where userid = ? ORDER BY userid";
 
 

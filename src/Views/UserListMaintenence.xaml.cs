@@ -82,7 +82,6 @@ public partial class UserListMaintenence : Window
         {
             myMDSData.LoadUserData(myUserGlobals.QCDataConn, Lstv_Users, myUserMaintForm.MyUserListItem.UserId, "");
         }
-        myMDSData.LoadUserData(myUserGlobals.QCDataConn, Lstv_Users, myUserMaintForm.MyUserListItem.UserId, "");
         myUserMaintForm = null;
     }
 
@@ -131,6 +130,7 @@ public partial class UserListMaintenence : Window
             }
 
             myUserMaintForm.ShowDialog();
+            myMDSData.LoadUserData(myUserGlobals.QCDataConn, Lstv_Users, myUserMaintForm.MyUserListItem.UserId, "");
             myOldUser = null;
             myUserMaintForm = null;
 

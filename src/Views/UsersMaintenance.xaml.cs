@@ -75,6 +75,7 @@ public partial class UsersMaintenance : Window
 
             if (MDSSaveData.SaveUser(UserConnection, myUsers))
             {
+                MyUserListItem.UserId = myUsers.UserId;
                 DialogResult = true;
             }
         }

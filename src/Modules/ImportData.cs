@@ -18,7 +18,7 @@ namespace MDSQCT.Modules
 
 
         //============================== ImportFile ===========================================================
-        public static bool ImportFile(Globals myImportGlobals, string ImportFilename, String importhic, String importlastname)
+        public static bool ImportFile(Globals myImportGlobals, string ImportFilename, ref String importhic, ref String importlastname)
         {
             try
             {
@@ -47,7 +47,6 @@ namespace MDSQCT.Modules
                     // number shown in the messages.
                     cnt1 = cnt1 + 1;
                     assessment_stringIn = myFile.ReadLine();
-                    myImportRow = new ImportAssessmentItem();
                     myImportRow.AssessmentString = assessment_stringIn;
                     if (assessment_stringIn != null && assessment_stringIn != "")
                     {
@@ -81,8 +80,8 @@ namespace MDSQCT.Modules
                         if (myImportRow.TheType == "MDS")
                         {
                             // The facility fallback applies only when the file's first line is not
-                            // an A0 header. A new row object is built for every line, so noA0 and
-                            // the UNKNOWN values set here belong to this line's row only.
+                            // an A0 header. One row object serves the whole file, so the header's
+                            // facility and noA0 hold for every record after it.
                             if (cnt1 == 1)  //First record for this import file
                             {
                                 if (assessment_stringIn.Substring(0, 2) != "A0")
@@ -294,6 +293,9 @@ namespace MDSQCT.Modules
                 else
                 {
                     Share.ShowMessageBox("Import complete.  Number of  assessments imported = " + nmbData.ToString() + ".", "Import File", MessageBoxButton.OK, MessageBoxImage.Information);
+                    // "!" tells the main screen that there is no HIC to search by.
+                    importhic = string.IsNullOrEmpty(myImportRow.FirstImportHIC) ? "!" : myImportRow.FirstImportHIC;
+                    importlastname = myImportRow.FirstImportLastname ?? "";
                 }
                 // True means the file was read, even if nothing was imported. False comes only
                 // from an exception.
@@ -479,14 +481,10 @@ namespace MDSQCT.Modules
                 {
                     return status;
                 }
-                if (myImportRow.FirstImportLastname == "")
+                if (string.IsNullOrEmpty(myImportRow.FirstImportLastname))
                 {
-                    myImportRow.FirstImportLastname = myImportRow.AssessmentStringMDS.Substring(206, 12);
-                }
-
-                if (myImportRow.FirstImportLastname == "")
-                {
-                    myImportRow.FirstImportLastname = myImportRow.AssessmentStringMDS.Substring(166, 18);
+                    myImportRow.FirstImportHIC = myImportRow.Mcare_num.Trim();
+                    myImportRow.FirstImportLastname = myImportRow.Loc_aa1c.Trim();
                 }
 
                 // The assessment must be saved before it is linked to its stay; a failed link
@@ -533,14 +531,10 @@ namespace MDSQCT.Modules
                 {
                     return status;
                 }
-                if (myImportRow.FirstImportLastname == "")
+                if (string.IsNullOrEmpty(myImportRow.FirstImportLastname))
                 {
-                    myImportRow.FirstImportLastname = myImportRow.AssessmentStringMDS.Substring(206, 12);
-                }
-
-                if (myImportRow.FirstImportLastname == "")
-                {
-                    myImportRow.FirstImportLastname = myImportRow.AssessmentStringMDS.Substring(166, 18);
+                    myImportRow.FirstImportHIC = myImportRow.Mcare_num.Trim();
+                    myImportRow.FirstImportLastname = myImportRow.Loc_aa1c.Trim();
                 }
 
                 if (!MDSSaveData.AddAssessmentXRef(myGlobals.QCDataConn, myImportRow.Asmt_id, myImportRow.Stay_id))
@@ -694,14 +688,10 @@ namespace MDSQCT.Modules
             {
                 return status;
             }
-            if (myImportRow.FirstImportLastname == "")
+            if (string.IsNullOrEmpty(myImportRow.FirstImportLastname))
             {
-                myImportRow.FirstImportLastname = myImportRow.AssessmentString.Substring(206, 12);
-            }
-
-            if (myImportRow.FirstImportLastname == "")
-            {
-                myImportRow.FirstImportLastname = myImportRow.AssessmentString.Substring(166, 18);
+                myImportRow.FirstImportHIC = myImportRow.Mcare_num.Trim();
+                myImportRow.FirstImportLastname = myImportRow.Loc_aa1c.Trim();
             }
 
             // Success is reported only once the stay link is saved as well.

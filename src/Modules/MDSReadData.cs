@@ -112,7 +112,7 @@ namespace MDSQCT.Modules
                 locsql = "SELECT * FROM PATIENT where \r\n" +
 "                        last_name  " + Share.NullSearch(loc_aa1c.Trim()) + "\r\n" +
 "                        AND gender  " + Share.NullSearch(loc_aa2.Trim()) + " AND dob " + Share.NullSearch(loc_aa3.Trim()) + "\r\n" +
-"                        AND medicare_num " + Share.NullSearch(mcare_num) + " ";
+"                        AND medicare_num " + Share.NullSearch(mcare_num.Trim()) + " ";
                 DataSet myds1 = new DataSet();
                 myds1 = MDSTransactions.OpenRecordset(locsql, locconnection, ref locerrormessage);
                 if (myds1 == null)
@@ -185,7 +185,7 @@ namespace MDSQCT.Modules
                 {
                     locAA8a = "0" + locAA8a;
                 }
-                if (loctype != "NT" || loctype != "ST")
+                if (loctype != "NT" && loctype != "ST")
                 {
                     locrefdate = locdatastring.Substring(485, 8).Trim();
                     if (locrefdate.Length != 8)
@@ -210,10 +210,10 @@ namespace MDSQCT.Modules
                     if (locrefdater.Length != 8)
                     {
                         locrefdater = locdatastring.Substring(456, 8).Trim();
-                    }
-                    else
-                    {
-                        return loc_id;
+                        if (locrefdater.Length != 8)
+                        {
+                            return loc_id;
+                        }
                     }
                     locrefdater = Share.DateFormat(locrefdater);
                     locwhere = " fu_patient_id = '" + SqlEscape(locResID) + "' AND asmt_primary_reason = " + Share.NullCheck(locAA8a.Trim()) + " AND asmt_secondary_reason = " + Share.NullCheck(locaa8b.Trim()) + " AND asmt_reference_date = " + Share.NullCheck(locrefdater.Trim());

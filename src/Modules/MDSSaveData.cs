@@ -355,7 +355,7 @@ namespace MDSQCT.Modules
                          SqlText(davefac_id) + "','" +
                          SqlText(res_id) + "'," +
                          Share.NullCheck(locdatastring.Substring(259, 2).Trim()) + "," +
-                         Share.NullCheck(locdatastring.Substring(261, 2).Trim()) + "," +
+                         Share.NullCheck(locdatastring.Substring(261, 1).Trim()) + "," +
                          Share.NullCheck(refdate.Trim()) + "," +
                          Share.NullCheck(locdatastring.Substring(0, 1812).Trim()) + "," +
                          Share.NullCheck(rugtype.Trim()) + "," +

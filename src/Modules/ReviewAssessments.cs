@@ -14,8 +14,8 @@ namespace MDSQCT.Modules
         /// </summary>
         public static string AssessmentTypeCheck_MDS30 = ";NC;NQ;NP;NS;NSD;NO;NOD;ND;NT;XX;NPE;OSA;IPA;";       //MDS 3.0 Check
         public static string AssessmentTypeCheck_SWB30 = ";SP;SS;SSD;SO;SOD;SD;ST;SPE;";                        //SWB 3.0 Check
-        public static string AssessmentTypeCheck_SWB = ";B3;M3;X3;M3;Z3;";                                       //SWB 1.x Check
-        public static string AssessmentTypeCheck_MDS = ";B0;M0;X0;M0;Z0;";                                       //MDS 1.x Check
+        public static string AssessmentTypeCheck_SWB = ";B3;M3;X3;A3;Z3;";                                       //SWB 1.x Check
+        public static string AssessmentTypeCheck_MDS = ";B0;M0;X0;A0;Z0;";                                       //MDS 1.x Check
 
         /// <summary>
         /// Every dated 3.0 type that GetAssessmentType can return has to be listed here; the
@@ -24,7 +24,7 @@ namespace MDSQCT.Modules
         public static string AssessmentMDS30_Check = ";MDS30;MDS30_1;MDS30_2;MDS30_3;MDS30_4;MDS30_5;MDS30_6;MDS30_7;MDS30_8;MDS30_9;MDS30_10;MDS30_11;MDS30_12;";
         public static string AssessmentSWB30_Check = ";SWB30;SWB30_1;SWB30_2;SWB30_3;SWB30_4;SWB30_5;SWB30_6;SWB30_7;SWB30_8;SWB30_9;SWB30_10;SWB30_11;SWB30_12;";
         public static string AssessmentMDS_Check = ";MDS;";
-        public static string AssessmentSWB_Check = ";SWB";
+        public static string AssessmentSWB_Check = ";SWB;";
         /// <summary>
         /// Sorts a raw record into MDS, SWB, MDS30_n or SWB30_n. Records 3690 or 3688 characters
         /// long are read as 3.0 records; any other length is read as 1.x. Returns "" when the code

@@ -18,8 +18,8 @@ namespace MDSQCT.Views
         #region Variable Declaration
 
         public Globals myImportGlobals = new Globals();
-        public string pubfirstImportHIC;
-        public string pubfirstImportLastname;
+        public string pubfirstImportHIC = "!";
+        public string pubfirstImportLastname = "";
         #endregion
 
         #region Initialize and Startup
@@ -82,7 +82,7 @@ namespace MDSQCT.Views
                 return;
             }
 
-            ImportData.ImportFile(myImportGlobals, txbImportFile.Text.Trim(), this.pubfirstImportHIC, this.pubfirstImportLastname);
+            ImportData.ImportFile(myImportGlobals, txbImportFile.Text.Trim(), ref this.pubfirstImportHIC, ref this.pubfirstImportLastname);
             this.Cursor = null;
         }
 

@@ -21,4 +21,20 @@ public class ReviewAssessmentsTests
         Assert.Equal("MDS30_11", ReviewAssessments.GetAssessmentType(Record30("NC", "20241115")));
         Assert.Equal("", ReviewAssessments.GetAssessmentType(Record30("QQ", "20241115")));
     }
+
+    /// <summary>A 1.x import line: 1812 characters starting with its two-character code.</summary>
+    private static string Line1x(string start) => start.PadRight(1812);
+
+    [Fact]
+    public void Import1xLines_HeadersAndSwingBedRecordsAreRecognised()
+    {
+        Assert.Equal("MDS", ReviewAssessments.GetAssessmentType(Line1x("A0")));
+        Assert.Equal("SWB", ReviewAssessments.GetAssessmentType(Line1x("A3")));
+        Assert.Equal("MDS", ReviewAssessments.GetAssessmentType(Line1x("B0")));
+
+        var swingBed = Line1x("B3S");
+        var type = ReviewAssessments.GetAssessmentType(swingBed);
+        Assert.Equal("S", ReviewAssessments.GetRectype(swingBed, type));
+        Assert.Equal("PPS Assessment (5 day)", ReviewAssessments.GetAssessmentTypeTitle(type, "S", "00", "1"));
+    }
 }

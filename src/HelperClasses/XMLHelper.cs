@@ -107,8 +107,8 @@ namespace MDSQCT.HelperClasses
             {
                 long startpos_, endpos_;
 
-                startpos_ = xmlstr.IndexOf("<" + loctag + ">") + loctag.Length + 2;
-                endpos_ = xmlstr.IndexOf("</" + loctag + ">");
+                startpos_ = xmlstr.IndexOf("<" + loctag + ">", StringComparison.OrdinalIgnoreCase) + loctag.Length + 2;
+                endpos_ = xmlstr.IndexOf("</" + loctag + ">", StringComparison.OrdinalIgnoreCase);
 
                 locretval = xmlstr.Substring((int)startpos_, (int)endpos_ - (int)startpos_);
 

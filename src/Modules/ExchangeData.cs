@@ -16,7 +16,7 @@ namespace MDSQCT.Modules
                 int lfilecnt = 0;
                 bool bcontinue = false;
                 bool ret = false;
-                string this_hic = "";
+                string this_hic = "!";
                 string this_lastname = "";
 
                 thisExchangeFile = new DataModel.ExchangeFileItem
@@ -77,7 +77,7 @@ namespace MDSQCT.Modules
                     {
                         if (thisExchangeFile.Locdatastring.Contains("<Export_Date>"))
                         {
-                            thisExchangeFile.Exportdate =HelperClasses.XMLHelper.GetXMLString(thisExchangeFile.Locdatastring, "<Export_date>");
+                            thisExchangeFile.Exportdate =HelperClasses.XMLHelper.GetXMLString(thisExchangeFile.Locdatastring, "Export_Date");
                         }
                     }
                 } while (thisExchangeFile.Locdatastring != null)
@@ -91,6 +91,9 @@ namespace MDSQCT.Modules
                 else
                 {
                     HelperClasses.Share.ShowMessageBox("Exchange complete." + Environment.NewLine + Environment.NewLine + "Number of total assessments imported =" + (thisExchangeFile.Totalcntadd + thisExchangeFile.Totalcntupdate).ToString() + Environment.NewLine + thisExchangeFile.Totalcntadd.ToString() + " Added" + Environment.NewLine + thisExchangeFile.Totalcntupdate.ToString() + " Updated" + Environment.NewLine + Environment.NewLine + Environment.NewLine + "Number of total reviews imported = " + (thisExchangeFile.Reviewcntadd + thisExchangeFile.Reviewcntupdate).ToString() + Environment.NewLine + thisExchangeFile.Reviewcntadd.ToString() + " Added " + Environment.NewLine + thisExchangeFile.Reviewcntupdate.ToString() + " Updated", "Exchange Data", MessageBoxButton.OK, MessageBoxImage.Information);
+                    // "!" tells the main screen that there is no HIC to search by.
+                    first_import_hic = thisExchangeFile.First_import_hic.Trim() == "" ? "!" : thisExchangeFile.First_import_hic.Trim();
+                    first_import_lastnameinc = thisExchangeFile.First_import_lastname.Trim();
                 }
 
                 myFile = null;
@@ -152,8 +155,8 @@ namespace MDSQCT.Modules
                         inExItem.Fu_faciility_id = lfiid;
                         lwhere = " fu_facility_ID = '" + lfiid + "'";
                         brecordexists = true;
-                        lxmladd = "<fu_facility_id>" + lfiid + "</fu_facility_id>";
                     }
+                    lxmladd = "<fu_facility_id>" + lfiid + "</fu_facility_id>";
                 }
                 else if (inExItem.Tablename == "PATIENT")
                 {
@@ -262,6 +265,7 @@ namespace MDSQCT.Modules
                                     inExItem.Ignorewarnings = frmexchange.pubignorewarnings;
                                     if (inExItem.Ignorewarnings == false)
                                     {
+                                        frmexchange = new UserControls.ExchangeWarningDisplay();
                                         frmexchange.txbPrompt.Text = "Are you sure you want to update the assessment data?";
                                         frmexchange.Title = "Warning";
                                         frmexchange.ChbxIgnoreWarnings.Visibility = System.Windows.Visibility.Hidden;
@@ -285,7 +289,7 @@ namespace MDSQCT.Modules
 
                         lxmladd = "<fu_asmt_id>" + lasmtid + "</fu_asmt_id><fu_facility_id>" + inExItem.Fu_faciility_id + "</fu_facility_id><fu_patient_id>" + inExItem.Fu_patient_id + "</fu_patient_id><asmt_id>" + lasmtid + "</asmt_id>";
                     }
-                    else if (ReviewAssessments.AssessmentMDS30_Check.Contains(";" + lasmttype + ";") || ReviewAssessments.AssessmentMDS30_Check.Contains(";" + lasmttype + ";"))
+                    else if (ReviewAssessments.AssessmentMDS30_Check.Contains(";" + lasmttype + ";") || ReviewAssessments.AssessmentSWB30_Check.Contains(";" + lasmttype + ";"))
                     {
                         boktowrite = true;
 

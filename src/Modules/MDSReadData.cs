@@ -919,7 +919,7 @@ namespace MDSQCT.Modules
                         {
                             mydr1 = myds1.Tables["BASE"].Rows[x];
                             loc_fid = mydr1["fu_facility_id"].ToString(); ;
-                            locexportdata = locexportdata + "\t<TABLE Name = FACILITY>" + Environment.NewLine;
+                            locexportdata = locexportdata + "\t<TABLE Name=FACILITY>" + Environment.NewLine;
                             for (int y = 0; y <= myds1.Tables["BASE"].Columns.Count - 1; y++)
                             {
                                 locexportdata = locexportdata + "\t\t<" + myds1.Tables["Base"].Columns[y].ColumnName + ">" + mydr1[myds1.Tables["Base"].Columns[y].ColumnName].ToString() + "</" + myds1.Tables["Base"].Columns[y].ColumnName + ">" + Environment.NewLine;
@@ -1013,7 +1013,7 @@ namespace MDSQCT.Modules
                                                 {
                                                     mydr1 = myds4.Tables["BASE"].Rows[ab];
 
-                                                    locexportdata = locexportdata + "\t<TABLE Name=ASSESSMENT>" + Environment.NewLine;
+                                                    locexportdata = locexportdata + "\t<TABLE Name=STAY_ASMT_XREF>" + Environment.NewLine;
                                                     for (int y = 0; y <= myds4.Tables["BASE"].Columns.Count - 1; y++)
                                                     {
                                                         locexportdata = locexportdata + "\t\t<" + myds4.Tables["Base"].Columns[y].ColumnName + ">" + mydr1[myds4.Tables["Base"].Columns[y].ColumnName].ToString() + "</" + myds4.Tables["Base"].Columns[y].ColumnName + ">" + Environment.NewLine;
@@ -1037,7 +1037,7 @@ namespace MDSQCT.Modules
                                                 for (int ac = 0; ac <= myds4.Tables["BASE"].Rows.Count - 1; ac++)
                                                 {
                                                     mydr1 = myds4.Tables["BASE"].Rows[ac];
-                                                    locexportdata = locexportdata + "\t<TABLE Name=ASSESSMENT>" + Environment.NewLine;
+                                                    locexportdata = locexportdata + "\t<TABLE Name=EXPORT>" + Environment.NewLine;
                                                     for (int y = 0; y <= myds4.Tables["BASE"].Columns.Count - 1; y++)
                                                     {
                                                         locexportdata = locexportdata + "\t\t<" + myds4.Tables["Base"].Columns[y].ColumnName + ">" + mydr1[myds4.Tables["Base"].Columns[y].ColumnName].ToString() + "</" + myds4.Tables["Base"].Columns[y].ColumnName + ">" + Environment.NewLine;

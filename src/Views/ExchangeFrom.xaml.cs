@@ -15,8 +15,8 @@ namespace MDSQCT.Views
         /// <summary>
         /// Written by Import_exchange_file through ref; public so the opener can read them.
         /// </summary>
-        public string? pubfirstImportHIC;
-        public string? pubfirstImportLastname;
+        public string? pubfirstImportHIC = "!";
+        public string? pubfirstImportLastname = "";
         /// <summary>
         /// A new instance holds null paths and connection strings, so the opener must replace it
         /// before a file is picked or imported.

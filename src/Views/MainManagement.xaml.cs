@@ -128,7 +128,7 @@ namespace MDSQCT.Views
             }
             else //  no search, just load whats there.
             {
-                MyMDSData.LoadResidentData(MyPubGlobals.QCDataConn, tbx_lname.Text.Trim(), "", Lstv_assessments,
+                MyMDSData.LoadResidentData(MyPubGlobals.QCDataConn, tbx_lname.Text.Trim(), "LASTNAME", Lstv_assessments,
                     Lstv_residents, ref AssessmentList, ref ResidentList);
             }
         }

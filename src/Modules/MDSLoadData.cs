@@ -138,7 +138,7 @@ namespace MDSQCT.Modules
                     // literal.
                     string locrectype = (myReviewOptions.Rectype + string.Empty).Replace("'", "''");
 
-                    if (myReviewOptions.TheType == "MDS30_1" || myReviewOptions.Assessment == "SWB30_1")
+                    if (myReviewOptions.TheType == "MDS30_1" || myReviewOptions.TheType == "SWB30_1")
                     {
                         loc = "SELECT * from MDS_D300VAL_1_02_1 where itm_mstr_key=2 and val_id='" + locrectype + "'"; ;
                     }

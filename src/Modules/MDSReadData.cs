@@ -1270,9 +1270,9 @@ namespace MDSQCT.Modules
             try
             {
                 if (filterid != null && filterid != string.Empty)
-                    locsql = "SELECT * FROM FILTERS where SYSTEM_EXCLUDE & ''='' and do_not_let_user_change=0 and name " + Share.NullSearch(filterid);
+                    locsql = "SELECT * FROM FILTERS where SYSTEM_EXCLUDE & ''='' and do_not_let_user_change=0 and newid=" + SqlNumber(filterid);
                 else
-                    locsql = "SELECT * FROM FILTERS where SYSTEM_EXCLUDE & ''='' and do_not_let_user_change=0 and newid=" + Share.NullSearch(filterid);
+                    locsql = "SELECT * FROM FILTERS where SYSTEM_EXCLUDE & ''='' and do_not_let_user_change=0 and name " + Share.NullSearch(filtername);
                 myds1 = MDSTransactions.OpenRecordset(locsql, locDataconn, ref locerrormessage);
                 if (myds1 == null)
                 {

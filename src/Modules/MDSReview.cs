@@ -151,29 +151,24 @@ namespace MDSQCT.Modules
         }
 
         /// <summary>
-        /// Always returns loctotcumtime unchanged. The date arithmetic does not affect the result.
+        /// Adds the time from timestart to timefinish to the "HH:MM:SS" total loctotcumtime, e.g.
+        /// "00:10:00" plus 90 seconds gives "00:11:30". Hours go past 24; a finish before the start
+        /// adds nothing, and an empty total counts as "00:00:00".
         /// </summary>
         public static string TimeCalc(DateTime timestart, DateTime timefinish, string loctotcumtime)
         {
-            double more_seconds;
-            DateTime date_1;
-            DateTime date_2;
             string tot_time;
             tot_time = loctotcumtime;
-            date_1 = DateTime.Parse("01/01/2022");
-            date_2 = DateTime.Parse("01/02/2022");
             try
             {
-                TimeSpan more_one_day = date_1.Subtract(date_2);
-                more_seconds = timestart.Subtract(timefinish).TotalSeconds;
-                if (more_seconds > 0)
+                string[] parts = (string.IsNullOrEmpty(loctotcumtime) ? "00:00:00" : loctotcumtime).Split(':');
+                TimeSpan total = new TimeSpan(int.Parse(parts[0]), int.Parse(parts[1]), int.Parse(parts[2]));
+                if (timefinish > timestart)
                 {
-                    return tot_time;
+                    total += timefinish - timestart;
                 }
-                else
-                {
-                    return tot_time;
-                }
+                tot_time = ((int)total.TotalHours).ToString("00") + ":" + total.Minutes.ToString("00") + ":" + total.Seconds.ToString("00");
+                return tot_time;
             }
             catch (Exception ex)
             {
@@ -2335,7 +2330,7 @@ namespace MDSQCT.Modules
             resultnote = pubreviewstatus;
             if (pubreviewrights != "V")
             {
-                MDSSaveData.FreezeClearUser(qcdataconn, "", pubassessmentid);
+                MDSSaveData.FreezeClearAssessment(qcdataconn, "", pubassessmentid, pubuserid);
             }
             if (theresult)  // refresh
             {

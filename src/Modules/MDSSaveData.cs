@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections;
+using System.Data.OleDb;
 using System.Linq;
 using System.Windows;
 using MDSQCT.DataModel;
@@ -48,6 +49,34 @@ namespace MDSQCT.Modules
             {
                 Share.ShowMessageBox("Could not freeze User " + userid + ". Error: " + ex.Message + ", " + loc_errmsg, "FreezeClearUser", MessageBoxButton.OK, MessageBoxImage.Error);
                 return local;
+            }
+        }
+
+        /// <summary>
+        /// The assessment's lock, which Share.CheckAssessmentUse reads: "F" marks it '!' with the
+        /// reviewer's userid, and any other action clears the mark.
+        /// </summary>
+        public static bool FreezeClearAssessment(string locconnection, string action, string assessmentid, string userid)
+        {
+            try
+            {
+                using (OleDbConnection myConnection = new OleDbConnection(locconnection))
+                {
+                    OleDbCommand myCommand = new(action == "F" ? "UPDATE assessment set isinuse='!', userid=? where fu_asmt_id=?" : "UPDATE assessment set isinuse=Null where fu_asmt_id=?", myConnection);
+                    if (action == "F")
+                    {
+                        myCommand.Parameters.AddWithValue("@userid", userid);
+                    }
+                    myCommand.Parameters.AddWithValue("@asmtid", assessmentid);
+                    myConnection.Open();
+                    myCommand.ExecuteNonQuery();
+                }
+                return true;
+            }
+            catch (Exception ex)
+            {
+                Share.ShowMessageBox("Could not freeze Assessment " + assessmentid + ". Error: " + ex.Message, "FreezeClearAssessment", MessageBoxButton.OK, MessageBoxImage.Error);
+                return false;
             }
         }
 
@@ -598,8 +627,9 @@ namespace MDSQCT.Modules
         }
 
         /// <summary>
-        /// Writes four detail rows (P1BA to P1BD) and then two group rows (P1BA_GROUP, P1BB_GROUP).
-        /// Each row holds six values, and each value is followed by '^'.
+        /// Writes five detail rows (P1BA to P1BE) and then three group rows (P1BA_GROUP to
+        /// P1BC_GROUP), as MDSLoadXML.LoadP1bCalculator reads them. Each row holds the seven days,
+        /// and each value is followed by '^'.
         /// </summary>
         public static string SaveReviewP1bCalculatorXML(string[,] P1b_detail_arr, string[,] P1b_group_detail_arr)
         {//'18.5.1
@@ -619,7 +649,7 @@ namespace MDSQCT.Modules
 
             localXML = "\t\t<P1B_CALCULATOR>" + EOL;
             //do individual residents first
-            for (i = 0; i < 4; i++)
+            for (i = 0; i < 5; i++)
             {
 
                 if (i == 0)
@@ -649,9 +679,9 @@ namespace MDSQCT.Modules
 
 
 
-                // k runs from 0 to 5, so six entries are read from column i, e.g. row P1BB reads
-                // [0,1] through [5,1].
-                for (k = 0; k < 7 - 1; k++)
+                // k runs from 0 to 6, so seven entries are read from column i, e.g. row P1BB reads
+                // [0,1] through [6,1].
+                for (k = 0; k < 7; k++)
                 {
                     localXML = localXML + P1b_detail_arr[k, i] + "^";
                 }
@@ -662,7 +692,7 @@ namespace MDSQCT.Modules
             }
 
             //do group items second
-            for (i = 0; i < 2; i++)
+            for (i = 0; i < 3; i++)
             {
 
                 if (i == 0)
@@ -684,9 +714,9 @@ namespace MDSQCT.Modules
 
 
 
-                for (k = 0; k < 7 - 1; k++)
+                for (k = 0; k < 7; k++)
                 {
-                    localXML = localXML + P1b_detail_arr[k, i] + "^";
+                    localXML = localXML + P1b_group_detail_arr[k, i] + "^";
                 }
                 localXML = localXML + "</" + myitems_group + ">" + EOL;
 
@@ -698,7 +728,7 @@ namespace MDSQCT.Modules
 
 
 
-            return string.Empty;
+            return localXML;
 
         }
 
@@ -801,7 +831,7 @@ namespace MDSQCT.Modules
                     loc_sql = loc_sql + Share.NullCheck(myRevAssess.Pubqid) + ",'0','0',";
                     loc_sql = loc_sql + Share.NullCheck(instatus) + ",";
                     loc_sql = loc_sql + Share.NullCheck(myRevAssess.Xmldata) + ",";
-                    loc_sql = loc_sql + Share.NullCheck(Share.DateFormat(DateTime.Now.ToShortDateString())) + ",";
+                    loc_sql = loc_sql + Share.NullCheck(Share.DateFormat(DateTime.Now.ToString("yyyyMMdd"))) + ",";
                     loc_sql = loc_sql + Share.NullCheck(incumtime) + ",";
                     loc_sql = loc_sql + Share.NullCheck(myglobals.PubUserid) + ",";
                     // An empty filter id is stored as Null; a non-numeric one also becomes Null
@@ -837,7 +867,7 @@ namespace MDSQCT.Modules
                 {
                     loc_sql = @"UPDATE export SET STATUS = " + Share.NullCheck(instatus);
                     loc_sql = loc_sql + @",XML = " + Share.NullCheck(myRevAssess.Xmldata);
-                    loc_sql = loc_sql + @", adjudication_date = " + Share.NullCheck(Share.DateFormat(DateTime.Now.ToShortDateString()));
+                    loc_sql = loc_sql + @", adjudication_date = " + Share.NullCheck(Share.DateFormat(DateTime.Now.ToString("yyyyMMdd")));
 
                     loc_sql = loc_sql + @", adjudication_time = " + Share.NullCheck(incumtime);
 

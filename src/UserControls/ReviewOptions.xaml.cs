@@ -291,6 +291,7 @@ namespace MDSQCT.UserControls
                 if (Lstv_ScreenSet.SelectedIndex == i)
                 {
                     PubROScreenSet = item.Screensetname;
+                    myReviewSettings.Screenset = item.Screensetname;
                     PubROScreens = item.ScreensetID;
                     myReviewSettings.ReviewOption = item.Screenset;
                 }
@@ -302,6 +303,8 @@ namespace MDSQCT.UserControls
             if (myReviewSettings.TheType == "MDS")
             {
                 GetDefaultOptions(ref myReviewSettings, ChkB_SectionT.IsChecked.Value);
+                PubROMdstandu = myReviewSettings.Mdstandu;
+                PubROMdsfacop = myReviewSettings.Mdsfacop;
             }           
 
             // These hold the selection just made. The ref arguments below receive the converted
@@ -309,10 +312,10 @@ namespace MDSQCT.UserControls
             var oldscreens = PubROScreens;
             var oldscreenset = PubROScreenSet;
 
-            // The RUGs filter is only ever turned on here, never cleared.
+            // The RUGs filter is turned on here only; it starts off with every dialog.
             if (ChkB_Rugs.IsChecked == true)
             {
-                myReviewSettings.Rugsfilter = true;
+                PubRORugsfilter = true;
             }
 
             // Conversion uses the Section T flag and overwrites PubROScreenSet and PubROScreens

@@ -510,12 +510,12 @@ namespace MDSQCT.Views
             if (!MDSQCT.HelperClasses.Share.CheckAssessmentUse(MyPubGlobals.QCDataConn, myReviewOption.Assessment_id)) return;
             // acquire lock in user db file to prevent someone else from updating the assessment while this user is
             // do not need to do this if the user has readonly rights as no updated will occur.
-            if (MyPubGlobals.PubRights != "V") MDSQCT.Modules.MDSSaveData.FreezeClearUser(MyPubGlobals.QCDataConn, "F", myReviewOption.Assessment_id);
+            if (MyPubGlobals.PubRights != "V") MDSQCT.Modules.MDSSaveData.FreezeClearAssessment(MyPubGlobals.QCDataConn, "F", myReviewOption.Assessment_id, MyPubGlobals.PubUserid);
             myReviewOption.QCConnection = MyPubGlobals.QCDataConn;
             if (!MDSQCT.Modules.MDSReview.GetAssessmentDefaultItems(ref MyPubGlobals, ref myReviewOption, false, false))
             {
                 // close the lock in user files for this assessment as we are not entering the review function which will control it.
-                if (MyPubGlobals.PubRights != "V") MDSQCT.Modules.MDSSaveData.FreezeClearUser(MyPubGlobals.QCDataConn, "", myReviewOption.Assessment_id);
+                if (MyPubGlobals.PubRights != "V") MDSQCT.Modules.MDSSaveData.FreezeClearAssessment(MyPubGlobals.QCDataConn, "", myReviewOption.Assessment_id, MyPubGlobals.PubUserid);
                 // Only the "SPE" record type gets an error message. Other failures return
                 // silently.
                 if (myReviewOption.Rectype == "SPE")
@@ -626,11 +626,15 @@ namespace MDSQCT.Views
                 myAssessment.mainAssessmentList = AssessmentList;
                 myAssessment.mainAssessments = Lstv_assessments;
                 // The dialog is shown only when loading succeeds. If loading fails, the hold taken
-                // above is not released here.
+                // above is released here.
                 if (myAssessment.ReviewAssessmentLoad() == true)
                 {
                     myAssessment.Owner = (Window)this;
                     ret = (bool)myAssessment.ShowDialog();
+                }
+                else if (MyPubGlobals.PubRights != "V")
+                {
+                    MDSQCT.Modules.MDSSaveData.FreezeClearAssessment(MyPubGlobals.QCDataConn, "", myReviewOption.Assessment_id, MyPubGlobals.PubUserid);
                 }
             }
         }

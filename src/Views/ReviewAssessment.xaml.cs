@@ -17,12 +17,6 @@ namespace MDSQCT.Views
 	public partial class ReviewAssessment : System.Windows.Window
 	{
         #region Variables
-        /// <summary>
-        /// Totcumtime holds the accumulated review time, and ClockStartDate marks the start of the
-        /// current running interval.
-        /// </summary>
-        public String Totcumtime;
-        public DateTime ClockStartDate;
         //11.26.19
         public ObservableCollection<ReviewAssessmentItemsList> ReviewItemsList;
         public ObservableCollection<ReviewScoreList> ScoreList;
@@ -73,7 +67,7 @@ namespace MDSQCT.Views
             InitializeComponent();
             BindShortcuts();
 
-            ClockStartDate = DateTime.Now;
+            myReviewAssessment.Clock_start_date = DateTime.Now;
         }
         #endregion
 
@@ -327,9 +321,8 @@ namespace MDSQCT.Views
 
         private void Mnu_FormAll_Click(object sender, System.Windows.RoutedEventArgs e)
         {
-            // The all-item listing is opened with Pubassessment, while the per-type form above
-            // uses Pubtype.
-            Modules.MDSReview.ViewRAIForm("MDS3.0_ALL_Item _Listing", myReviewAssessment.Pubassessment, MyReviewGlobals.PubVersion);
+            // Like the per-type form above, the all-item listing is picked by Pubtype.
+            Modules.MDSReview.ViewRAIForm("MDS3.0_ALL_Item _Listing", myReviewAssessment.Pubtype, MyReviewGlobals.PubVersion);
         }
 
 
@@ -390,7 +383,7 @@ namespace MDSQCT.Views
         private void Pause_Executed(object sender, ExecutedRoutedEventArgs e) => BtnPause_Click(sender, e);
 
         /// <summary>
-        /// Pausing folds the elapsed time into Totcumtime and hides this window until the pause
+        /// Pausing folds the elapsed time into the review's Totcumtime and hides this window until the pause
         /// dialog returns.
         /// </summary>
         private void BtnPause_Click(object sender, System.Windows.RoutedEventArgs e)
@@ -398,7 +391,7 @@ namespace MDSQCT.Views
            
             PauseWindow pWin = new PauseWindow();
             pWin.myGlobals = MyReviewGlobals;
-            Totcumtime = MDSReview.TimeCalc(ClockStartDate, DateTime.Now ,Totcumtime);
+            myReviewAssessment.Totcumtime = MDSReview.TimeCalc(myReviewAssessment.Clock_start_date, DateTime.Now, myReviewAssessment.Totcumtime);
             
             Boolean result = false;
 
@@ -429,7 +422,7 @@ namespace MDSQCT.Views
                 pWin = null;
                 // The clock restarts only after resuming, so paused time is never added to
                 // Totcumtime.
-                ClockStartDate = DateTime.Now;
+                myReviewAssessment.Clock_start_date = DateTime.Now;
             }
         }
 
@@ -444,7 +437,7 @@ namespace MDSQCT.Views
         private void BtnSaveComplete_Click(object sender, System.Windows.RoutedEventArgs e)
         {
 
-            myReviewAssessment.Xmldata = Modules.MDSSaveData.SaveReviewXML(ref MyReviewGlobals, ref myReviewAssessment, "C", Share.DateFormat(System.DateTime.Now.ToShortDateString()));
+            myReviewAssessment.Xmldata = Modules.MDSSaveData.SaveReviewXML(ref MyReviewGlobals, ref myReviewAssessment, "C", Share.DateFormat(System.DateTime.Now.ToString("yyyyMMdd")));
             if (Modules.MDSSaveData.AddUpdateReview(ref MyReviewGlobals, ref myReviewAssessment, "C") == false)
             {
                 return;
@@ -559,7 +552,7 @@ namespace MDSQCT.Views
                     return;
                 }
 
-                if (myReviewItem.Review_value == "DISABLED")
+                if (SelectedReviewItem.Reviewed == "DISABLED")
                 {
                     Share.ShowMessageBox("This item is disabled.  You cannot save any changes on the following screen.", "Select Review Item", MessageBoxButton.OK, MessageBoxImage.Information);
                     myReviewItem.Itemreadonly = true;
@@ -635,6 +628,8 @@ namespace MDSQCT.Views
                         for (var i = 0; i <= LstReview.Items.Count - 1; i++)
                         {
                             reviewitems = (ReviewAssessmentItemsList)LstReview.Items[i];
+                            // A label row carries the key of its group's first item: count that item once.
+                            if (reviewitems.IsLabel) continue;
                             MDSReview.SumItemScore(ref myReviewAssessment, myReviewAssessment.Mvars1[reviewitems.ItemKey.ToUpperInvariant()].location.ToUpperInvariant());
                         }
 
@@ -747,6 +742,10 @@ namespace MDSQCT.Views
                 {
                     return;
                 }
+                myReviewAssessment.Pubscreens = myReviewHelperSettings.Screens;
+                myReviewAssessment.Pubscreenset = myReviewHelperSettings.Screenset;
+                myReviewAssessment.Pubmdstandu = myReviewHelperSettings.Mdstandu;
+                myReviewAssessment.Pubmdsfacop = myReviewHelperSettings.Mdsfacop;
                 myReviewAssessment.ResetDefaultVars = true;
                 //to reset default items we need to reload dictionary.  Public defaults param is set, so they should be reset
                 if (Modules.MDSLoadData.LoadDictionaryVars(ref myReviewAssessment) == false)
@@ -770,7 +769,7 @@ namespace MDSQCT.Views
         /// </summary>
         private void BtnSaveInUse_Click(object sender, RoutedEventArgs e)
         {
-            myReviewAssessment.Xmldata = Modules.MDSSaveData.SaveReviewXML(ref MyReviewGlobals, ref myReviewAssessment, "I", Share.DateFormat(System.DateTime.Now.ToShortDateString()));
+            myReviewAssessment.Xmldata = Modules.MDSSaveData.SaveReviewXML(ref MyReviewGlobals, ref myReviewAssessment, "I", Share.DateFormat(System.DateTime.Now.ToString("yyyyMMdd")));
             if (Modules.MDSSaveData.AddUpdateReview(ref MyReviewGlobals, ref myReviewAssessment, "I") == false)
             {
                 return;
@@ -802,6 +801,8 @@ namespace MDSQCT.Views
         {
             if (Share.ShowYesNoMessageBox("Are you sure you want to cancel?", "Cancel") == true)
             {
+                // Releases the assessment lock, as the save paths' post-actions do.
+                if (MyReviewGlobals.PubRights != "V") Modules.MDSSaveData.FreezeClearAssessment(MyReviewGlobals.QCDataConn, "", myReviewAssessment.Pubassessment_id, MyReviewGlobals.PubUserid);
                 Close();
 
             }
@@ -831,7 +832,7 @@ namespace MDSQCT.Views
 
                 //read only =  false => rights= V or review_done and not pause   
                 MyReviewGlobals.PubLoadingForm = true;
-                ClockStartDate = DateTime.Now;
+                myReviewAssessment.Clock_start_date = DateTime.Now;
                 myReviewAssessment.DictICD10Conn = MyReviewGlobals.ICD10Conn;
                 myReviewAssessment.DictICD9Conn = MyReviewGlobals.ICD9Conn;
 
@@ -1016,6 +1017,7 @@ namespace MDSQCT.Views
                 if (MyReviewGlobals.PubRights == "V")
                 {
                     myReviewAssessment.ReviewReadOnly = true;
+                    myReviewAssessment.Read_only = true;
                     BtnReview.IsEnabled = false;
                     BtnSaveComplete.IsEnabled = false;
                     BtnSaveInUse.IsEnabled = false;
@@ -1028,11 +1030,14 @@ namespace MDSQCT.Views
                 // load original and review string
                 if (Modules.MDSReadData.GetReviewData(MyReviewGlobals, ref myReviewAssessment) == false)
                 {
-                    DialogResult = false;
-                    Close();
+                    return false;
                 }
 
                 //load filters for combobox
+                if (string.IsNullOrEmpty(myReviewAssessment.Pubfilterid))
+                {
+                    myReviewAssessment.Pubfilterid = myReviewAssessment.FilterId;
+                }
 
                 if (myReviewAssessment.Pubfilterid == "999999")
                 {
@@ -1045,8 +1050,7 @@ namespace MDSQCT.Views
 
                 if (Modules.MDSLoadData.LoadReviewFilters(ref myReviewAssessment, ref CmbFilter) == false)
                 {
-                    DialogResult = false;
-                    Close();
+                    return false;
 
                 }
 
@@ -1055,8 +1059,6 @@ namespace MDSQCT.Views
                 {
                     if (Share.ShowYesNoMessageBox("Assessment was last reviewed by user " + myReviewAssessment.Adjudication_userid + ".  " + Environment.NewLine + Environment.NewLine + "Continue with review?", "Review Assessment") == false)
                     {
-                        DialogResult = false;
-                        Close();
                         return false;
                     }
                 }
@@ -1066,8 +1068,6 @@ namespace MDSQCT.Views
                 //get screen logic, so even if option is disbaled screen logic changed still get that data
                 if (Modules.MDSReadData.GetScreenSetLogic(ref MyReviewGlobals, ref myReviewAssessment) == false)
                 {
-                    DialogResult = false;
-                    Close();
                     return false;
                 }
 
@@ -1076,15 +1076,11 @@ namespace MDSQCT.Views
                 //load P1b adjustable calculator
                 if (Modules.MDSLoadXML.LoadP1bCalculator(ref myReviewAssessment) == false)
                 {
-                    DialogResult = false;
-                    Close();
                     return false;
 
                 }
                 if (Modules.MDSLoadXML.LoadSkipXML(ref myReviewAssessment) == false)
                 {
-                    DialogResult = false;
-                    Close();
                     return false;
                 }
 
@@ -1092,16 +1088,12 @@ namespace MDSQCT.Views
                 myReviewAssessment.ResetDefaultVars = false;
                 if (Modules.MDSLoadData.LoadDictionaryVars(ref myReviewAssessment) == false)
                 {
-                    DialogResult = false;
-                    Close();
                     return false;
                 }
 
                 //load matching variables into collection
                 if (Modules.MDSLoadData.LoadAssessmentDataToCollection(ref myReviewAssessment) == false)
                 {
-                    DialogResult = false;
-                    Close();
                     return false;
                 }
 
@@ -1110,8 +1102,6 @@ namespace MDSQCT.Views
                 {
                     if (Modules.MDSLoadData.LoadReviewDataToCollection(ref myReviewAssessment) == false)
                     {
-                        DialogResult = false;
-                        Close();
                         return false;
                     }
 
@@ -1121,8 +1111,6 @@ namespace MDSQCT.Views
                 //load reasons
                 if (Modules.MDSLoadData.LoadReasonsToCollection(ref myReviewAssessment) == false)
                 {
-                    DialogResult = false;
-                    Close();
                     return false;
 
                 }

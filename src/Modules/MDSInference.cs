@@ -43,7 +43,11 @@ namespace MDSQCT.Modules
             ClsRule krule = new ClsRule();
             ClsLogic klogic = new ClsLogic();
             clear_checkbox = false;
-            ClsRules rule = (ClsRules)myRevAssess.Mskipvars[variablename];
+            // Action variables without rules of their own have nothing to fire.
+            if (!myRevAssess.Mskipvars.TryGetValue(variablename, out ClsRules rule))
+            {
+                return;
+            }
             evaluate = false;
             try
             {
@@ -289,7 +293,6 @@ namespace MDSQCT.Modules
                                         {
                                             curvar = curvar.Substring(2);
                                             C9999_skip = true;
-                                            break;
                                         }
                                         if (columntochange == 1)
                                         {
@@ -310,7 +313,7 @@ namespace MDSQCT.Modules
 
                                         else if (((clearcheckoption == "2") && (skip == false) && (C9999_skip == false) && ((val == string.Empty) || (val == "@"))) || ((skip == false) && (C9999_skip == true)) || skip == true)
                                         {
-                                            myRevAssess.Mvars1[checklistvarname].checklist_status = "U";
+                                            myRevAssess.Mvars1[curvar].checklist_status = "U";
                                             if (columntochange == 1)
                                             {
                                                 myRevAssess.Mvars1[curvar].origval = "0";
@@ -319,7 +322,7 @@ namespace MDSQCT.Modules
                                             {
                                                 if ((skip == false) && (myRevAssess.Mvars1[curvar].ajudval == string.Empty) && (myRevAssess.Mvars1[curvar].origval == "1") && (C9999_skip == false))
                                                 {
-                                                    myRevAssess.Mvars1[curvar].ajudval = myRevAssess.Mvars1[checklistvarname].origval;
+                                                    myRevAssess.Mvars1[curvar].ajudval = myRevAssess.Mvars1[curvar].origval;
                                                     myRevAssess.Mvars1[curvar].checklist_status = "C";
                                                 }
                                                 else
@@ -331,7 +334,7 @@ namespace MDSQCT.Modules
                                             {
                                                 if ((skip == false) && (myRevAssess.Mvars1[curvar].ajudval == string.Empty) && (myRevAssess.Mvars1[curvar].origval == "1"))
                                                 {
-                                                    myRevAssess.Mvars1[curvar].ajudval = myRevAssess.Mvars1[checklistvarname].origval;
+                                                    myRevAssess.Mvars1[curvar].ajudval = myRevAssess.Mvars1[curvar].origval;
                                                     myRevAssess.Mvars1[curvar].checklist_status = "C";
                                                 }
                                                 else

@@ -164,14 +164,14 @@ namespace MDSQCT.Modules
                 // start tag.
                 for (screenset_count = 0; (screenset_count >= 0); screenset_count++)
                 {
-                    variables_start = HelperClasses.Share.FindString(variables_start, myrevewassessment.ScreenSetLogic, "<TV");
+                    variables_start = myrevewassessment.ScreenSetLogic.IndexOf("<TV", variables_start);
                     if (variables_start == -1) { break; }
 
                     //Start new screenset
                     clsScreenset = new HelperClasses.ClsRules();
 
                     //Find the end of the screenset
-                    variables_length = HelperClasses.Share.FindString(variables_start, myrevewassessment.ScreenSetLogic, "</TV>") - variables_start;
+                    variables_length = myrevewassessment.ScreenSetLogic.IndexOf("</TV>", variables_start) - variables_start;
                     // The screenset text runs from "<TV" up to, but not including, "</TV>".
                     screenset_field_xml = myrevewassessment.ScreenSetLogic.Substring(variables_start, variables_length);
 
@@ -269,8 +269,8 @@ namespace MDSQCT.Modules
                             }
 
                             // The left side may list several variables separated by ";". A closing
-                            // ";" is added so the last name is emitted too.
-                            if (!(temp_left_side.Contains(";")))
+                            // ";" is added where it lacks one, so the last name is emitted too.
+                            if (!(temp_left_side.EndsWith(";")))
                                 temp_left_side = temp_left_side + ";";
 
                             for (i = 0; (i <= temp_left_side.Length - 1); i++)
@@ -309,6 +309,7 @@ namespace MDSQCT.Modules
                         // with ";", or it is not added.
                         temp_left_side = rule_xml_string.Substring(rule_xml_start, rule_xml_string.IndexOf("<", rule_xml_start) - rule_xml_start);
                         clsrule.action_varibles = new System.Collections.ArrayList();
+                        LogicStr = "";
 
                         for (i = 0; (i <= temp_left_side.Length - 1); i++)
                         {

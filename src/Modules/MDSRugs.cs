@@ -134,14 +134,13 @@ namespace MDSQCT.Modules
             {
                 details_list = string.Empty;
                 // The type decides the path. "SWB" and "MDS" fill the two result objects through
-                // the older libraries, and any other value goes through the MDS 3.0 calculation,
-                // which fills rug_value, adl_score and details_list.
+                // the older libraries and take rug_value from them, and any other value goes
+                // through the MDS 3.0 calculation, which fills rug_value, adl_score and details_list.
                 if (thetype == "SWB")
                 {
-                    // On the SWB and MDS paths, rug_value is set only when the data string is
-                    // empty ("N/A") or when an exception occurs ("ERROR"). A successful
-                    // calculation leaves rug_value unchanged, and its result is read into
-                    // rugcheckvalue only.
+                    // On the SWB and MDS paths, rug_value is "N/A" when the data string is empty,
+                    // "ERROR" when an exception occurs, and otherwise the calculated group read
+                    // through rugcheckvalue.
                     if (datastring == string.Empty)
                     {
                         rug_value = "N/A";
@@ -158,6 +157,7 @@ namespace MDSQCT.Modules
                         if(!string.IsNullOrEmpty(medirug_swb.AssessmentRUG))
                         {
                             rugcheckvalue = medirug_swb.AssessmentRUG[..3];
+                            rug_value = rugcheckvalue;
                         }
                         medirug_swb = null;
                         staterug = null;
@@ -180,6 +180,7 @@ namespace MDSQCT.Modules
                         if(!string.IsNullOrEmpty(staterug.AssessmentRUG))
                         {
                             rugcheckvalue = staterug.AssessmentRUG[..3];
+                            rug_value = rugcheckvalue;
                         }
                         medirug = null;
                         staterug = null;
@@ -1255,9 +1256,8 @@ namespace MDSQCT.Modules
                         StateRUG.CMISetName = cmisetcode;
                     }
 
-                    // This uses the SWB library signature, which takes no quarterly flag, so the
-                    // value read into quarterlyFlag above is not passed on.
-                    rugv = RugCalcSWB(sStringin, rehabtype, model2, ref cmi_set[0], sRugHier, sRugMax,
+                    // The same MDS library as the Medicare run, with the state's quarterly flag.
+                    rugv = RugCalc(sStringin, rehabtype, model2, quarterlyFlag, ref cmi_set[0], sRugHier, sRugMax,
                     ref nRugHier, ref nRugMax, ref pcmi, ref cmi, ref iAdlSum, ref iCpsCode, sRugsVersion, sDllVersion, ref iError);
                         StateRUG.SRugHier = sRugHier.ToString();
                         StateRUG.SRugMax = sRugMax.ToString();

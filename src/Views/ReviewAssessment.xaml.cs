@@ -643,6 +643,10 @@ namespace MDSQCT.Views
                         //calculate rufs
                         Modules.MDSRugs.DoRUGS(myReviewAssessment.Pubtype, myReviewAssessment.Pubrural_urban_flag, myReviewAssessment.Assessment_string_review,
                             ref snfrug, ref snfrugmodel, false, myReviewAssessment.DictConn, ref sdlscore, ref ruglist);
+                        myReviewAssessment.Fiqc_review_rug = snfrug;
+                        myReviewAssessment.Fiqc_review_rug_model = snfrugmodel;
+                        myReviewAssessment.Fiqc_review_adl = sdlscore;
+                        myReviewAssessment.Rug_detail_list_review = ruglist;
 
                         var thepdpm = new ClsPDPMItem();//this only needs to be set if the version changes
                         var mds_import = new ClsPDPMItem();
@@ -695,8 +699,8 @@ namespace MDSQCT.Views
                             | myReviewAssessment.Pubtype == "MDS30_11" | myReviewAssessment.Pubtype == "SWB30_11"
                             | myReviewAssessment.Pubtype == "MDS30_12" | myReviewAssessment.Pubtype == "SWB30_12")
                             && v_A0310A != string.Empty
-                            && (";01;08;".Contains(v_A0310B) ||
-                                        (";99;".Contains(v_A0310B) && mds_import.STATE_PDPM_OBRA_CD == "1")))
+                            && (";01;08;".Contains(";" + v_A0310B + ";") ||
+                                        (";99;".Contains(";" + v_A0310B + ";") && mds_import.STATE_PDPM_OBRA_CD == "1")))
                         {
                             mds_import.Review_Assessment = true;
                             HelperClasses.PDPM.Do_snfpdpm(ref mds_import);
@@ -1195,8 +1199,8 @@ namespace MDSQCT.Views
                     myReviewAssessment.Pubtype == "MDS30_12" |
                     myReviewAssessment.Pubtype == "SWB30_12")
                     && v_A0310A != string.Empty
-                    && (";01;08;".Contains(v_A0310B) ||
-                        (";99;".Contains(v_A0310B) && thepdpm.STATE_PDPM_OBRA_CD == "1")))
+                    && (";01;08;".Contains(";" + v_A0310B + ";") ||
+                        (";99;".Contains(";" + v_A0310B + ";") && thepdpm.STATE_PDPM_OBRA_CD == "1")))
                 {
                     // The false flag marks this run as the original assessment. The review run
                     // below passes true.
@@ -1251,8 +1255,8 @@ namespace MDSQCT.Views
                     myReviewAssessment.Pubtype == "MDS30_12" |
                     myReviewAssessment.Pubtype == "SWB30_12")
                     && v_A0310A != string.Empty
-                    && (";01;08;".Contains(v_A0310B) ||
-                        (";99;".Contains(v_A0310B) && mds_import.STATE_PDPM_OBRA_CD == "1")))
+                    && (";01;08;".Contains(";" + v_A0310B + ";") ||
+                        (";99;".Contains(";" + v_A0310B + ";") && mds_import.STATE_PDPM_OBRA_CD == "1")))
                 {
                     mds_import.Review_Assessment = true;
                     HelperClasses.PDPM.Do_snfpdpm(ref mds_import);
@@ -1360,15 +1364,15 @@ namespace MDSQCT.Views
                 //multiple assessments like MDSSWB30_1 is 10/1/2011
                 //multiple assessments like MDSSWB30_2 is 4/1/2012
                 //MDSSWB30_X is 10/1/2013
-                if (myReviewAssessment.Pubrectype == "SWB30" | myReviewAssessment.Pubrectype == "MDS30")
+                if (myReviewAssessment.Pubtype == "SWB30" | myReviewAssessment.Pubtype == "MDS30")
                 {
                     sdlscore = "prior to 10/1/2011";
                 }
-                else if (myReviewAssessment.Pubrectype == "SWB30_1" | myReviewAssessment.Pubrectype == "MDS30_1")
+                else if (myReviewAssessment.Pubtype == "SWB30_1" | myReviewAssessment.Pubtype == "MDS30_1")
                 {
                     sdlscore = "on or after 10 / 1 / 2011";
                 }
-                else if (myReviewAssessment.Pubrectype == "SWB30_2" | myReviewAssessment.Pubrectype == "MDS30_2")
+                else if (myReviewAssessment.Pubtype == "SWB30_2" | myReviewAssessment.Pubtype == "MDS30_2")
                 {
                     sdlscore = "on or after 4/1/2012";
                 }

@@ -22,6 +22,15 @@ public class ReviewAssessmentsTests
         Assert.Equal("", ReviewAssessments.GetAssessmentType(Record30("QQ", "20241115")));
     }
 
+    [Fact]
+    public void GetAssessmentType_CutsOffByReferenceDate()
+    {
+        Assert.Equal("SWB30_11", ReviewAssessments.GetAssessmentType(Record30("SP", "20250930")));
+        Assert.Equal("SWB30_12", ReviewAssessments.GetAssessmentType(Record30("SP", "20251001")));
+        Assert.Equal("MDS30", ReviewAssessments.GetAssessmentType(Record30("NQ", "20110930")));
+        Assert.Equal("MDS30_1", ReviewAssessments.GetAssessmentType(Record30("NQ", "20111001")));
+    }
+
     /// <summary>A 1.x import line: 1812 characters starting with its two-character code.</summary>
     private static string Line1x(string start) => start.PadRight(1812);
 

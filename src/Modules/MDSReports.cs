@@ -295,21 +295,22 @@ namespace MDSQCT.Modules
             try
             {
                 // Check length of filename
-                myReptAssess.Pubname = Share.ValidFileName(myReptAssess.Pubname);
+                // The cleaned name is for the file name only; the report keeps the real one.
+                string myFileName = Share.ValidFileName(myReptAssess.Pubname);
                 // The file name takes its fields from the assessment type. SWB uses 11a and 11b
                 // labels, MDS uses AA8a and AA8b, and any other type uses the subset code. Slashes
                 // in the dates become dashes so they cannot act as path separators.
                 if (myReptAssess.Pubtype == "SWB")
                 {
-                    myFile = "Assessment for " + myReptAssess.Pubname + ", DOB " + myReptAssess.Pubdob.Replace("/", "-") + ", 11a " + myReptAssess.Pubaa8a + ", 11b " + myReptAssess.Pubaa8b + ", Reference Date " + myReptAssess.Pubard.Replace("/", "-");
+                    myFile = "Assessment for " + myFileName + ", DOB " + myReptAssess.Pubdob.Replace("/", "-") + ", 11a " + myReptAssess.Pubaa8a + ", 11b " + myReptAssess.Pubaa8b + ", Reference Date " + myReptAssess.Pubard.Replace("/", "-");
                 }
                 else if (myReptAssess.Pubtype == "MDS")
                 {
-                    myFile = "Assessment for " + myReptAssess.Pubname + ", DOB " + myReptAssess.Pubdob.Replace("/", "-") + ", AA8a " + myReptAssess.Pubaa8a + ", AA8b " + myReptAssess.Pubaa8b + ", Reference Date " + myReptAssess.Pubard.Replace("/", "-");
+                    myFile = "Assessment for " + myFileName + ", DOB " + myReptAssess.Pubdob.Replace("/", "-") + ", AA8a " + myReptAssess.Pubaa8a + ", AA8b " + myReptAssess.Pubaa8b + ", Reference Date " + myReptAssess.Pubard.Replace("/", "-");
                 }
                 else
                 {
-                    myFile = "Assessment for " + myReptAssess.Pubname + ", DOB " + myReptAssess.Pubdob.Replace("/", "-") + ", Subset Code " + myReptAssess.Pubrectype + ", Reference Date " + myReptAssess.Pubard.Replace("/", "-");
+                    myFile = "Assessment for " + myFileName + ", DOB " + myReptAssess.Pubdob.Replace("/", "-") + ", Subset Code " + myReptAssess.Pubrectype + ", Reference Date " + myReptAssess.Pubard.Replace("/", "-");
                 }
 
                 if (filetype == "HTML")
@@ -333,7 +334,11 @@ namespace MDSQCT.Modules
                         // The licence is applied before each conversion, immediately before
                         // CreatePDF.
                         ClsEOPDF.AddLicense();
-                        ClsEOPDF.CreatePDF(Share.QualifyPath(myReportpath) + myFile + ".pdf", newhtml, ref myPDFrtn);
+                        if (!ClsEOPDF.CreatePDF(Share.QualifyPath(myReportpath) + myFile + ".pdf", newhtml, ref myPDFrtn))
+                        {
+                            Share.ShowMessageBox(myPDFrtn, "Assessment Report", MessageBoxButton.OK, MessageBoxImage.Error);
+                            return;
+                        }
 
                         // The message reports the extension in upper case, while the file itself
                         // is written with a lower case .pdf.
@@ -542,18 +547,19 @@ namespace MDSQCT.Modules
             try
             {
                 // Check length of filename
-                myReptAssess.Pubname = Share.ValidFileName(myReptAssess.Pubname);
+                // The cleaned name is for the file name only; the report keeps the real one.
+                string myFileName = Share.ValidFileName(myReptAssess.Pubname);
                 if (myReptAssess.Pubtype == "SWB")
                 {
-                    myFile = "Review for " + myReptAssess.Pubname + ", DOB " + myReptAssess.Pubdob.Replace("/", "-") + ", 11a " + myReptAssess.Pubaa8a + ", 11b " + myReptAssess.Pubaa8b + ", Reference Date " + myReptAssess.Pubard.Replace("/", "-");
+                    myFile = "Review for " + myFileName + ", DOB " + myReptAssess.Pubdob.Replace("/", "-") + ", 11a " + myReptAssess.Pubaa8a + ", 11b " + myReptAssess.Pubaa8b + ", Reference Date " + myReptAssess.Pubard.Replace("/", "-");
                 }
                 else if (myReptAssess.Pubtype == "MDS")
                 {
-                    myFile = "Review for " + myReptAssess.Pubname + ", DOB " + myReptAssess.Pubdob.Replace("/", "-") + ", AA8a " + myReptAssess.Pubaa8a + ", AA8b " + myReptAssess.Pubaa8b + ", Reference Date " + myReptAssess.Pubard.Replace("/", "-");
+                    myFile = "Review for " + myFileName + ", DOB " + myReptAssess.Pubdob.Replace("/", "-") + ", AA8a " + myReptAssess.Pubaa8a + ", AA8b " + myReptAssess.Pubaa8b + ", Reference Date " + myReptAssess.Pubard.Replace("/", "-");
                 }
                 else
                 {
-                    myFile = "Review for " + myReptAssess.Pubname + ", DOB " + myReptAssess.Pubdob.Replace("/", "-") + ", Subset Code " + myReptAssess.Pubrectype + ", Reference Date " + myReptAssess.Pubard.Replace("/", "-");
+                    myFile = "Review for " + myFileName + ", DOB " + myReptAssess.Pubdob.Replace("/", "-") + ", Subset Code " + myReptAssess.Pubrectype + ", Reference Date " + myReptAssess.Pubard.Replace("/", "-");
                 }
 
                 if (filetype == "HTML")
@@ -570,7 +576,11 @@ namespace MDSQCT.Modules
                     try
                     {
                         ClsEOPDF.AddLicense();
-                        ClsEOPDF.CreatePDF(Share.QualifyPath(myReportpath) + myFile + ".pdf", newhtml, ref myPDFrtn);
+                        if (!ClsEOPDF.CreatePDF(Share.QualifyPath(myReportpath) + myFile + ".pdf", newhtml, ref myPDFrtn))
+                        {
+                            Share.ShowMessageBox(myPDFrtn, "Review Report", MessageBoxButton.OK, MessageBoxImage.Error);
+                            return;
+                        }
 
                         Share.ShowMessageBox("Report File " + myReportpath + myFile + ".PDF complete.", "Review Report", MessageBoxButton.OK, MessageBoxImage.Information);
                         return;

@@ -970,19 +970,16 @@ namespace MDSQCT.Views
             //  load dictionary using the data variables to initialize
             if (!MDSLoadData.LoadDictionaryVars(ref myreview)) //loads many variables from the dictionary
             {
-                Close();
                 return;
             }
             // Load assessment data into data collection by dictionary item
             if (!MDSLoadData.LoadAssessmentDataToCollection(ref myreview))
             {
-                Close();
                 return;
             }
             // Load assessment data into Collection with assessment_id, name, medicareno, rectype and variables and values
             if (!MDSLoadData.LoadReportAssessCollection(ref myreview))
             {
-                Close();
                 return;
             }
             strMsg = MDSReports.RunAssessmentReportHTML(ref myreview);

@@ -103,7 +103,7 @@ public partial class ReportBrowser : Window
         else    //Reviews
         {
             PubExportFile = MDSReports.RunReviewReportExport(ref myReportAssess, "TXT");
-             MDSReports.RunReviewReport(ref myReportAssess, PubReportOptionsPath, "XLSX", PubAssessfile, PubHTML);
+             MDSReports.RunReviewReport(ref myReportAssess, PubReportOptionsPath, "XLSX", PubAssessfile, PubExportFile);
         }
         WbReportView.Focus();
 
@@ -130,7 +130,7 @@ public partial class ReportBrowser : Window
         else
         {
             PubExportFile = MDSReports.RunReviewReportExport(ref myReportAssess, "TXT");
-            MDSReports.RunReviewReport(ref myReportAssess, PubReportOptionsPath, "TXT", PubAssessfile, PubHTML);
+            MDSReports.RunReviewReport(ref myReportAssess, PubReportOptionsPath, "TXT", PubAssessfile, PubExportFile);
         }
         WbReportView.Focus();
     }

@@ -3299,7 +3299,7 @@ namespace MDSQCT.Modules
 
                         opttxt = "'" + filter_forms.Substring(8).Replace("'", "''");
                         opttxt = opttxt.Replace(";", "','");
-                        opttxt = opttxt.Substring(0, opttxt.Length - 1);
+                        opttxt = opttxt.Substring(0, opttxt.Length - 2);
                         optsel = " AND screens " + theopt + " in  (" + opttxt + ") ";
                     }
 

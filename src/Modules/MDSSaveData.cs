@@ -954,7 +954,7 @@ namespace MDSQCT.Modules
 
                     loc_sql = "INSERT INTO FILTERS (name,description,filter_forms, filter_fieldnames, filter_rule1) VALUES (";
                     loc_sql = loc_sql + Share.NullCheck(myFilter.FilterName.Trim()) + "," + Share.NullCheck(myFilter.FilterDescription.Trim());
-                    loc_sql = loc_sql + "," + Share.NullCheck(myFilter.ScreenListString.ToString()) + "," + Share.NullCheck(myFilter.FieldnameListString.ToString()) + "," + Share.NullCheck(myFilter.Pubtype.Trim()) + ")";
+                    loc_sql = loc_sql + "," + Share.NullCheck(myFilter.ScreenListString.ToString()) + "," + Share.NullCheck(myFilter.FieldnameListString.ToString()) + "," + Share.NullCheck(myFilter.Pubtype.Trim() == "MDS" ? "" : myFilter.Pubtype.Trim()) + ")";
                 }
                 else
                 {
@@ -962,8 +962,8 @@ namespace MDSQCT.Modules
                     loc_sql = loc_sql + " description=" + Share.NullCheck(myFilter.FilterDescription.Trim());
                     loc_sql = loc_sql + " ,filter_forms=" + Share.NullCheck(myFilter.ScreenListString.ToString());
                     loc_sql = loc_sql + " ,filter_fieldnames=" + Share.NullCheck(myFilter.FieldnameListString.ToString());
-                    // filter_rule1 stores the filter's type.
-                    loc_sql = loc_sql + " ,filter_rule1=" + Share.NullCheck(myFilter.Pubtype.Trim());
+                    // filter_rule1 stores the filter's type, Null for MDS, as LoadFiltersData reads it.
+                    loc_sql = loc_sql + " ,filter_rule1=" + Share.NullCheck(myFilter.Pubtype.Trim() == "MDS" ? "" : myFilter.Pubtype.Trim());
                     // Updates are matched by name, so a filter's name is not changed here.
                     loc_sql = loc_sql + " where name " + Share.NullSearch(myFilter.FilterName.Trim());
 

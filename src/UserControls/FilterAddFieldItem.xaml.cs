@@ -123,15 +123,16 @@ public partial class FilterAddFieldItem : Window
                                 PubDictTable,
                                 "NOT");
 
+        return true;
+    }
+
+    private void Window_Loaded(object sender, RoutedEventArgs e)
+    {
         if (LstvFieldItems.Items.Count == 0)
         {
             Share.ShowMessageBox( "There are no more items that can be added.", "Filter Add Field Item", MessageBoxButton.OK, MessageBoxImage.Information);
             DialogResult = true;
-            Close();
-            return true;
         }
-
-        return true;
     }
 
     private void BtnOk_Click(object sender, RoutedEventArgs e)

@@ -369,7 +369,6 @@ namespace MDSQCT.Views
             myItems.PubDictConn = PubDictConn; 
             myItems.PubDictTable = PubDictTable; 
             myItems.myFilterAddGlobals = MyFilEdtGlobals;
-            myItems.InitializeSetup();
 
             if (LstvFieldItems.Items.Count > 0)
             {
@@ -384,6 +383,7 @@ namespace MDSQCT.Views
             myItems.PubFilterType = Pubfiltertype;
             myItems.PubDictConn = PubDictConn;
             myItems.PubDictTable = PubDictTable;
+            myItems.InitializeSetup();
             myItems.ShowDialog();
 
             myNewFilterFieldnames = myItems.PubNewfilter_fieldnames;

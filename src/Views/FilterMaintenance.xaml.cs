@@ -70,7 +70,7 @@ namespace MDSQCT.Views
                 if (!string.IsNullOrEmpty(returnedFilterName))
                 {
                     // Reload the filter collection list box
-                    MDSLoadData.LoadFiltersData(myFilterGlobals.QCDataConn, ref LstvFilters, ref FilterList, returnedFilterId);
+                    MDSLoadData.LoadFiltersData(myFilterGlobals.QCDataConn, ref LstvFilters, ref FilterList, returnedFilterName);
                 }
                 myFilterType = null;
             }
@@ -121,7 +121,7 @@ namespace MDSQCT.Views
             if (!string.IsNullOrEmpty(returnedFilterName))
             {
                 // Reload the filter collection list box
-                MDSLoadData.LoadFiltersData(myFilterGlobals.QCDataConn, ref LstvFilters, ref FilterList, returnedFilterId);
+                MDSLoadData.LoadFiltersData(myFilterGlobals.QCDataConn, ref LstvFilters, ref FilterList, returnedFilterName);
             }
             myFilterItem = null;
         }

@@ -383,8 +383,8 @@ namespace MDSQCT.Views
         private void Pause_Executed(object sender, ExecutedRoutedEventArgs e) => BtnPause_Click(sender, e);
 
         /// <summary>
-        /// Pausing folds the elapsed time into the review's Totcumtime and hides this window until the pause
-        /// dialog returns.
+        /// Pausing folds the elapsed time into the review's Totcumtime and hides this window until
+        /// the pause dialog returns.
         /// </summary>
         private void BtnPause_Click(object sender, System.Windows.RoutedEventArgs e)
         {

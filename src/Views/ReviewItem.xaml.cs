@@ -179,7 +179,7 @@ public partial class ReviewItem : Window
                 return ValueError("The date must be entered as " + ValueHint() + ".");
             case "6":
                 text = text.Replace(".", "").ToUpperInvariant();
-                bool valid = MDSLoadData.AssessmentMDS30_Check.Contains(";" + myRevAssess.Pubtype + ";") || MDSLoadData.AssessmentSWB30_Check.Contains(";" + myRevAssess.Pubtype + ";")
+                bool valid = UsesICD10
                     ? MDSReadData.GetValidICD10Code(myRevAssess.DictICD10Conn, text)
                     : MDSReadData.GetValidICD9Code(myRevAssess.DictICD9Conn, text);
                 return valid ? text : ValueError("The ICD code " + text + " is not valid.");
@@ -187,6 +187,11 @@ public partial class ReviewItem : Window
                 return text;
         }
     }
+
+    /// <summary>
+    /// The 3.0 types code diagnoses in ICD-10; MDS and SWB in ICD-9.
+    /// </summary>
+    private bool UsesICD10 => MDSLoadData.AssessmentMDS30_Check.Contains(";" + myRevAssess.Pubtype + ";") || MDSLoadData.AssessmentSWB30_Check.Contains(";" + myRevAssess.Pubtype + ";");
 
     private string ValueError(string message)
     {
@@ -197,8 +202,7 @@ public partial class ReviewItem : Window
 
     private void BtnICDSearch_Click(object sender, RoutedEventArgs e)
     {
-        bool icd10 = MDSLoadData.AssessmentMDS30_Check.Contains(";" + myRevAssess.Pubtype + ";") || MDSLoadData.AssessmentSWB30_Check.Contains(";" + myRevAssess.Pubtype + ";");
-        MDSLoadData.LoadReviewICDData(icd10 ? "ICD10" : "ICD9", icd10 ? myRevAssess.DictICD10Conn : myRevAssess.DictICD9Conn, ref LstvICDCodes, ref ICDCodeList, TxtICDSearch.Text.Trim(), sender == BtnICDCode ? "C" : "D");
+        MDSLoadData.LoadReviewICDData(UsesICD10 ? "ICD10" : "ICD9", UsesICD10 ? myRevAssess.DictICD10Conn : myRevAssess.DictICD9Conn, ref LstvICDCodes, ref ICDCodeList, TxtICDSearch.Text.Trim(), sender == BtnICDCode ? "C" : "D");
     }
 
     private void LstvICDCodes_MouseDoubleClick(object sender, MouseButtonEventArgs e)

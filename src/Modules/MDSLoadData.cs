@@ -314,9 +314,6 @@ namespace MDSQCT.Modules
                         }
 
                         Lstv_ScreenSet.ItemsSource = myScreenList;
-                        // Returns as soon as rows were listed, so the selection block below runs
-                        // only when the SCREENSETS query came back empty.
-                        return 1;
                     }
                     rstemp.Dispose();
 
@@ -1079,7 +1076,7 @@ namespace MDSQCT.Modules
                 ///Old way ---
                 if (myRevAssess.ResetDefaultVars == false)
                 {
-                    if (myRevAssess.Pubtype == "SWB")
+                    if (myRevAssess.Pubtype == "SWB" || myRevAssess.Pubtype == "MDS")
                     {
                         loc = "SELECT location FROM " + myRevAssess.DictTable + " INNER JOIN MASTER ON " + myRevAssess.DictTable + ".FIELDNAME = MASTER.FIELDNAME ORDER BY export_order;";
 
@@ -3017,7 +3014,7 @@ namespace MDSQCT.Modules
                 }
                 else
                 {
-                    loc = "select * from " + theICDCodetype + "DIAG where desc like '%" + searchfor.Replace("'", "''") + "%' order by code";
+                    loc = "select * from " + theICDCodetype + "DIAG where [desc] like '%" + searchfor.Replace("'", "''") + "%' order by code";
                 }
 
                 theds = MDSTransactions.OpenRecordset(loc, theICDDictConn, ref errmsg);

@@ -1519,13 +1519,12 @@ namespace MDSQCT.Modules
                         origadjudreab_match_base = true;
                     }
                 }
-                // An adjudicated value equal to the original sets origreab_match, not
-                // origadjud_match_base. So on the single-adjudicator path the reset below clears
-                // it again. For that path, agreement with the original comes only from the "@"
-                // branch or the blank-value-and-reason branch that follows.
+                // An adjudicated value equal to the original (a blank original accepted blank
+                // included) agrees with the original, as do "@" for a blank original and, on the
+                // single-adjudicator path, a blank value with no reason.
                 if (adjudval.Trim().ToUpperInvariant() == locorigval.Trim().ToUpperInvariant() && adjudval.Trim().Length == locorigval.Trim().Length) // @ edit in menuitems
                 {
-                    origreab_match = true;
+                    origadjud_match_base = true;
                 }
                 else if (adjudval.Trim().ToUpperInvariant() == "@" && locorigval.Trim().ToUpperInvariant() == string.Empty)
                 {

@@ -414,9 +414,7 @@ namespace MDSQCT.Views
                     Btn_deleteResident.IsEnabled = false;
                     Mnu_exportdata.IsEnabled = false;
                     Btn_deleteAssessment.IsEnabled = false;
-                    // Sets the review button's DataContext string; the button Content is not
-                    // changed here.
-                    Btn_reviewAssessment.DataContext = "View Assessment Review";
+                    Btn_reviewAssessment.Content = "View Assessment Review";
                 }
             }
 

@@ -540,8 +540,7 @@ namespace MDSQCT.Views
             try
             {
                 SelectedReviewItem = (ReviewAssessmentItemsList)LstReview.SelectedItem;
-                // The list index is kept so UpdateReviewList can put the edited row back at the
-                // same place.
+                // The list index is kept so the reloaded list can select the edited row again.
                 myReviewItem.selectedItemlistindex = LstReview.SelectedIndex; //use to favor location index
                 myReviewItem.Itemname = SelectedReviewItem.ItemName.ToUpperInvariant();
 
@@ -611,10 +610,14 @@ namespace MDSQCT.Views
                             myReviewAssessment.Mvars1[myReviewItem.Location].notes = myReviewItem.Notes;
                             myReviewAssessment.Mvars1[myReviewItem.Location].ajudval = myReviewItem.Review_value;
 
-                            //update the screen
-                            Modules.MDSLoadData.UpdateReviewList(ref myReviewAssessment, ref myReviewItem, ref LstReview, ref ReviewItemsList);
+                            // The item's skip rules follow the change on the review column; the
+                            // items they clear or enable change too, so every row is rebuilt.
+                            MDSInference.FireVariableRules(ref myReviewAssessment, myReviewItem.Location, true, 3, false, true, myReviewItem.Location, "2");
+                            MDSReview.BuildMatchAll(ref myReviewAssessment, true, true);
 
-                            MDSReview.BuildMatchOne(ref myReviewAssessment, myReviewItem.Location, true, true);
+                            //update the screen
+                            Modules.MDSLoadData.LoadReviewList(ref myReviewAssessment, ref LstReview, ref ReviewItemsList);
+                            LstReview.SelectedIndex = myReviewItem.selectedItemlistindex;
                         }
 
                         //calculate numerator and denominator
@@ -645,7 +648,8 @@ namespace MDSQCT.Views
                             ref snfrug, ref snfrugmodel, false, myReviewAssessment.DictConn, ref sdlscore, ref ruglist);
                         myReviewAssessment.Fiqc_review_rug = snfrug;
                         myReviewAssessment.Fiqc_review_rug_model = snfrugmodel;
-                        myReviewAssessment.Fiqc_review_adl = sdlscore;
+                        // Only the MDS 3.0 grouping gives an ADL score; the 1.x types keep GetADLScore's.
+                        if (!string.IsNullOrEmpty(sdlscore)) myReviewAssessment.Fiqc_review_adl = sdlscore;
                         myReviewAssessment.Rug_detail_list_review = ruglist;
 
                         var thepdpm = new ClsPDPMItem();//this only needs to be set if the version changes
@@ -685,12 +689,10 @@ namespace MDSQCT.Views
                             // the STATE_PDPM_OBRA_CD position named in the PDPM explanation text.
                             // Only one character is read.
                             mds_import.STATE_PDPM_OBRA_CD = myReviewAssessment.Assessment_string_review.Substring(1826, 1);
-                            // Both gate values come from origval, the original answers, even
-                            // though the record being grouped is the review string. Changing
-                            // A0310A/A0310B during review therefore does not change whether PDPM
-                            // is calculated.
-                            v_A0310A = myReviewAssessment.Mvars1["A0310A"].origval;
-                            v_A0310B = myReviewAssessment.Mvars1["A0310B"].origval;
+                            // Both gate values are the review's answers, as the grouped review
+                            // string holds them.
+                            v_A0310A = ReviewValue("A0310A");
+                            v_A0310B = ReviewValue("A0310B");
                         }
 
                         //Recalculate PDPM when new version F2440
@@ -734,6 +736,16 @@ namespace MDSQCT.Views
 
         }//BtnReview_Click
 
+        /// <summary>
+        /// An item's value in the review string: the reviewed value when there is one, else the
+        /// original, "@" being blank (as BuildReviewStringFromCollection builds it).
+        /// </summary>
+        private string ReviewValue(string key)
+        {
+            string value = string.IsNullOrEmpty(myReviewAssessment.Mvars1[key].ajudval) ? myReviewAssessment.Mvars1[key].origval : myReviewAssessment.Mvars1[key].ajudval;
+            return value == "@" ? string.Empty : value;
+        }
+
 
         /// <summary>
         /// Reloading the dictionary with ResetDefaultVars true re-applies the chosen default items.
@@ -761,7 +773,7 @@ namespace MDSQCT.Views
                 {
                     return;
                 }
-
+                Modules.MDSLoadData.LoadReviewScoresData(ref LstScore, ref ScoreList, ref myReviewAssessment);
 
             }
 
@@ -1144,7 +1156,8 @@ namespace MDSQCT.Views
                 // here because the review call below reuses the same variables.
                 myReviewAssessment.Fiqc_original_rug = snfrug;
                 myReviewAssessment.Fiqc_original_rug_model = origsnfrugmodel;
-                myReviewAssessment.Fiqc_original_adl = sdlscore;
+                // Only the MDS 3.0 grouping gives an ADL score; the 1.x types keep GetADLScore's.
+                if (!string.IsNullOrEmpty(sdlscore)) myReviewAssessment.Fiqc_original_adl = sdlscore;
                 myReviewAssessment.Rug_detail_list_original = ruglist;
 
                 //calculate state review (original) rufs
@@ -1156,7 +1169,7 @@ namespace MDSQCT.Views
                     myReviewAssessment.DictConn, ref sdlscore, ref ruglist);
                 myReviewAssessment.Fiqc_review_rug = snfrug;
                 myReviewAssessment.Fiqc_review_rug_model = revsnfrugmodel;
-                myReviewAssessment.Fiqc_review_adl = sdlscore;
+                if (!string.IsNullOrEmpty(sdlscore)) myReviewAssessment.Fiqc_review_adl = sdlscore;
                 myReviewAssessment.Rug_detail_list_review = ruglist;
 
 
@@ -1242,8 +1255,8 @@ namespace MDSQCT.Views
                             | myReviewAssessment.Pubtype == "MDS30_12" | myReviewAssessment.Pubtype == "SWB30_12")
                 {
                     mds_import.STATE_PDPM_OBRA_CD = myReviewAssessment.Assessment_string_review.Substring(1826, 1);
-                    v_A0310A = myReviewAssessment.Mvars1["A0310A"].origval;
-                    v_A0310B = myReviewAssessment.Mvars1["A0310B"].origval;
+                    v_A0310A = ReviewValue("A0310A");
+                    v_A0310B = ReviewValue("A0310B");
                 }
 
                 if ((myReviewAssessment.Pubtype == "MDS30_9" |
@@ -1600,6 +1613,7 @@ namespace MDSQCT.Views
                     {
                         return;
                     }
+                    MDSLoadData.LoadReviewScoresData(ref LstScore, ref ScoreList, ref myReviewAssessment);
                 }
 
         }//cmbFilter_selectionchanged

@@ -37,6 +37,8 @@ public class MDSReviewTests
         Assert.Equal("0", AgreesWithOriginal("1", "2", "3"));
         Assert.Equal("1", AgreesWithOriginal("1", "", ""));
         Assert.Equal("1", AgreesWithOriginal("", "@", ""));
+        Assert.Equal("1", AgreesWithOriginal("1", "1", ""));
+        Assert.Equal("1", AgreesWithOriginal("", "", ""));
     }
 
     [Fact]

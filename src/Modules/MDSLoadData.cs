@@ -1111,7 +1111,7 @@ namespace MDSQCT.Modules
 
                     if (myRevAssess.Pubtype == "SWB")
                     {
-                        loc = "SELECT start as field_start_position,location, export_order, form_desc, len, master.fieldname, edittype, title, screens, fielddata, fieldvalue, tag FROM " + myRevAssess.DictTable + " INNER JOIN MASTER ON " + myRevAssess.DictTable + ".FIELDNAME = MASTER.FIELDNAME ORDER BY export_order_new;";
+                        loc = "SELECT start as field_start_position,location, export_order, export_order_new, form_desc, len, master.fieldname, edittype, title, screens, fielddata, fieldvalue, tag FROM " + myRevAssess.DictTable + " INNER JOIN MASTER ON " + myRevAssess.DictTable + ".FIELDNAME = MASTER.FIELDNAME ORDER BY export_order_new;";
                     }
                     else
                     {
@@ -1136,6 +1136,9 @@ namespace MDSQCT.Modules
                             // screenset check below compares against.
                             newitem.newid = myRevAssess.Pubtype == "SWB" ? 1 : (int)dr["export_order"];
                             newitem.export_order = (int)dr["export_order"];
+                            // The filter editor lists SWB items by export_order_new and MDS items by
+                            // export_order; GetValidVariables matches item lists on this key.
+                            newitem.itm_mstr_key = dr[myRevAssess.Pubtype == "SWB" ? "export_order_new" : "export_order"].ToString();
                             newitem.length = System.Convert.ToInt32(dr["Len"]);
                             locrec1 += newitem.length;
                             newitem.field_start_position = System.Convert.ToInt32(dr["field_start_position"]);

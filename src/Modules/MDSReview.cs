@@ -1710,8 +1710,7 @@ namespace MDSQCT.Modules
                     }
                     else
                     {
-                        // This branch writes to filter_incfn, not filter_incfr.
-                        if (incfr) { filter_incfn = "D"; }
+                        if (incfr) { filter_incfr = "D"; }
                     }
                 }
                 // An active mismatch filter settles the result on its own: true only when

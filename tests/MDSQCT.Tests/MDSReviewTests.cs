@@ -62,5 +62,6 @@ public class MDSReviewTests
         Assert.True(Shown("B0100", "", false, "EXCLUDE;A;", false));
         Assert.False(Shown("A0100", "INCLUDE;2;", true, "", false));
         Assert.True(Shown("B0100", "INCLUDE;2;", true, "", false));
+        Assert.True(Shown("A0100", "INCLUDE;1;", true, "INCLUDE;B;", true));
     }
 }

@@ -71,7 +71,9 @@ namespace MDSQCT.Modules
                     }
                     else if (bcontinue)
                     {
-                        thisExchangeFile.Xmlset = thisExchangeFile.Xmlset + thisExchangeFile.Locdatastring + Environment.NewLine;
+                        // ReadLine also splits the review XML at its "\n" line ends: rejoin with "\n"
+                        // so it comes back as it was written.
+                        thisExchangeFile.Xmlset = thisExchangeFile.Xmlset + thisExchangeFile.Locdatastring + "\n";
                     }
                     else
                     {

@@ -193,7 +193,7 @@ namespace MDSQCT.Modules
                         return loc_id;
                     }
                     locrefdate = Share.DateFormat(locrefdate);
-                    locwhere = " fu_patient_id = '" + SqlEscape(locResID) + "' AND asmt_primary_reason = " + Share.NullCheck(locAA8a.Trim()) + " AND asmt_secondary_reason = " + Share.NullCheck(locaa8b.Trim()) + " AND asmt_reference_date = " + Share.NullCheck(locrefdate.Trim());
+                    locwhere = " fu_patient_id = '" + SqlEscape(locResID) + "' AND asmt_primary_reason " + Share.NullSearch(locAA8a.Trim()) + " AND asmt_secondary_reason " + Share.NullSearch(locaa8b.Trim()) + " AND asmt_reference_date = " + Share.NullCheck(locrefdate.Trim());
                     if (loctype.Length == 3)
                     {
                         locwhere = locwhere + "AND mid(asmt_string,11,3) = " + Share.NullCheck(loctype.Trim()) + " ";
@@ -216,7 +216,7 @@ namespace MDSQCT.Modules
                         }
                     }
                     locrefdater = Share.DateFormat(locrefdater);
-                    locwhere = " fu_patient_id = '" + SqlEscape(locResID) + "' AND asmt_primary_reason = " + Share.NullCheck(locAA8a.Trim()) + " AND asmt_secondary_reason = " + Share.NullCheck(locaa8b.Trim()) + " AND asmt_reference_date = " + Share.NullCheck(locrefdater.Trim());
+                    locwhere = " fu_patient_id = '" + SqlEscape(locResID) + "' AND asmt_primary_reason " + Share.NullSearch(locAA8a.Trim()) + " AND asmt_secondary_reason " + Share.NullSearch(locaa8b.Trim()) + " AND asmt_reference_date = " + Share.NullCheck(locrefdater.Trim());
                     if (loctype.Length == 3)
                     {
                         locwhere = locwhere + "AND mid(asmt_string,11,3) = " + Share.NullCheck(loctype.Trim()) + " ";
@@ -301,7 +301,7 @@ namespace MDSQCT.Modules
                             return loc_id;
                         }
                         locrefdate = Share.DateFormat(locrefdate);
-                        locwhere = " fu_patient_id = '" + SqlEscape(locResID) + "' AND asmt_primary_reason = " + Share.NullCheck(locAA8a.Trim()) + " AND asmt_secondary_reason = " + Share.NullCheck(locaa8b.Trim()) + " AND asmt_reference_date = " + Share.NullCheck(locrefdate.Trim());
+                        locwhere = " fu_patient_id = '" + SqlEscape(locResID) + "' AND asmt_primary_reason " + Share.NullSearch(locAA8a.Trim()) + " AND asmt_secondary_reason " + Share.NullSearch(locaa8b.Trim()) + " AND asmt_reference_date = " + Share.NullCheck(locrefdate.Trim());
                         refdate = locrefdate;
                         break;
                     case "06":
@@ -313,7 +313,7 @@ namespace MDSQCT.Modules
                             return loc_id;
                         }
                         locrefday = Share.DateFormat(locrefday);
-                        locwhere = " fu_patient_id = '" + SqlEscape(locResID) + "' AND asmt_primary_reason = " + Share.NullCheck(locAA8a.Trim()) + " AND asmt_secondary_reason = " + Share.NullCheck(locaa8b.Trim()) + " AND asmt_reference_date = " + Share.NullCheck(locrefday.Trim());
+                        locwhere = " fu_patient_id = '" + SqlEscape(locResID) + "' AND asmt_primary_reason " + Share.NullSearch(locAA8a.Trim()) + " AND asmt_secondary_reason " + Share.NullSearch(locaa8b.Trim()) + " AND asmt_reference_date = " + Share.NullCheck(locrefday.Trim());
                         refdate = locrefday;
                         break;
                     case "09":
@@ -323,7 +323,7 @@ namespace MDSQCT.Modules
                             return loc_id;
                         }
                         locrefdaypps = Share.DateFormat(locrefdaypps);
-                        locwhere = " fu_patient_id = '" + SqlEscape(locResID) + "' AND asmt_primary_reason = " + Share.NullCheck(locAA8a.Trim()) + " AND asmt_secondary_reason = " + Share.NullCheck(locaa8b.Trim()) + " AND asmt_reference_date = " + Share.NullCheck(locrefdaypps.Trim());
+                        locwhere = " fu_patient_id = '" + SqlEscape(locResID) + "' AND asmt_primary_reason " + Share.NullSearch(locAA8a.Trim()) + " AND asmt_secondary_reason " + Share.NullSearch(locaa8b.Trim()) + " AND asmt_reference_date = " + Share.NullCheck(locrefdaypps.Trim());
                         refdate = locrefdaypps;
                         break;
 
@@ -390,7 +390,7 @@ namespace MDSQCT.Modules
                             return loc_id;
                         }
                         locrefdate = Share.DateFormat(locrefdate);
-                        locwhere = " fu_patient_id = '" + SqlEscape(locResID) + "' AND asmt_primary_reason = " + Share.NullCheck(locAA8a.Trim()) + " AND asmt_secondary_reason = " + Share.NullCheck(locaa8b.Trim()) + " AND asmt_reference_date = " + Share.NullCheck(locrefdate.Trim());
+                        locwhere = " fu_patient_id = '" + SqlEscape(locResID) + "' AND asmt_primary_reason " + Share.NullSearch(locAA8a.Trim()) + " AND asmt_secondary_reason " + Share.NullSearch(locaa8b.Trim()) + " AND asmt_reference_date = " + Share.NullCheck(locrefdate.Trim());
                         refdate = locrefdate;
                         break;
                     case "06":
@@ -401,7 +401,7 @@ namespace MDSQCT.Modules
                             return loc_id;
                         }
                         locrefday = Share.DateFormat(locrefday);
-                        locwhere = " fu_patient_id = '" + SqlEscape(locResID) + "' AND asmt_primary_reason = " + Share.NullCheck(locAA8a.Trim()) + " AND asmt_secondary_reason = " + Share.NullCheck(locaa8b.Trim()) + " AND asmt_reference_date = " + Share.NullCheck(locrefday.Trim());
+                        locwhere = " fu_patient_id = '" + SqlEscape(locResID) + "' AND asmt_primary_reason " + Share.NullSearch(locAA8a.Trim()) + " AND asmt_secondary_reason " + Share.NullSearch(locaa8b.Trim()) + " AND asmt_reference_date = " + Share.NullCheck(locrefday.Trim());
                         refdate = locrefday;
                         break;
                     case "09":
@@ -411,7 +411,7 @@ namespace MDSQCT.Modules
                             return loc_id;
                         }
                         locrefdaypps = Share.DateFormat(locrefdaypps);
-                        locwhere = " fu_patient_id = '" + SqlEscape(locResID) + "' AND asmt_primary_reason = " + Share.NullCheck(locAA8a.Trim()) + " AND asmt_secondary_reason = " + Share.NullCheck(locaa8b.Trim()) + " AND asmt_reference_date = " + Share.NullCheck(locrefdaypps.Trim());
+                        locwhere = " fu_patient_id = '" + SqlEscape(locResID) + "' AND asmt_primary_reason " + Share.NullSearch(locAA8a.Trim()) + " AND asmt_secondary_reason " + Share.NullSearch(locaa8b.Trim()) + " AND asmt_reference_date = " + Share.NullCheck(locrefdaypps.Trim());
                         refdate = locrefdaypps;
                         break;
 

@@ -498,19 +498,9 @@ namespace MDSQCT.Modules
                         myRptHTML += "<td style='text-align: left; vertical-align: top; font-size: " + myfontsize.ToString() + "%;'>" + HTMLDataCheck(myReportAssess.Mvars1[mykey].report_orig_value) + "</td>\n";
                         myRptHTML += "<td style='text-align: left; vertical-align: top; font-size: " + myfontsize.ToString() + "%;'>&nbsp;&nbsp;&nbsp;" + HTMLDataCheck(myReportAssess.Mvars1[mykey].report_review_value) + "</td>\n";
                         myRptHTML += "<td style='text-align: left; vertical-align: top; font-size: " + myfontsize.ToString() + "%;'>" + HTMLDataCheck(myReportAssess.Mvars1[mykey].report_match) + "</td>\n";
-                        // A non-empty report_reason is used as a key into Reason_collection, and
-                        // its golookup text is shown. A key that is missing throws, which is
-                        // caught below and produces an empty report. An empty reason is passed
-                        // straight through and renders as a blank cell.
-                        if (!(string.IsNullOrEmpty(myReportAssess.Mvars1[mykey].report_reason)))
-                        {
-                            myRptHTML += "<td style='text-align: left; vertical-align: top; font-size: " + myfontsize.ToString() + "%;'>" + HTMLDataCheck(myReportAssess.Reason_collection[myReportAssess.Mvars1[mykey].report_reason].golookup) + "</td>\n";
-                            Debug.Print("this is a test.");
-                        }
-                        else
-                        {
-                            myRptHTML += "<td style='text-align: left; vertical-align: top; font-size: " + myfontsize.ToString() + "%;'>" + HTMLDataCheck(myReportAssess.Mvars1[mykey].report_reason) + "</td>\n";
-                        }
+                        // report_reason already holds the reason's description
+                        // (LoadReportReviewCollection looks it up), or is empty.
+                        myRptHTML += "<td style='text-align: left; vertical-align: top; font-size: " + myfontsize.ToString() + "%;'>" + HTMLDataCheck(myReportAssess.Mvars1[mykey].report_reason) + "</td>\n";
                         myRptHTML += "<td style='text-align: left; vertical-align: top; font-size: " + myfontsize.ToString() + "%;'>" + HTMLDataCheck(myReportAssess.Mvars1[mykey].notes) + "</td>\n";
                         myRptHTML += "</tr>\n";
 
@@ -695,8 +685,7 @@ namespace MDSQCT.Modules
                         myRptHTML = myRptHTML + myReportAssess.Mvars1[mykey].report_orig_value + thedelimiter;
                         myRptHTML = myRptHTML + myReportAssess.Mvars1[mykey].report_review_value + thedelimiter;
                         myRptHTML = myRptHTML + myReportAssess.Mvars1[mykey].report_match + thedelimiter;
-                        // The raw reason key is written here, not its Reason_collection lookup
-                        // text as in the HTML report, so this path cannot fail on an unknown key.
+                        // The reason's description, as in the HTML report.
                         myRptHTML = myRptHTML + myReportAssess.Mvars1[mykey].report_reason + thedelimiter;
                         myRptHTML = myRptHTML + myReportAssess.Mvars1[mykey].notes + thedelimiter;
                         myRptHTML += thenewline;

@@ -113,9 +113,9 @@ public partial class ReportBrowser : Window
     private void Mnu_ExRtf_Click(object sender, RoutedEventArgs e)
     {
         if (PubReport == "ASSESS")
-            MDSReports.RunAssessmentReport(ref myReportAssess, PubReportOptionsPath, "RTF", PubAssessfile, PubHTML);
+            MDSReports.RunAssessmentReport(ref myReportAssess, PubReportOptionsPath, "RTF", PubAssessfile, MDSReports.RunAssessmentReportExport(ref myReportAssess, "RTF"));
         else
-            MDSReports.RunReviewReport(ref myReportAssess, PubReportOptionsPath, "RTF", PubAssessfile, PubHTML);
+            MDSReports.RunReviewReport(ref myReportAssess, PubReportOptionsPath, "RTF", PubAssessfile, MDSReports.RunReviewReportExport(ref myReportAssess, "RTF"));
         WbReportView.Focus();
     }
 

@@ -480,7 +480,7 @@ namespace MDSQCT.Views
             // configured path must already exist, or the report stops here.
             if (MyReviewGlobals.PubReportPath == string.Empty)
             {
-                tmpfiletodisplay = System.Environment.CurrentDirectory.ToString() + @"\reports\" + tmpfile;
+                tmpfiletodisplay = System.Environment.CurrentDirectory.ToString() + @"\reports\";
             }
             else
             {

@@ -1450,28 +1450,6 @@ namespace MDSQCT.Modules
         }
 
         /// <summary>
-        /// The same as BuildMatchAll for one key. An unknown key throws to the caller.
-        /// </summary>
-        public static void BuildMatchOne(ref Review myRevAssess, string newid, bool singleadjudicate, bool reviewmarkcomplete)
-        {
-            string matchstr = "";
-            string denomstr = "";
-            string matchcodstr = "";
-            string matchstradjudorig = "";
-            string matchcodstradjudorig = "";
-            string matchstradjudreab = "";
-            string matchcodstradjudreab = "";
-            string mkey = "";
-            mkey = newid;
-            var res1 = BuildMatch(myRevAssess.Mvars1[mkey].edittype, myRevAssess.Mvars1[mkey].origval, "", ref matchstr, ref denomstr, ref matchcodstr, myRevAssess.Mvars1[mkey].ajudval, ref matchstradjudorig, ref matchcodstradjudorig, ref matchstradjudreab, ref matchcodstradjudreab, myRevAssess.Mvars1[mkey].reason, singleadjudicate, reviewmarkcomplete);
-            myRevAssess.Mvars1[mkey].denomcnt = Int32.Parse(denomstr);
-            myRevAssess.Mvars1[mkey].matchcnt = Int32.Parse(matchstr);
-            myRevAssess.Mvars1[mkey].matchcod = matchcodstr;
-            myRevAssess.Mvars1[mkey].matchcntadjudorig = Int32.Parse(matchstradjudorig);
-            myRevAssess.Mvars1[mkey].matchcodadjudorig = matchcodstradjudorig;
-        }
-
-        /// <summary>
         /// Compares one item's original, second-abstractor and adjudicated values and returns the
         /// per-item tallies as digit strings ("0", "1" or "2") through the ref parameters. The
         /// callers feed those strings straight into Int32.Parse. The return value only reports

@@ -53,9 +53,7 @@ namespace MDSQCT.Modules
 
             string myscreen = string.Empty;
 
-            // Integer division runs before the multiply, so the percentage moves in steps of 100.
-            // A size of 8 to 15 gives 100, and 16 to 23 gives 200. A size below 8 gives 0.
-            int myfontsize = (myReportAssess.PubFontSize / 8) * 100;
+            int myfontsize = myReportAssess.PubFontSize * 100 / 8;
 
             try
             {
@@ -178,7 +176,7 @@ namespace MDSQCT.Modules
             string thedelimiter = "\t";
             string thenewline = "\n";
 
-            int myfontsize = (myReportAssess.PubFontSize / 8) * 100;
+            int myfontsize = myReportAssess.PubFontSize * 100 / 8;
 
             if (outputtype == "XLSX")
             {
@@ -399,7 +397,7 @@ namespace MDSQCT.Modules
             string myRptHTML = string.Empty;
             string myscreen = string.Empty;
 
-            int myfontsize = (myReportAssess.PubFontSize / 8) * 100;
+            int myfontsize = myReportAssess.PubFontSize * 100 / 8;
 
             try
             {
@@ -627,7 +625,7 @@ namespace MDSQCT.Modules
             string thedelimiter = "\t";
             string thenewline = "\n";
 
-            int myfontsize = (myReportAssess.PubFontSize / 8) * 100;
+            int myfontsize = myReportAssess.PubFontSize * 100 / 8;
 
             if (outputtype == "XLSX")
             {

@@ -1633,6 +1633,10 @@ namespace MDSQCT.Modules
                             {
                                 locjudgmentlook = "- UTD";
                             }
+                            else if (locorigjdval == "@")
+                            {
+                                locjudgmentlook = "BLANK";
+                            }
                             else
                             {
                                 locjudgmentlook = string.Empty;
@@ -1976,11 +1980,11 @@ namespace MDSQCT.Modules
                     //After loop -- Load to collection
                     try
                     {
-                        // An unknown variable name throws KeyNotFoundException here. The empty
-                        // catch below skips the whole entry, including its note, and the loop
-                        // moves on.
-                        myRevAssess.Mvars1[column1var].ajudval = column1answer;
-                        myRevAssess.Mvars1[column1var].reason = column1reason; ;
+                        // The item is looked up by its upper-cased name, as the item table is
+                        // keyed. An unknown name throws KeyNotFoundException here; the empty
+                        // catch below skips the whole entry, including its note.
+                        myRevAssess.Mvars1[column1var.Trim().ToUpper()].ajudval = column1answer;
+                        myRevAssess.Mvars1[column1var.Trim().ToUpper()].reason = column1reason; ;
 
                         if (string.IsNullOrEmpty(column1reason) == false)
                         {
@@ -2000,7 +2004,7 @@ namespace MDSQCT.Modules
                         // An empty note never overwrites a note already held for the variable.
                         if (locxmlitem != string.Empty)
                         {
-                            myRevAssess.Mvars1[column1var].notes = locxmlitem;
+                            myRevAssess.Mvars1[column1var.Trim().ToUpper()].notes = locxmlitem;
                         }
                     }
                     catch
@@ -2582,7 +2586,7 @@ namespace MDSQCT.Modules
                                 }
                                 else if (loc_edittype == 7)
                                 {
-                                    if (locorigjdval == "-" || locorigjdval == "^" || locorigjdval == "--------")
+                                    if (locorigjdval == "-" || locorigjdval == "^" || locorigjdval == "99")
                                     {
                                         locjudgmentlook = GetItemLookup(myRevAssess, locvariableitem, locorigjdval);
                                     }

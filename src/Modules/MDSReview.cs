@@ -1571,16 +1571,15 @@ namespace MDSQCT.Modules
                         }
                         if (origadjud_match_base) { matchadjudorig = "1"; }
                         // The adjudicated-versus-original tolerance check works like the one
-                        // above. Equality here sets locmatch rather than matchadjudorig, so the
-                        // adjudicated counter itself depends only on origadjud_match_base.
+                        // above: numeric equality sets matchadjudorig.
                         if (matchadjudorig != "1" && locorigval + string.Empty != string.Empty && adjudval + string.Empty != string.Empty)
                         {
                             if (int.TryParse(locorigval.Trim(), out int locorignum) && int.TryParse(adjudval.Trim(), out int locadjudnum))
                             {
                                 // For example, an original of 200 puts adjudicated values from 190
                                 // to 210 in the band, giving matchcodadjudorig "2".
-                                if (locorignum == locadjudnum) { locmatch = "1"; }
-                                if (locmatch == "1") { matchcodadjudorig = "1"; }
+                                if (locorignum == locadjudnum) { matchadjudorig = "1"; }
+                                if (matchadjudorig == "1") { matchcodadjudorig = "1"; }
                                 if (locadjudnum >= (locorignum - (0.05 * locorignum)) && locadjudnum <= (locorignum + (0.05 * locorignum))) { matchcodadjudorig = "2"; }
                             }
                         }
@@ -2095,9 +2094,9 @@ namespace MDSQCT.Modules
                                 value_to_use_collection = " " + value_to_use_collection;
                             }
                         }
-                        // The padding count uses the trimmed length, so the leading space added
-                        // above is not counted against the field width.
-                        value_to_use_collection = (value_to_use_collection + new string('^', fldlen - value_to_use_collection.Trim().Length));
+                        // The padding count includes the leading space added above, so the
+                        // field is fldlen wide.
+                        value_to_use_collection = (value_to_use_collection + new string('^', fldlen - value_to_use_collection.Length));
                     }
                     else
                     {

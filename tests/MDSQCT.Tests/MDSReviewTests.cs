@@ -23,10 +23,10 @@ public class MDSReviewTests
     }
 
     /// <summary>The reviewer's agreement with the original, as the review list scores it (single reviewer, marked complete).</summary>
-    private static string AgreesWithOriginal(string original, string reviewed, string reason)
+    private static string AgreesWithOriginal(string original, string reviewed, string reason, int editType = 1)
     {
         string match = "", denominator = "", matchCode = "", adjudOrig = "", adjudOrigCode = "", adjudReab = "", adjudReabCode = "";
-        Assert.True(MDSReview.BuildMatch(1, original, "", ref match, ref denominator, ref matchCode, reviewed, ref adjudOrig, ref adjudOrigCode, ref adjudReab, ref adjudReabCode, reason, true, true));
+        Assert.True(MDSReview.BuildMatch(editType, original, "", ref match, ref denominator, ref matchCode, reviewed, ref adjudOrig, ref adjudOrigCode, ref adjudReab, ref adjudReabCode, reason, true, true));
         Assert.Equal("1", denominator);
         return adjudOrig;
     }
@@ -39,6 +39,7 @@ public class MDSReviewTests
         Assert.Equal("1", AgreesWithOriginal("", "@", ""));
         Assert.Equal("1", AgreesWithOriginal("1", "1", ""));
         Assert.Equal("1", AgreesWithOriginal("", "", ""));
+        Assert.Equal("1", AgreesWithOriginal("0120", "120", "", 7));
     }
 
     [Fact]

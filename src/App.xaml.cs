@@ -80,9 +80,8 @@ namespace MDSQCT
                             // Marks the user as logged on; cleared again when the main screen closes.
                             MDSSaveData.FreezeClearUser(myGlobals.QCDataConn, "F", myGlobals.PubUserid);
 
-                            //The Login screen was successful, so the Main program may be displayed and used.
-
-                            MainMDSQCT.Visibility = Visibility.Visible;
+                            //The Login screen was successful, so the Main program may be displayed and used:
+                            // ShowDialog below makes it visible, and throws on a window already shown.
 
                             // The user and globals are assigned before LoadMain so they are in
                             // place when it runs.

@@ -33,7 +33,7 @@ namespace MDSQCT.DataModel
         public StringBuilder GetSplashScreenLanguage()
         {
             StringBuilder sb = new StringBuilder();
-
+            mdsglobals.InitializeGlobals();
             string strversion = mdsglobals.PubVersion;
             // Two line breaks, so each sentence stands as its own paragraph.
             string strNewLine = System.Environment.NewLine + System.Environment.NewLine;

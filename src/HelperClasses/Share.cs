@@ -290,7 +290,7 @@ namespace MDSQCT.HelperClasses
             locfilname = locfilname.Replace("/", " ");
             locfilname = locfilname.Replace("\\", " ");
             locfilname = locfilname.Replace("'", " ");
-            locfilname = locfilname.Replace("\"" + "\"", " ");
+            locfilname = locfilname.Replace("\"", " ");
             locfilname = locfilname.Replace("*", " ");
             locfilname = locfilname.Replace("[", " ");
             locfilname = locfilname.Replace("]", " ");

@@ -12,7 +12,7 @@ namespace MDSQCT.Modules
             try
             {
                 DataModel.ExchangeFileItem thisExchangeFile = new DataModel.ExchangeFileItem();
-                StreamReader myFile = new StreamReader(filename);
+                using StreamReader myFile = new StreamReader(filename);
                 int lfilecnt = 0;
                 bool bcontinue = false;
                 bool ret = false;
@@ -39,7 +39,7 @@ namespace MDSQCT.Modules
                             HelperClasses.Share.ShowMessageBox("Exchange complete. There were no assessments processed.", "Exchange File", MessageBoxButton.OK, MessageBoxImage.Error);
                             first_import_hic = this_hic;
                             first_import_lastnameinc = this_lastname;
-                            myFile = null;
+                            myFile.Close();
                             return false;
                         }
                     }
@@ -65,7 +65,7 @@ namespace MDSQCT.Modules
                             HelperClasses.Share.ShowMessageBox("Exchange Import stopped.", "Exchange Import Stopped", MessageBoxButton.OK, MessageBoxImage.Error);
                             first_import_hic = this_hic;
                             first_import_lastnameinc = this_lastname;
-                            myFile = null;
+                            myFile.Close();
                             return false;
                         }
                     }
@@ -98,7 +98,7 @@ namespace MDSQCT.Modules
                     first_import_lastnameinc = thisExchangeFile.First_import_lastname.Trim();
                 }
 
-                myFile = null;
+                myFile.Close();
                 return true;
             }
             catch (Exception ex)
@@ -423,6 +423,7 @@ namespace MDSQCT.Modules
                         if (!MDSSaveData.AddAssessmentXRef(locconnection, inExItem.Fu_assessment_id, inExItem.Fu_mr_id))
                         {
                             lmrid = "ERROR";
+                            return bcancel;
                         }
 
                         bcancel = true;
@@ -525,8 +526,9 @@ namespace MDSQCT.Modules
                 bcancel = true;
                 return bcancel;
             }
-            catch
+            catch (Exception ex)
             {
+                HelperClasses.Share.ShowMessageBox("Could not import table " + inExItem.Tablename + ": " + ex.Message, "Exchange Import", MessageBoxButton.OK, MessageBoxImage.Error);
                 return bcancel;
             }
         }

@@ -36,7 +36,7 @@ namespace MDSQCT.Modules
 
                 // Any exception thrown while opening or reading is caught at the end of the
                 // method, reported with the file name, and turned into a false result.
-                System.IO.StreamReader myFile = new System.IO.StreamReader(ImportFilename);
+                using System.IO.StreamReader myFile = new System.IO.StreamReader(ImportFilename);
                 importhic = "";
                 importlastname = "";
                 // Every line is read before any check. After the last line ReadLine returns null;

@@ -73,6 +73,7 @@ namespace MDSQCT.Modules
                         }
                     }
                     myReader.Close();
+                    boolRet = true;
                 }
                 catch (Exception myException)
                 {

@@ -606,6 +606,7 @@ namespace MDSQCT.Modules
             catch (Exception ex)
             {
                 loc_id = "ERROR" + ex.Message;
+                Share.ShowMessageBox("Cannot read icd9 data:" + ex.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
             }
             return retval;
         }
@@ -635,6 +636,7 @@ namespace MDSQCT.Modules
             catch (Exception ex)
             {
                 loc_id = "ERROR" + ex.Message;
+                Share.ShowMessageBox("Cannot read icd10 data:" + ex.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
             }
             return retval;
         }

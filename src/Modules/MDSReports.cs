@@ -195,14 +195,14 @@ namespace MDSQCT.Modules
                 // thenewline holds.
                 myRptHTML = "Assessment Data Report\n\n";
 
-                myRptHTML = myRptHTML + "Assessment:  " + HTMLDataCheck(myReportAssess.Pubtype) + thenewline;
-                myRptHTML = myRptHTML + "Type:  " + HTMLDataCheck(myReportAssess.Pubassessment) + thenewline;
-                myRptHTML = myRptHTML + "HIC:  " + HTMLDataCheck(myReportAssess.Pubhic) + thenewline;
+                myRptHTML = myRptHTML + "Assessment:  " + myReportAssess.Pubtype + thenewline;
+                myRptHTML = myRptHTML + "Type:  " + myReportAssess.Pubassessment + thenewline;
+                myRptHTML = myRptHTML + "HIC:  " + myReportAssess.Pubhic + thenewline;
                 myRptHTML += "\n\n";
 
-                myRptHTML = myRptHTML + "Version: " + HTMLDataCheck(myReportAssess.Pubversion) + thenewline;
-                myRptHTML = myRptHTML + "Status:" + HTMLDataCheck(myReportAssess.Pubstatus) + thenewline;
-                myRptHTML = myRptHTML + "Last Name:  " + HTMLDataCheck(myReportAssess.Pubname) + thenewline;
+                myRptHTML = myRptHTML + "Version: " + myReportAssess.Pubversion + thenewline;
+                myRptHTML = myRptHTML + "Status:" + myReportAssess.Pubstatus + thenewline;
+                myRptHTML = myRptHTML + "Last Name:  " + myReportAssess.Pubname + thenewline;
                 myRptHTML += "\n\n";
 
                 string mykey = "";
@@ -437,10 +437,9 @@ namespace MDSQCT.Modules
                 myRptHTML += "<tr>\n";
                 myRptHTML += "<td style='text-align: left; vertical-align: top; font-size: " + myfontsize.ToString() + "%;'><b>Original ADL:</b></td><td style='text-align: left; vertical-align: top; font-size: " + myfontsize.ToString() + "%;'>" + HTMLDataCheck(myReportAssess.Fiqc_original_adl) + "</td>\n";
                 myRptHTML += "<td style='text-align: left; vertical-align: top; font-size: " + myfontsize.ToString() + "%;'><b>Review ADL:</b></td><td style='text-align: left; vertical-align: top; font-size: " + myfontsize.ToString() + "%;'>" + HTMLDataCheck(myReportAssess.Fiqc_review_adl) + "</td>\n";
-                // With no match score the cell shows N/A. Otherwise it shows the denominator, a
-                // slash, then the score, in that order. For example, a denominator of 40 and a
-                // score of 37 give "40/37".
-                myRptHTML += "<td style='text-align: left; vertical-align: top; font-size: " + myfontsize.ToString() + "%;'><b>Match Score:</b></td><td style='text-align: left; vertical-align: top; font-size: " + myfontsize.ToString() + "%;'>" + HTMLDataCheck(string.IsNullOrWhiteSpace(myReportAssess.MatchScore) ? "N/A" : (myReportAssess.Denominator.ToString() + '/' + myReportAssess.MatchScore)) + "</td>\n";
+                // With no match score the cell shows N/A. Otherwise it shows the score, a slash,
+                // then the denominator: a score of 37 out of 40 gives "37/40".
+                myRptHTML += "<td style='text-align: left; vertical-align: top; font-size: " + myfontsize.ToString() + "%;'><b>Match Score:</b></td><td style='text-align: left; vertical-align: top; font-size: " + myfontsize.ToString() + "%;'>" + HTMLDataCheck(string.IsNullOrWhiteSpace(myReportAssess.MatchScore) ? "N/A" : (myReportAssess.MatchScore + '/' + myReportAssess.Denominator.ToString())) + "</td>\n";
                 myRptHTML += "</tr>\n";
 
                 myRptHTML += "</tbody>\n";
@@ -642,14 +641,14 @@ namespace MDSQCT.Modules
             {
                 myRptHTML = "Review Data Report\n\n";
 
-                myRptHTML = myRptHTML + "Assessment:  " + HTMLDataCheck(myReportAssess.Pubtype) + thenewline;
-                myRptHTML = myRptHTML + "Type:  " + HTMLDataCheck(myReportAssess.Pubassessment) + thenewline;
-                myRptHTML = myRptHTML + "HIC:  " + HTMLDataCheck(myReportAssess.Pubhic) + thenewline;
+                myRptHTML = myRptHTML + "Assessment:  " + myReportAssess.Pubtype + thenewline;
+                myRptHTML = myRptHTML + "Type:  " + myReportAssess.Pubassessment + thenewline;
+                myRptHTML = myRptHTML + "HIC:  " + myReportAssess.Pubhic + thenewline;
                 myRptHTML += "\n\n";
 
-                myRptHTML = myRptHTML + "Version: " + HTMLDataCheck(myReportAssess.Pubversion) + thenewline;
-                myRptHTML = myRptHTML + "Status:" + HTMLDataCheck(myReportAssess.Pubstatus) + thenewline;
-                myRptHTML = myRptHTML + "Last Name:  " + HTMLDataCheck(myReportAssess.Pubname) + thenewline;
+                myRptHTML = myRptHTML + "Version: " + myReportAssess.Pubversion + thenewline;
+                myRptHTML = myRptHTML + "Status:" + myReportAssess.Pubstatus + thenewline;
+                myRptHTML = myRptHTML + "Last Name:  " + myReportAssess.Pubname + thenewline;
                 myRptHTML += "\n\n";
 
                 string mykey = "";

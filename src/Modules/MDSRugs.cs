@@ -427,6 +427,7 @@ namespace MDSQCT.Modules
                         string errmessage1 = except1.Message;
                         rug_value = "ERROR";
                         adl_score = "ERROR";
+                        return false;
                     }
                 }
                 //assign various out variables
@@ -606,10 +607,10 @@ namespace MDSQCT.Modules
                 // with CMI set C01. An ARD before 10/01/2009 uses model 53 with C03, and any later
                 // ARD uses model 53 with C05. An ARD that is missing or cannot be parsed is
                 // treated as the latest period (53, C05).
-                if (DateTime.TryParse(ardvalue, out ard))
+                if (DateTime.TryParse(ardvalue, r_culture, DateTimeStyles.None, out ard))
                 {
-                    // TryParse uses the current culture, but ParseExact expects MM/dd/yyyy under
-                    // en-US. An ARD that passes TryParse but is not in that exact form throws
+                    // TryParse uses en-US like ParseExact, which expects MM/dd/yyyy. An ARD that
+                    // passes TryParse but is not in that exact form throws
                     // here, and the outer catch reports the failure.
                     if (DateTime.ParseExact(ardvalue + string.Empty, "MM/dd/yyyy", r_culture) <= DateTime.ParseExact("12/31/2005", "MM/dd/yyyy", r_culture))
                     {
@@ -705,7 +706,7 @@ namespace MDSQCT.Modules
                     //fetch cmi values
                     if (!MDSReadData.GetCMIData(glob_c, dictconn, ref cmi_set, ref cmisetname, ref cmisetcode))
                     {
-                        return retval;
+                        return false;
                     }
                     else
                     {
@@ -825,7 +826,7 @@ namespace MDSQCT.Modules
                     //fetch cmi values
                     if (!MDSReadData.GetCMIData(glob_c1, dictconn, ref cmi_set, ref cmisetname, ref cmisetcode))
                     {
-                        return retval;
+                        return false;
                     }
                     else
                     {
@@ -996,7 +997,7 @@ namespace MDSQCT.Modules
                 ardvalue = GetARD("MDS", sStringin);
                 // An ARD that is missing or cannot be parsed falls back to the newest sets: C05
                 // when rural_urban is "A01", and C06 for any other value.
-                if (string.IsNullOrEmpty(ardvalue) || !DateTime.TryParse(ardvalue, out ard))
+                if (string.IsNullOrEmpty(ardvalue) || !DateTime.TryParse(ardvalue, r_culture, DateTimeStyles.None, out ard))
                 {
                     if (rural_urban == "A01")
                     {
@@ -1140,7 +1141,7 @@ namespace MDSQCT.Modules
                     //fetch cmi values
                     if (!MDSReadData.GetCMIData(glob_c, dictconn, ref cmi_set, ref cmisetname, ref cmisetcode))
                     {
-                        return retval;
+                        return false;
                     }
                     else
                     {
@@ -1248,7 +1249,7 @@ namespace MDSQCT.Modules
                     //fetch cmi values
                     if (!MDSReadData.GetCMIData(glob_c, dictconn, ref cmi_set, ref cmisetname, ref cmisetcode))
                     {
-                        return retval;
+                        return false;
                     }
                     else
                     {

@@ -35,7 +35,7 @@ namespace MDSQCT.Modules
                 {
                     loc_sql = "UPDATE users set isinuse=Null where userid " + Share.NullSearch(userid) + " ";
                 }
-                if (MDSTransactions.TransactionExecute(locconnection, loc_sql, loc_errmsg))
+                if (MDSTransactions.TransactionExecute(locconnection, loc_sql, ref loc_errmsg))
                 {
                     local = true;
                 }
@@ -111,7 +111,7 @@ namespace MDSQCT.Modules
                 // Once the patient row is gone, that subquery would no longer match its stays.
                 string locsql = @"DELETE FROM STAY
                              WHERE fu_patient_id IN (select fu_patient_id from PATIENT where last_name " + Share.NullSearch(theResident.Last_name) + " and first_name " + Share.NullSearch(theResident.First_name) + " and medicare_num " + Share.NullSearch(theResident.Medicare_num) + " and dob " + Share.NullSearch(theResident.Dob) + ")";
-                if (!MDSTransactions.TransactionExecute(locconnection, locsql, locerrmsg))
+                if (!MDSTransactions.TransactionExecute(locconnection, locsql, ref locerrmsg))
                 {
 
                     Share.ShowMessageBox("Could not delete stay record(s) for selected resident. " + locerrmsg, "DeleteResident Error", MessageBoxButton.OK, MessageBoxImage.Error);
@@ -120,7 +120,7 @@ namespace MDSQCT.Modules
 
                 locsql = @"DELETE FROM PATIENT
                              WHERE last_name " + Share.NullSearch(theResident.Last_name) + " and first_name " + Share.NullSearch(theResident.First_name) + " and medicare_num " + Share.NullSearch(theResident.Medicare_num) + " and dob " + Share.NullSearch(theResident.Dob) + "";
-                if (!MDSTransactions.TransactionExecute(locconnection, locsql, locerrmsg))
+                if (!MDSTransactions.TransactionExecute(locconnection, locsql, ref locerrmsg))
                 {
                     Share.ShowMessageBox("Could not delete selected resident. " + locerrmsg, "Delete Resident Error", MessageBoxButton.OK, MessageBoxImage.Error);
                     return false;
@@ -163,7 +163,7 @@ namespace MDSQCT.Modules
                 // in that order, one statement each. The method stops at the first failure,
                 // leaving any later rows in place.
                 string locsql = "DELETE FROM ASSESSMENT WHERE fu_asmt_id='" + SqlText(theAssessment.AssessmentId) + "'";
-                if (!MDSTransactions.TransactionExecute(locconnection, locsql, loc_errmsg))
+                if (!MDSTransactions.TransactionExecute(locconnection, locsql, ref loc_errmsg))
                 {
                     if (!String.IsNullOrWhiteSpace(loc_errmsg))
                     {
@@ -175,7 +175,7 @@ namespace MDSQCT.Modules
                 }
 
                 locsql = "DELETE FROM EXPORT WHERE fu_asmt_id='" + SqlText(theAssessment.AssessmentId) + "'";
-                if (!MDSTransactions.TransactionExecute(locconnection, locsql, loc_errmsg))
+                if (!MDSTransactions.TransactionExecute(locconnection, locsql, ref loc_errmsg))
                 {
                     if (!String.IsNullOrWhiteSpace(loc_errmsg))
                     {
@@ -187,7 +187,7 @@ namespace MDSQCT.Modules
                 }
 
                 locsql = "DELETE FROM STAY_ASMT_XREF WHERE fu_asmt_id='" + SqlText(theAssessment.AssessmentId) + "'";
-                if (!MDSTransactions.TransactionExecute(locconnection, locsql, loc_errmsg))
+                if (!MDSTransactions.TransactionExecute(locconnection, locsql, ref loc_errmsg))
                 {
                     if (!String.IsNullOrWhiteSpace(loc_errmsg))
                     {
@@ -221,7 +221,7 @@ namespace MDSQCT.Modules
                       "'" + SqlText(state_id) + "'," +
                       Share.NullCheck(davefac_id.Trim()) + "," +
                        Share.NullCheck(rugtype) + ")";
-                if (MDSTransactions.TransactionExecute(locconnection, loc_sql, loc_errmsg))
+                if (MDSTransactions.TransactionExecute(locconnection, loc_sql, ref loc_errmsg))
                 {
 
                     return true;
@@ -291,7 +291,7 @@ namespace MDSQCT.Modules
                          Share.NullCheck(locdatastring.Substring(245, 14).Trim()) + ")";    //medicaid
                 }
 
-                if (MDSTransactions.TransactionExecute(locconnection, loc_sql, loc_errmsg))
+                if (MDSTransactions.TransactionExecute(locconnection, loc_sql, ref loc_errmsg))
                 {
 
                     return true;
@@ -326,7 +326,7 @@ namespace MDSQCT.Modules
                 string loc_sql = "INSERT INTO STAY(fu_mr_id,mr_id, fu_facility_id, fu_patient_id) VALUES" +
                      "('" + SqlText(stay_id) + "','" + SqlText(stay_id) + "','" + SqlText(davefac_id) + "','" + SqlText(res_id) + "')";
 
-                if (MDSTransactions.TransactionExecute(locconnection, loc_sql, loc_errmsg))
+                if (MDSTransactions.TransactionExecute(locconnection, loc_sql, ref loc_errmsg))
                 {
                     return true;
 
@@ -391,7 +391,7 @@ namespace MDSQCT.Modules
                          Share.NullCheck("0".Trim()) + ")";
 
                 }
-                if (MDSTransactions.TransactionExecute(locconnection, loc_sql, loc_errmsg))
+                if (MDSTransactions.TransactionExecute(locconnection, loc_sql, ref loc_errmsg))
                 {
                     return true;
 
@@ -422,7 +422,7 @@ namespace MDSQCT.Modules
                 // insert.
                 string loc_sql = "INSERT INTO STAY_ASMT_XREF(fu_asmt_id,fu_mr_id) VALUES('" + SqlText(asmt_id) + "','" + SqlText(stay_id) + "')";
 
-                if (MDSTransactions.TransactionExecute(locconnection, loc_sql, loc_errmsg))
+                if (MDSTransactions.TransactionExecute(locconnection, loc_sql, ref loc_errmsg))
                 {
                     return true;
 
@@ -472,7 +472,7 @@ namespace MDSQCT.Modules
 
                 string locsql = "DELETE FROM USERS WHERE USERID " + Share.NullSearch(userid);
                 string loc_errmsg = "";
-                if (MDSTransactions.TransactionExecute(locconnection, locsql, loc_errmsg))
+                if (MDSTransactions.TransactionExecute(locconnection, locsql, ref loc_errmsg))
                 {
                     return true;
 
@@ -755,7 +755,7 @@ namespace MDSQCT.Modules
                                        Share.NullCheck(inSaveUser.LASTNAME) + ")";
 
 
-                    if (!MDSTransactions.TransactionExecute(locconnection, locsql, loc_errmsg))
+                    if (!MDSTransactions.TransactionExecute(locconnection, locsql, ref loc_errmsg))
                     {
                         Share.ShowMessageBox("Could not Save User " + inSaveUser.UserId + "." + loc_errmsg, "Save User", MessageBoxButton.OK, MessageBoxImage.Error);
                         return false;
@@ -764,7 +764,7 @@ namespace MDSQCT.Modules
                     // The password is written in a second statement after the row exists. If that
                     // statement fails, the user row stays without a password.
                     locsql = "UPDATE USERS SET users.PASSWORD=" + Share.NullCheck(inSaveUser.Password) + " WHERE USERID " + Share.NullSearch(inSaveUser.UserId) + " ";
-                    if (!MDSTransactions.TransactionExecute(locconnection, locsql, loc_errmsg))
+                    if (!MDSTransactions.TransactionExecute(locconnection, locsql, ref loc_errmsg))
                     {
                         Share.ShowMessageBox("Could not Save User " + inSaveUser.UserId + "." + loc_errmsg, "Save User", MessageBoxButton.OK, MessageBoxImage.Error);
                         return false;
@@ -783,7 +783,7 @@ namespace MDSQCT.Modules
                         Share.NullCheck(inSaveUser.FIRSTNAME) + ",LASTNAME = " + Share.NullCheck(inSaveUser.LASTNAME) +
                          ",users.PASSWORD = " + Share.NullCheck(inSaveUser.Password) + " WHERE USERID " + Share.NullSearch(inSaveUser.UserId) + " ";
 
-                    if (!MDSTransactions.TransactionExecute(locconnection, locsql, loc_errmsg))
+                    if (!MDSTransactions.TransactionExecute(locconnection, locsql, ref loc_errmsg))
                     {
                         Share.ShowMessageBox("Could not Save User " + inSaveUser.UserId + "." + loc_errmsg, "Save User", MessageBoxButton.OK, MessageBoxImage.Error);
                         return false;
@@ -901,18 +901,20 @@ namespace MDSQCT.Modules
 
                 }
 
-                if (MDSTransactions.TransactionExecute(myRevAssess.DictDataConn, loc_sql, loc_errmsg))
+                if (MDSTransactions.TransactionExecute(myRevAssess.DictDataConn, loc_sql, ref loc_errmsg))
                 {
                 }
                 else
                 {
-                    // The user is told to shorten notes when the error text contains "complex".
+                    // The user is told to shorten notes when the error text contains "complex", and
+                    // is shown the error otherwise.
                     if (loc_errmsg.Contains("complex"))
                     {
                         Share.ShowMessageBox((myRevAssess.Pubadd_record ? "Could not insert review for assessment" : "Could not update review for assessment ") + myRevAssess.Pubassessment_id + ". You have added too much data to the notes for all of the items. You must reduce the amount of data saved in the notes to save the data.", "Insert Review Record", MessageBoxButton.OK, MessageBoxImage.Error);
                         return false;
                     }
-
+                    Share.ShowMessageBox((myRevAssess.Pubadd_record ? "Could not insert review for assessment" : "Could not update review for assessment ") + myRevAssess.Pubassessment_id + "." + loc_errmsg, "Insert Review Record", MessageBoxButton.OK, MessageBoxImage.Error);
+                    return false;
                 }
 
                 return true;
@@ -971,7 +973,7 @@ namespace MDSQCT.Modules
                 }
 
 
-                if (MDSTransactions.TransactionExecute(myglobals.QCDataConn, loc_sql, loc_errmsg))
+                if (MDSTransactions.TransactionExecute(myglobals.QCDataConn, loc_sql, ref loc_errmsg))
                 {
 
                 }
@@ -1021,7 +1023,7 @@ namespace MDSQCT.Modules
                 locsql = "UPDATE assessment SET screensetname = " + Share.NullCheck(myRevAssess.Pubscreenset) + ", screens=" + Share.NullCheck(myRevAssess.Pubscreens) + ",mdstandu=" + Share.NullCheck(myRevAssess.Pubmdstandu) + ",mdsfacop=" + Share.NullCheck(myRevAssess.Pubmdsfacop) + " WHERE fu_asmt_id='" + SqlText(myRevAssess.Pubassessment_id) + "'";
 
 
-                if (MDSTransactions.TransactionExecute(myRevAssess.DictDataConn, locsql, loc_errmsg))
+                if (MDSTransactions.TransactionExecute(myRevAssess.DictDataConn, locsql, ref loc_errmsg))
                 {
 
                 }
@@ -1205,7 +1207,7 @@ namespace MDSQCT.Modules
 
 
 
-                if (MDSTransactions.TransactionExecute(locconnection, mysql, loc_errmsg))
+                if (MDSTransactions.TransactionExecute(locconnection, mysql, ref loc_errmsg))
                 {
                     return true;
                 }
@@ -1239,7 +1241,7 @@ namespace MDSQCT.Modules
                 // A non-numeric filterid becomes "newid = Null", which matches no row.
                 loc_sql = "DELETE FROM FILTERS WHERE newid = " + SqlNumber(filterid);
 
-                if (MDSTransactions.TransactionExecute(locconn, loc_sql, loc_errmsg))
+                if (MDSTransactions.TransactionExecute(locconn, loc_sql, ref loc_errmsg))
                 {
                     return true;
                 }

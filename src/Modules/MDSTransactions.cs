@@ -45,9 +45,10 @@ namespace MDSQCT.Modules
 
         /// <summary>
         /// Runs a statement that returns no rows, such as an update or insert. Returns true on
-        /// success and false if opening the connection or executing the statement throws.
+        /// success and false, with the error text in locerrormessage, if opening the connection or
+        /// executing the statement throws.
         /// </summary>
-        public static bool TransactionExecute(string theconnect, string theSQL, string locerrormessage)
+        public static bool TransactionExecute(string theconnect, string theSQL, ref string locerrormessage)
         {
             var oLconn = new OleDbConnection();
             var oLda = new OleDbDataAdapter();

@@ -626,11 +626,11 @@ namespace MDSQCT.Modules
 
             if (aa8a == "06")
             {
-                gridtitle += "Rtn not anticip.";
+                gridtitle += "Rtn not anticip., ";
             }
             else if (aa8a == "07")
             {
-                gridtitle += "Rtn anticipated";
+                gridtitle += "Rtn anticipated, ";
             }
 
             if (aa8b == "1")
@@ -684,8 +684,6 @@ namespace MDSQCT.Modules
             {
                 loctitle = gridtitle;
             }
-
-            loctitle = gridtitle;
 
             return loctitle;
         }

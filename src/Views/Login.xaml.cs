@@ -68,7 +68,7 @@ namespace MDSQCT.Views
 
             // Load user info into data structure first
             this.mdsUser.UserId = this.txbUserId.Text.ToString();
-            this.mdsUser.Password = this.pwdb_Password.Password.ToString().ToLower();
+            this.mdsUser.Password = this.pwdb_Password.Password.ToString();
 
             //Check the user/password against the current Access Database
             string strConn;
@@ -94,9 +94,9 @@ namespace MDSQCT.Views
                                 // Test for valid user
                                 myUserId = myReader[0].ToString();
                                 myUserRights = myReader[2].ToString();
-                                myUserPswd = myReader[1].ToString().ToLower();
+                                myUserPswd = myReader[1].ToString();
 
-                                if (myUserPswd == mdsUser.Password.ToString().ToLower())
+                                if (myUserPswd == mdsUser.Password.ToString())
                                 {
                                     mdsUser.UserId = myUserId;
                                     mdsUser.Rights = myUserRights;

@@ -285,7 +285,11 @@ namespace MDSQCT.Views
                                                Environment.NewLine +
                                                "Note:  A new backup file is created each time this function is executed.  The software does not delete old backups.  You should use tools provided by the operating system if you want to delete old backups.",
                         "Backup"))
+                {
+                    // Gives up the exclusive use that CheckOtherUsers took above.
+                    MDSSaveData.FreezeClearUser(MyPubGlobals.QCDataConn, "F", MyPubGlobals.PubUserid);
                     return;
+                }
 
                 // Wait cursor covers the copy and zip. Setting Cursor to null afterwards returns
                 // the window to its default cursor.
@@ -308,8 +312,9 @@ namespace MDSQCT.Views
             }
             catch (Exception ee)
             {
+                Cursor = null;
                 Share.ShowMessageBox("Backup failed." + ee.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
-                MDSSaveData.FreezeClearUser(MyPubGlobals.QCDataConn, "P", MyPubGlobals.PubUserid);
+                MDSSaveData.FreezeClearUser(MyPubGlobals.QCDataConn, "F", MyPubGlobals.PubUserid);
             }
         }
 
@@ -638,14 +643,14 @@ namespace MDSQCT.Views
         }
 
         /// <summary>
-        /// Clears the last-name box. The HIC box is checked untrimmed, so a blank-only entry passes
-        /// the check and searches with an empty pattern.
+        /// Clears the last-name box. The HIC box is checked trimmed, as the last-name search is, so a
+        /// blank-only entry is refused.
         /// </summary>
         private void Btn_searchHIC_Click(object sender, RoutedEventArgs e)
         {
             tbx_lname.Text = string.Empty;
             // Searches the resident table for HIC#'s and loads the resident list-box
-            if (tbx_hic.Text == "")
+            if (tbx_hic.Text.Trim() == "")
             {
                 Share.ShowMessageBox("Enter a Medicare Number pattern to search for.", "Message", MessageBoxButton.OK, MessageBoxImage.Information);
                 tbx_hic.Focus();

@@ -17,9 +17,9 @@ public partial class PauseWindow : Window
 
     private void BtnOk_Click(object sender, RoutedEventArgs e)
     {
-        // Both sides are trimmed and lowercased, so case and surrounding spaces are ignored.
+        // Both sides are trimmed, so surrounding spaces are ignored; case counts, as at login.
         // Setting DialogResult closes the window, and Window_Closing then lets it close.
-        if (pwdbPassword.Password.ToString().Trim().ToLower() == myGlobals.PubPassword.Trim().ToLower())
+        if (pwdbPassword.Password.ToString().Trim() == myGlobals.PubPassword.Trim())
         {
             this.DialogResult = true;
         }
@@ -41,7 +41,7 @@ public partial class PauseWindow : Window
     /// </summary>
     private void Window_Closing(object sender, CancelEventArgs e)
     {
-        if (pwdbPassword.Password.ToString().Trim().ToLower() == myGlobals.PubPassword.Trim().ToLower())
+        if (pwdbPassword.Password.ToString().Trim() == myGlobals.PubPassword.Trim())
         {
             e.Cancel = false;
         }

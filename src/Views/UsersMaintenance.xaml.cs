@@ -85,7 +85,7 @@ public partial class UsersMaintenance : Window
     {
         if (Share.ShowYesNoMessageBox("Cancel?", "Cancel"))
         {
-            DialogResult = true;
+            DialogResult = false;
         }
     }
 

@@ -21,7 +21,7 @@ namespace MDSQCT.HelperClasses
                         // Open PDF Reference Manual
                         try
                         {
-                            var manualPath = Share.QualifyPath(Environment.CurrentDirectory) + "MDSQCT Reference Manual.pdf";
+                            var manualPath = Share.QualifyPath(AppDomain.CurrentDomain.BaseDirectory) + "MDSQCT Reference Manual.pdf";
                             var helpProcess = new Process();
                             helpProcess.StartInfo.FileName = manualPath;
                             // UseShellExecute lets Windows open the PDF in its default viewer.

@@ -350,6 +350,7 @@ namespace MDSQCT.Modules
                                 {
                                     ArrayList variables = krule.action_varibles;
                                     all_blank = false;
+                                    clear_checkbox = false;
                                     for (y = 0; y <= variables.Count - 1; y++)
                                     {
                                         ClsVariables kvariable = (ClsVariables)variables[y];

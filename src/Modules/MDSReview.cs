@@ -14,7 +14,7 @@ namespace MDSQCT.Modules
     {
         /// <summary>
         /// Opens a manual chapter PDF with the shell's default viewer. The path resolves against
-        /// the current working directory, and "INTRO" selects the introduction file.
+        /// the program's folder, and "INTRO" selects the introduction file.
         /// </summary>
         public static void ViewRAIManual(string section)
         {
@@ -23,11 +23,11 @@ namespace MDSQCT.Modules
                 string fileaddr = "";
                 if (section == "INTRO")
                 {
-                    fileaddr = Share.QualifyPath(Environment.CurrentDirectory.ToString()) + "Documents\\MDS 3 0 Chapter 3  Introduction.pdf";
+                    fileaddr = Share.QualifyPath(AppDomain.CurrentDomain.BaseDirectory) + "Documents\\MDS 3 0 Chapter 3  Introduction.pdf";
                 }
                 else
                 {
-                    fileaddr = Share.QualifyPath(Environment.CurrentDirectory.ToString()) + "Documents\\MDS 3.0 Chapter 3 Section " + section + ".PDF";
+                    fileaddr = Share.QualifyPath(AppDomain.CurrentDomain.BaseDirectory) + "Documents\\MDS 3.0 Chapter 3 Section " + section + ".PDF";
                 }
 
                 if (!File.Exists(fileaddr))
@@ -2281,7 +2281,7 @@ namespace MDSQCT.Modules
             {
                 return true;
             }
-            else if (locrectype == "4" && screenname == "REENTRY1")
+            else if (locrectype == "R" && screenname == "REENTRY1")
             {
                 return true;
             }

@@ -1235,7 +1235,7 @@ namespace MDSQCT.Modules
             {
                 if (!Share.ShowYesNoMessageBox("Are you sure you want to delete filter " + name + "?", "Delete Filter"))
                 {
-                    return true;
+                    return false;
                 }
 
                 // A non-numeric filterid becomes "newid = Null", which matches no row.

@@ -48,7 +48,7 @@ namespace MDSQCT.UserControls
             myReviewSettings.ReviewOption = string.Empty;
             if (myReviewSettings.TheType == "SWB")
             {
-                if (PubROScreens != "")
+                if (!string.IsNullOrEmpty(PubROScreens))
                 {
                     GrpOptions.Visibility = Visibility.Hidden;
                 }
@@ -207,7 +207,7 @@ namespace MDSQCT.UserControls
             // could reach the name-based branch and show Section T again for SWB or 3.0 types.
             if (myReviewSettings.TheType == "SWB")
             {
-                if (PubROScreens != "")
+                if (!string.IsNullOrEmpty(PubROScreens))
                 {
                     GrpOptions.Visibility = Visibility.Hidden;
                 }

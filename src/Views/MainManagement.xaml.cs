@@ -320,7 +320,7 @@ namespace MDSQCT.Views
 
         private void HelpUserManual_Executed(object sender, ExecutedRoutedEventArgs e) => Mnu_helpusermanual_Click(sender, e);
         /// <summary>
-        /// Opens the PDF manual from the current working directory with the shell's default viewer.
+        /// Opens the PDF manual from the program's folder with the shell's default viewer.
         /// A missing file or missing viewer is reported through the catch.
         /// </summary>
         private void Mnu_helpusermanual_Click(object sender, RoutedEventArgs e)
@@ -328,7 +328,7 @@ namespace MDSQCT.Views
             try
             {
                 // Show help manual
-                string helpdir = Share.QualifyPath(Environment.CurrentDirectory) + "\\MDSQCT Reference Manual.pdf";
+                string helpdir = Share.QualifyPath(AppDomain.CurrentDomain.BaseDirectory) + "\\MDSQCT Reference Manual.pdf";
                 Process myprocess = new Process();
                 myprocess.StartInfo.FileName = helpdir;
                 myprocess.StartInfo.UseShellExecute = true;

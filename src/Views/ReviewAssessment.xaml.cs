@@ -349,7 +349,7 @@ namespace MDSQCT.Views
         {
             try
             {
-                string strFile = HelperClasses.Share.QualifyPath(System.IO.Directory.GetCurrentDirectory()) + "MDSQCT Reference Manual.pdf";
+                string strFile = HelperClasses.Share.QualifyPath(AppDomain.CurrentDomain.BaseDirectory) + "MDSQCT Reference Manual.pdf";
                 System.Diagnostics.Process p = new System.Diagnostics.Process();
                 p.StartInfo.FileName = strFile;
                 p.StartInfo.UseShellExecute = true;
@@ -493,9 +493,9 @@ namespace MDSQCT.Views
             }
             tmpfiletodisplay = tmpfiletodisplay + tmpfile;
             //load review data
+            // A failed load stops the report only; the review and its edits stay open.
             if (Modules.MDSLoadData.LoadReportReviewCollection(ref myReviewAssessment) == false)
             {
-                Close();
                 return;
             }
             myReviewAssessment.PubFontSize = MyReviewGlobals.PubFontSize;

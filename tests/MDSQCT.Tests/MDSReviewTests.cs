@@ -22,6 +22,14 @@ public class MDSReviewTests
         Assert.Equal(("ANNUALEX", "12"), (name, number));
     }
 
+    [Fact]
+    public void ValidScreenSWB_OffersEachRecordTypeItsForm()
+    {
+        Assert.True(MDSReview.ValidScreenSWB("REENTRY1", "R", "", ""));
+        Assert.True(MDSReview.ValidScreenSWB("DISCH1", "D", "", ""));
+        Assert.False(MDSReview.ValidScreenSWB("REENTRY1", "S", "", ""));
+    }
+
     /// <summary>The reviewer's agreement with the original, as the review list scores it (single reviewer, marked complete).</summary>
     private static string AgreesWithOriginal(string original, string reviewed, string reason, int editType = 1)
     {

@@ -35,7 +35,7 @@ namespace MDSQCT
                 Thread.Sleep(500); // At least a 500 MSec wait for the splash screen to display fully, because this is in a task.
                 // WPF windows may only be created and shown on the UI thread, so the whole startup
                 // sequence runs inside Invoke.
-                Dispatcher.Invoke((Action)(() =>
+                Dispatcher.Invoke(() =>
                 {
                     // Created hidden before the splash and login; it becomes visible only after a
                     // successful login.
@@ -107,7 +107,7 @@ namespace MDSQCT
                     {
                         Current.Shutdown();
                     }
-                }));
+                });
             });
         }
 
@@ -122,7 +122,7 @@ namespace MDSQCT
 
             // Uses the process working directory, which replaces the executable folder that
             // InitializeGlobals stored.
-            myGlobals.PubAppPath = Environment.CurrentDirectory.ToString();
+            myGlobals.PubAppPath = Environment.CurrentDirectory;
             // At this point PubHelpFile still holds the bare manual name from InitializeGlobals,
             // so running this twice would prefix the path twice.
             myGlobals.PubHelpFile = Share.QualifyPath(myGlobals.PubAppPath) + myGlobals.PubHelpFile;

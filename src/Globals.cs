@@ -66,14 +66,14 @@ namespace MDSQCT
         /// </summary>
         public void SetDataConnVars(string pubapppath)
         {
-            QCDataConn = @"Provider=Microsoft.ACE.OLEDB.12.0;User ID=Admin;Data Source=" + AppDomain.CurrentDomain.BaseDirectory.ToString() + @"mdsdave.mdb";
+            QCDataConn = @"Provider=Microsoft.ACE.OLEDB.12.0;User ID=Admin;Data Source=" + AppDomain.CurrentDomain.BaseDirectory + @"mdsdave.mdb";
 
-            MDSDictConn = @"Provider=Microsoft.ACE.OLEDB.12.0;User ID=Admin;Data Source=" + AppDomain.CurrentDomain.BaseDirectory.ToString() + @"mdsdict.mdb";
+            MDSDictConn = @"Provider=Microsoft.ACE.OLEDB.12.0;User ID=Admin;Data Source=" + AppDomain.CurrentDomain.BaseDirectory + @"mdsdict.mdb";
 
-            SWBDictConn = @"Provider=Microsoft.ACE.OLEDB.12.0;User ID=Admin;Data Source=" + AppDomain.CurrentDomain.BaseDirectory.ToString() + @"swbdict.mdb";
+            SWBDictConn = @"Provider=Microsoft.ACE.OLEDB.12.0;User ID=Admin;Data Source=" + AppDomain.CurrentDomain.BaseDirectory + @"swbdict.mdb";
 
-            ICD9Conn = @"Provider=Microsoft.ACE.OLEDB.12.0;User ID=Admin;Data Source=" + AppDomain.CurrentDomain.BaseDirectory.ToString() + @"icd9.mdb";
-            ICD10Conn = @"Provider=Microsoft.ACE.OLEDB.12.0;User ID=Admin;Data Source=" + AppDomain.CurrentDomain.BaseDirectory.ToString() + @"icd10.mdb";
+            ICD9Conn = @"Provider=Microsoft.ACE.OLEDB.12.0;User ID=Admin;Data Source=" + AppDomain.CurrentDomain.BaseDirectory + @"icd9.mdb";
+            ICD10Conn = @"Provider=Microsoft.ACE.OLEDB.12.0;User ID=Admin;Data Source=" + AppDomain.CurrentDomain.BaseDirectory + @"icd10.mdb";
         }
         /// <summary>
         /// Sets the defaults. It must run before ApplicationStartupSetup, which overwrites
@@ -82,7 +82,7 @@ namespace MDSQCT
         public void InitializeGlobals()
         {
 
-            SetDataConnVars(AppDomain.CurrentDomain.BaseDirectory.ToString());
+            SetDataConnVars(AppDomain.CurrentDomain.BaseDirectory);
 
             MDSDictTable = "mds_d130";
             MDSDictTable30 = "mds_d300mstr";
@@ -99,7 +99,7 @@ namespace MDSQCT
             MDSDictTable30_3_01_2 = "mds_d300mstr_3_01_2";
             MDSDictTable30_3_10_2 = "mds_d300mstr_3_10_2";
             SWBDictTable = "swb_d100";
-            PubAppPath = AppDomain.CurrentDomain.BaseDirectory.ToString();
+            PubAppPath = AppDomain.CurrentDomain.BaseDirectory;
             PubHelpFile = "MDSQCT Reference Manual.pdf";
             PubDBQCFileName = "MDSDAVE.MDB";
             PubDBICD10Filename = "ICD10.MDB";

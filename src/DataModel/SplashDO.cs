@@ -70,7 +70,6 @@ namespace MDSQCT.DataModel
             mdsglobals.InitializeGlobals();
             string strversion = mdsglobals.PubVersion;
             string strNewLine = System.Environment.NewLine + System.Environment.NewLine;
-            string strTab = "\t";
 
             sb.Append("Welcome to MDS QCT version " + strversion + "." + strNewLine);
             sb.Append("This warning banner provides privacy and security notices consistent with applicable federal laws, directives, and other federal guidance for accessing this Government system, which includes (1) this computer network, (2) all computers connected to this network, and (3) all devices and storage media attached to this network or to a computer on this network." + strNewLine);
@@ -106,9 +105,7 @@ namespace MDSQCT.DataModel
         public StringBuilder GetSplashScreenLanguage4()
         {
             StringBuilder sb = new StringBuilder();
-            // strNewLine is built but not appended, so this paragraph ends without trailing line
-            // breaks, as does paragraph 5.
-            string strNewLine = System.Environment.NewLine + System.Environment.NewLine;
+            // No line breaks follow this paragraph, nor paragraph 5.
 
             sb.Append("If this is a laptop that could be stolen, please make sure you encrypt your data and secure your device.");
             return sb;
@@ -118,7 +115,6 @@ namespace MDSQCT.DataModel
         public StringBuilder GetSplashScreenLanguage5()
         {
             StringBuilder sb = new StringBuilder();
-            string strNewLine = System.Environment.NewLine + System.Environment.NewLine;
 
             sb.Append("Continue?");
             return sb;

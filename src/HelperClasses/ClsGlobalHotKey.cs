@@ -10,7 +10,7 @@ namespace MDSQCT.HelperClasses
         public static class KeyF
         {
             /// <summary>
-            /// F1 opens the reference manual PDF from the current working directory. Any other key
+            /// F1 opens the reference manual PDF from the program's folder. Any other key
             /// is ignored.
             /// </summary>
             public static void RunF(KeyEventArgs e)

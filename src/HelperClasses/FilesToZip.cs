@@ -15,7 +15,6 @@ namespace MDSQCT.HelperClasses
         {
             try
             {
-                var myfiles = System.IO.Directory.GetFiles(tempsourcedir);
                 ZipFile.CreateFromDirectory(tempsourcedir, zipfilename);
             }
             catch (Exception ex)

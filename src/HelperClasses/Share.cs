@@ -82,10 +82,7 @@ namespace MDSQCT.HelperClasses
         public static void ShowMessageBox(String themessage, String thecaption,
                MessageBoxButton thebuttons, MessageBoxImage theMessageBoxImage)
         {
-            string trimmedmessage = themessage;
-            string trimmedcaption = thecaption;
-
-            System.Windows.MessageBox.Show(trimmedmessage, trimmedcaption, thebuttons, theMessageBoxImage);
+            System.Windows.MessageBox.Show(themessage, thecaption, thebuttons, theMessageBoxImage);
 
         }
 
@@ -101,10 +98,7 @@ namespace MDSQCT.HelperClasses
 
         public static Boolean ShowYesNoMessageBox(String themessage, String thecaption)
         {
-            string trimmedmessage = themessage;
-            string trimmedcaption = thecaption;
-
-            MessageBoxResult result = System.Windows.MessageBox.Show(trimmedmessage, trimmedcaption,
+            MessageBoxResult result = System.Windows.MessageBox.Show(themessage, thecaption,
                                       MessageBoxButton.YesNo,
                                       MessageBoxImage.Question);
 
@@ -158,7 +152,7 @@ namespace MDSQCT.HelperClasses
 
                 if (result == DialogResult.OK)
                 {
-                    retval = FolderBrowserDialog1.SelectedPath.ToString();
+                    retval = FolderBrowserDialog1.SelectedPath;
                 }
                 else
                 {
@@ -199,7 +193,7 @@ namespace MDSQCT.HelperClasses
 
                 if (result == DialogResult.OK)
                 {
-                    retval = OpenFileDialog1.FileName.ToString();
+                    retval = OpenFileDialog1.FileName;
                 }
                 else
                 {
@@ -353,8 +347,7 @@ namespace MDSQCT.HelperClasses
             {
                 if (indatestring.Length != 8)
                 {
-                    DateTime dt1 = DateTime.Now;
-                    return dt1.ToString("MM/dd/yyyy");
+                    return DateTime.Now.ToString("MM/dd/yyyy");
                 }
 
                 return indatestring.Substring(4, 2) + "/" + indatestring.Substring(6, 2) + "/" + indatestring.Substring(0, 4);
@@ -376,9 +369,7 @@ namespace MDSQCT.HelperClasses
             int iret;
             String thetmpstr;
 
-            int locstart = start;
-
-            thetmpstr = thestring.Substring(locstart);
+            thetmpstr = thestring.Substring(start);
 
             iret = thetmpstr.IndexOf(lookfor);
             if (iret > 0)
@@ -410,20 +401,20 @@ namespace MDSQCT.HelperClasses
         public static int CountFor(string locstr, string srchfor)
         {
             //----counts the occurrences of a particular string.
-            int numberOfCould = 0;
+            int numberOfOccurrences = 0;
             int nNextStartPos = 0;
 
             if (string.IsNullOrEmpty(locstr) || string.IsNullOrEmpty(srchfor))
-                return numberOfCould;
+                return numberOfOccurrences;
 
             while ((nNextStartPos = locstr.IndexOf(srchfor, nNextStartPos)) > -1)
             {
-                numberOfCould++;
+                numberOfOccurrences++;
                 //move the next starting position 1 char past the one we found.
                 nNextStartPos += srchfor.Length;
             }
 
-            return numberOfCould;
+            return numberOfOccurrences;
         }
 
 

@@ -105,12 +105,12 @@ namespace MDSQCT.HelperClasses
 
             try
             {
-                long startpos_, endpos_;
+                int startpos_, endpos_;
 
                 startpos_ = xmlstr.IndexOf("<" + loctag + ">", StringComparison.OrdinalIgnoreCase) + loctag.Length + 2;
                 endpos_ = xmlstr.IndexOf("</" + loctag + ">", StringComparison.OrdinalIgnoreCase);
 
-                locretval = xmlstr.Substring((int)startpos_, (int)endpos_ - (int)startpos_);
+                locretval = xmlstr.Substring(startpos_, endpos_ - startpos_);
 
                 return locretval;
             }
@@ -145,7 +145,7 @@ namespace MDSQCT.HelperClasses
             {
                 if (displaywarning)
                 {
-                    Share.ShowMessageBox("The file could not be read: " + Environment.NewLine.ToString() + errmsg.Message, "Error", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
+                    Share.ShowMessageBox("The file could not be read: " + Environment.NewLine + errmsg.Message, "Error", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
                 }
                 return "";
             }

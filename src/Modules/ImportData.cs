@@ -7,7 +7,6 @@ using System.IO;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using static MDSQCT.Modules.Constants;
 
 
 namespace MDSQCT.Modules

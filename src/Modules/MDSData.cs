@@ -15,7 +15,6 @@ namespace MDSQCT.Modules
     {
         public Globals MyPubGlobals = new Globals();
         public Users MyUser = new Users();
-        public Share MyShare = new Share();
         public string AssessmentMDS30_Check = ";MDS30;MDS30_1;MDS30_2;MDS30_3;MDS30_4;MDS30_5;MDS30_6;MDS30_7;MDS30_8;MDS30_9;MDS30_10;MDS30_11;MDS30_12;";
         public string AssessmentSWB30_Check = ";SWB30;SWB30_1;SWB30_2;SWB30_3;SWB30_4;SWB30_5;SWB30_6;SWB30_7;SWB30_8;SWB30_9;SWB30_10;SWB30_11;SWB30_12;";
 
@@ -27,7 +26,6 @@ namespace MDSQCT.Modules
             Lstv_residents.ItemsSource = null;
             Lstv_assessments.ItemsSource = null;
             ResidentListItem residentitem = new ResidentListItem();
-            List<ResidentListItem> residentitemL = new List<ResidentListItem>();
             ResidentsList = new ObservableCollection<ResidentListItem>();
             if ("ALL" == search_by)
             {
@@ -64,7 +62,6 @@ namespace MDSQCT.Modules
                             residentitem.Medicare_num = myReader[2].ToString();
                             residentitem.Dob = myReader[3].ToString();
                             ResidentsList.Add(residentitem);
-                            residentitem = null;
                         }
                         Lstv_residents.ItemsSource = ResidentsList;
                         if ((Lstv_residents.Items.Count > 0) && (Lstv_residents.SelectedItems.Count == 0))
@@ -89,10 +86,8 @@ namespace MDSQCT.Modules
             int intRows;
             ResidentListItem residentitem = new ResidentListItem();
             AssessmentListItem assessAssessmentitem = new AssessmentListItem();
-            List<AssessmentListItem> assessitemL = new List<AssessmentListItem>();
             DataSet da = new DataSet();
             DataRow dr;
-            string resPatients = "";
             string lname = "";
             string fname = "";
             string dob = "";
@@ -221,8 +216,7 @@ namespace MDSQCT.Modules
             bool doRecordUpdate;
             string curReviewStatus = "";
             String reviewdate = "";
-            AssessmentListItem familyitem = new AssessmentListItem();
-            ResidentListItem residentitem = new ResidentListItem();
+            AssessmentListItem selecteditem = new AssessmentListItem();
             doRecordUpdate = review_done;
             curReviewStatus = review_status;
             if (MyPubGlobals.PubRights != "V")
@@ -231,15 +225,15 @@ namespace MDSQCT.Modules
             }
             if (doRecordUpdate)
             {
-                familyitem = (AssessmentListItem)myLstv_assessments.SelectedItem;
+                selecteditem = (AssessmentListItem)myLstv_assessments.SelectedItem;
                 reviewdate = string.Format("{0:MM/dd/yyyy}", System.DateTime.Now);
                 curReviewStatus = MDSReview.GetReviewStatus(MyPubGlobals.PubUserid, reviewdate, curReviewStatus);
-                familyitem.Status = curReviewStatus;
+                selecteditem.Status = curReviewStatus;
                 for (int intRow = 0; intRow <= myAssessmentList.Count - 1; intRow++)
                 {
                     if (intRow == myLstv_assessments.SelectedIndex)
                     {
-                        myAssessmentList[intRow] = familyitem;
+                        myAssessmentList[intRow] = selecteditem;
                         break;
                     }
                 }

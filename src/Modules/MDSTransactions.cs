@@ -50,18 +50,15 @@ namespace MDSQCT.Modules
         /// </summary>
         public static bool TransactionExecute(string theconnect, string theSQL, ref string locerrormessage)
         {
-            var oLconn = new OleDbConnection();
-            var oLda = new OleDbDataAdapter();
+            var oLconn = new OleDbConnection(theconnect);
             var oLcmd = new OleDbCommand();
-
-            oLconn = new OleDbConnection(theconnect);
 
             try
             {
                 oLcmd.Connection = oLconn;
                 oLcmd.CommandText = theSQL;
                 oLcmd.Connection.Open();
-                var RowsAffected = oLcmd.ExecuteNonQuery();
+                oLcmd.ExecuteNonQuery();
                 oLconn.Close();
                 oLcmd.Dispose();
                 return true;

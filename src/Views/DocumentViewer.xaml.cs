@@ -1,6 +1,4 @@
 using System.Windows;
-using System.Windows.Xps;
-using System.Windows.Xps.Packaging;
 
 namespace MDSQCT.Views
 {
@@ -9,8 +7,6 @@ namespace MDSQCT.Views
     /// </summary>
     public partial class DocumentViewer : System.Windows.Window
     {
-        private XpsDocument xpsDocument;
-
         /// <summary>
         /// Window with an empty grid; the constructor only loads the XAML.
         /// </summary>

@@ -16,7 +16,6 @@ namespace MDSQCT.Views
 
         public Globals pubGlobals = new Globals();
         public Users mdsUser = new Users();
-        public Share myShare = new Share();
         public string pubdblocation;
 
 
@@ -37,8 +36,6 @@ namespace MDSQCT.Views
 
 
             mdsUser = new Users();
-
-            myShare = new Share();
         }
 
         #endregion
@@ -67,8 +64,8 @@ namespace MDSQCT.Views
             }
 
             // Load user info into data structure first
-            this.mdsUser.UserId = this.txbUserId.Text.ToString();
-            this.mdsUser.Password = this.pwdb_Password.Password.ToString();
+            this.mdsUser.UserId = this.txbUserId.Text;
+            this.mdsUser.Password = this.pwdb_Password.Password;
 
             //Check the user/password against the current Access Database
             string strConn;
@@ -76,14 +73,14 @@ namespace MDSQCT.Views
             string mySQLStmt = "SELECT * FROM users where userid = ? ORDER BY userid";
 
 
-            using (OleDbConnection GetConnection = new OleDbConnection(strConn))
+            using (OleDbConnection myConnection = new OleDbConnection(strConn))
             {
                 try
                 {
-                    OleDbCommand SQLCommand = new OleDbCommand(mySQLStmt, GetConnection);
+                    OleDbCommand SQLCommand = new OleDbCommand(mySQLStmt, myConnection);
                     SQLCommand.Parameters.AddWithValue("@userid", mdsUser.UserId);
                     {
-                        GetConnection.Open();
+                        myConnection.Open();
 
                         OleDbDataReader myReader = SQLCommand.ExecuteReader();
 
@@ -96,7 +93,7 @@ namespace MDSQCT.Views
                                 myUserRights = myReader[2].ToString();
                                 myUserPswd = myReader[1].ToString();
 
-                                if (myUserPswd == mdsUser.Password.ToString())
+                                if (myUserPswd == mdsUser.Password)
                                 {
                                     mdsUser.UserId = myUserId;
                                     mdsUser.Rights = myUserRights;

@@ -50,7 +50,6 @@ namespace MDSQCT.Views
 
         public Globals MyPubGlobals = new Globals();
         public Users MyUser = new Users();
-        public Share MyShare = new Share();
         public MDSData MyMDSData = new MDSData();
 
         public string pubdblocation;
@@ -275,11 +274,11 @@ namespace MDSQCT.Views
                 if (!Share.CheckOtherUsers(MyPubGlobals.QCDataConn, MyPubGlobals.PubUserid, "P")) return;
                 //  other users are in system, return as this is a protected function, must be able to own system.
                 //  backup  file name to reflect date and time as well as the user id doing the backup.
-                string DTTTG = "MDSQC_BACKUP_" + $"{DateTime.Now:yyyyMMddHHmmss}" +
+                string backupFileName = "MDSQC_BACKUP_" + $"{DateTime.Now:yyyyMMddHHmmss}" +
                                 Share.ValidFileName(MyPubGlobals.PubUserid) + ".ZIP";
                 // The file name is appended directly to PubBackupPath. The path therefore needs
                 // its own trailing separator for the zip to land inside that folder.
-                BackupFile = MyPubGlobals.PubBackupPath + DTTTG;
+                BackupFile = MyPubGlobals.PubBackupPath + backupFileName;
 
                 if (!Share.ShowYesNoMessageBox("Backup data to " + BackupFile + "?" + Environment.NewLine +
                                                Environment.NewLine +
@@ -328,9 +327,9 @@ namespace MDSQCT.Views
             try
             {
                 // Show help manual
-                string helpdir = Share.QualifyPath(AppDomain.CurrentDomain.BaseDirectory) + "\\MDSQCT Reference Manual.pdf";
+                string manualPath = Share.QualifyPath(AppDomain.CurrentDomain.BaseDirectory) + "\\MDSQCT Reference Manual.pdf";
                 Process myprocess = new Process();
-                myprocess.StartInfo.FileName = helpdir;
+                myprocess.StartInfo.FileName = manualPath;
                 myprocess.StartInfo.UseShellExecute = true;
                 myprocess.Start();
                 // Close and Dispose release only this Process object. The viewer keeps running.
@@ -474,10 +473,6 @@ namespace MDSQCT.Views
         private void Btn_reviewAssessment_Click(object sender, RoutedEventArgs e)
         {
             myReviewOption = new ReviewHelper();
-
-            bool ret, ua;
-            string strMsg;
-            strMsg = "";
 
             AssessmentListItem myassitem = new AssessmentListItem();
             ResidentListItem myresitem = new ResidentListItem();
@@ -623,7 +618,7 @@ namespace MDSQCT.Views
                 // Marks the review form as still loading.
                 myAssessment.myReviewAssessment.Publoadingform = true; // later test to see when set back to false.
                 // The owner is set so the modal review stays above this window.
-                myAssessment.Owner = (Window)this;
+                myAssessment.Owner = this;
                 // The review gets this window's list and collection so it can refresh them after
                 // changes.
                 myAssessment.mainAssessmentList = AssessmentList;
@@ -632,8 +627,8 @@ namespace MDSQCT.Views
                 // above is released here.
                 if (myAssessment.ReviewAssessmentLoad() == true)
                 {
-                    myAssessment.Owner = (Window)this;
-                    ret = (bool)myAssessment.ShowDialog();
+                    myAssessment.Owner = this;
+                    myAssessment.ShowDialog();
                 }
                 else if (MyPubGlobals.PubRights != "V")
                 {
@@ -712,7 +707,7 @@ namespace MDSQCT.Views
         {
             AssessmentListItem item = new AssessmentListItem();
             ResidentListItem mitem = new ResidentListItem();
-            String strMsg = string.Empty;
+            String strReportHTML = string.Empty;
 
             if (Lstv_residents.SelectedItems.Count == 0)
             {
@@ -729,14 +724,14 @@ namespace MDSQCT.Views
             }
             // Name pattern: TMP_ASSESS_RPT, then a 14-digit timestamp, then the file-name-safe
             // user id, then .HTML. A new file is written every run.
-            string strHelpFileName = "TMP_ASSESS_RPT" + DateTime.Now.ToString("yyyyMMddHHmmss") + Share.ValidFileName(MyPubGlobals.PubUserid) + ".HTML";
-            string strHelpFile = string.Empty;
+            string strReportFileName = "TMP_ASSESS_RPT" + DateTime.Now.ToString("yyyyMMddHHmmss") + Share.ValidFileName(MyPubGlobals.PubUserid) + ".HTML";
+            string strReportFile = string.Empty;
             //     Open HTML File to write to.
             if (MyPubGlobals.PubReportPath == string.Empty)
             {
                 // With no configured report path, the reports folder under the working directory
                 // is used without an existence check.
-                strHelpFile = Environment.CurrentDirectory.ToString() + "\\reports\\";
+                strReportFile = Environment.CurrentDirectory + "\\reports\\";
             }
             else
             {
@@ -747,10 +742,10 @@ namespace MDSQCT.Views
                 }
                 else
                 {
-                    strHelpFile = Share.QualifyPath(MyPubGlobals.PubReportPath);
+                    strReportFile = Share.QualifyPath(MyPubGlobals.PubReportPath);
                 }
             }
-            strHelpFile = strHelpFile + strHelpFileName;
+            strReportFile = strReportFile + strReportFileName;
 
             item = (AssessmentListItem)Lstv_assessments.SelectedItem;
             mitem = (ResidentListItem)Lstv_residents.SelectedItem;
@@ -985,22 +980,22 @@ namespace MDSQCT.Views
             {
                 return;
             }
-            strMsg = MDSReports.RunAssessmentReportHTML(ref myreview);
+            strReportHTML = MDSReports.RunAssessmentReportHTML(ref myreview);
             // An empty report produces no file and no browser.
-            if (string.IsNullOrEmpty(strMsg))
+            if (string.IsNullOrEmpty(strReportHTML))
             {
                 return;
             }
 
             // The HTML is written to disk before the browser opens, because the browser is given
             // the file path as well as the HTML string.
-            XMLHelper.SaveTextFile(strHelpFile, strMsg);
+            XMLHelper.SaveTextFile(strReportFile, strReportHTML);
             ReportBrowser myreportBrowser = new ReportBrowser();
             myreportBrowser.Title = "Assessment Report Window";
             myreportBrowser.myReportAssess = myreview;
             myreportBrowser.PubHelpfile = MyPubGlobals.PubHelpFile;
-            myreportBrowser.PubAssessfile = strHelpFile;
-            myreportBrowser.PubHTML = strMsg;
+            myreportBrowser.PubAssessfile = strReportFile;
+            myreportBrowser.PubHTML = strReportHTML;
             myreportBrowser.PubReportOptionsPath = MyPubGlobals.PubReportPath;
             myreportBrowser.PubReport = "ASSESS";
             myreportBrowser.ReportLoadBrowserURI();

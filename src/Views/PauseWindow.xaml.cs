@@ -19,11 +19,11 @@ public partial class PauseWindow : Window
     {
         // Both sides are trimmed, so surrounding spaces are ignored; case counts, as at login.
         // Setting DialogResult closes the window, and Window_Closing then lets it close.
-        if (pwdbPassword.Password.ToString().Trim() == myGlobals.PubPassword.Trim())
+        if (pwdbPassword.Password.Trim() == myGlobals.PubPassword.Trim())
         {
             this.DialogResult = true;
         }
-        else if (pwdbPassword.Password.ToString().Trim().ToLower() == "")
+        else if (pwdbPassword.Password.Trim() == "")
         {
             Share.ShowMessageBox("Password is Required.", "Message", MessageBoxButton.OK, MessageBoxImage.Error);
             pwdbPassword.Focus();
@@ -41,7 +41,7 @@ public partial class PauseWindow : Window
     /// </summary>
     private void Window_Closing(object sender, CancelEventArgs e)
     {
-        if (pwdbPassword.Password.ToString().Trim() == myGlobals.PubPassword.Trim())
+        if (pwdbPassword.Password.Trim() == myGlobals.PubPassword.Trim())
         {
             e.Cancel = false;
         }

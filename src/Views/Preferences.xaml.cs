@@ -30,10 +30,10 @@ public partial class Preferences : Window
     /// </summary>
     public void InitializeStartup()
     {
-        tbx_backup.Text = PrefGlobals.PubBackupPath.ToString();
-         tbx_exchange.Text = PrefGlobals.PubExchangePath.ToString();
-        tbx_import.Text = PrefGlobals.PubImportPath.ToString();
-        tbx_report.Text = PrefGlobals.PubReportPath.ToString();
+        tbx_backup.Text = PrefGlobals.PubBackupPath;
+         tbx_exchange.Text = PrefGlobals.PubExchangePath;
+        tbx_import.Text = PrefGlobals.PubImportPath;
+        tbx_report.Text = PrefGlobals.PubReportPath;
         // Offers sizes 8 through 24 inclusive, which is 17 boxed ints. PubFontSize is selected
         // only if it is an int in that range; otherwise nothing is selected.
         for (int i = 8; i <= 24; i++)
@@ -67,14 +67,13 @@ public partial class Preferences : Window
         msg = msg + "Windows Title Bar: Defaults to Windows Operating System Font\n";
         msg = msg + "Windows Menu: Defaults to Windows Operating System Font\n\n";
         msg = msg + "To change Windows font settings contact your system administrator or (if available) go to Start, Settings, Control Panel, Display options and select the Appearance Tab and then select the Advanced Button.  You can then select the object type and change the font to what you require.\n\n";
-        var result = MessageBox.Show(msg, "Options - Font Help", MessageBoxButton.OK, MessageBoxImage.Information);
+        MessageBox.Show(msg, "Options - Font Help", MessageBoxButton.OK, MessageBoxImage.Information);
     }
 
     private void btn_cancel_Click(object sender, RoutedEventArgs e)
     {
         // Only closes after confirmation, and nothing is saved on this path.
-        var resultMessageBoxResult = Share.ShowYesNoMessageBox("Are you sure you want to cancel?", "Cancel");
-        if (resultMessageBoxResult)
+        if (Share.ShowYesNoMessageBox("Are you sure you want to cancel?", "Cancel"))
         {
             Close();
         }
@@ -237,12 +236,12 @@ public partial class Preferences : Window
         }
             // Saved for every rights value. For "V" the box is disabled, so it still holds the
             // path loaded at startup.
-            PrefGlobals.PubReportPath = Share.QualifyPath((tbx_report.Text));
+            PrefGlobals.PubReportPath = Share.QualifyPath(tbx_report.Text);
 
             if (lstFontSize.SelectedItem != null)
             {
                 // Items were added as int, so this cast unboxes directly.
-                PrefGlobals.PubFontSize = (int)(lstFontSize.SelectedItem);
+                PrefGlobals.PubFontSize = (int)lstFontSize.SelectedItem;
             }
 
             //Save to xml file

@@ -40,20 +40,15 @@ namespace MDSQCT.DataModel
 
         public String TaxStatus { get; set; }//-----A1600 response of0 or 1.
 
-        private String BldStr { get; set; }   //----build a string for the facility ID (aa1c)+(aa2)+(aa3)+(aa4)
-
-        /// <summary>
-        /// The comment here gives the same four parts as the private BldStr property.
-        /// </summary>
         public String Davefac_id { get; set; }  //----build a string for the facility ID (aa1c)+(aa2)+(aa3)+(aa4)
 
-        public String Loc_aa1c { get; set; }    //----Department of Tax#.
+        public String Loc_aa1c { get; set; }    //----last name
 
-        public String Loc_aa2 { get; set; }   //----CMS name
+        public String Loc_aa2 { get; set; }   //----gender
 
-        public String Loc_aa3 { get; set; }     //----Provider Tax#
+        public String Loc_aa3 { get; set; }     //----birth date
 
-        public String Loc_aa4 { get; set; }    //----MA License
+        public String Loc_aa4 { get; set; }    //----race
 
         public String Mcare_num { get; set; }   //----medicare number
 

@@ -24,7 +24,7 @@ namespace MDSQCT.Modules
                 ImportAssessmentItem myImportRow = new ImportAssessmentItem();
                 string assessment_stringIn = "";
                 int nmbData = 0;
-                int cnt1 = 0;
+                int linecnt = 0;
 
                 string retval = "";
                 String retvalAllOption = "";
@@ -42,9 +42,9 @@ namespace MDSQCT.Modules
                 // that row is skipped by the check below and the loop then ends.
                 do
                 {
-                    // cnt1 counts every line read, blank ones included, so it matches the line
+                    // linecnt counts every line read, blank ones included, so it matches the line
                     // number shown in the messages.
-                    cnt1 = cnt1 + 1;
+                    linecnt = linecnt + 1;
                     assessment_stringIn = myFile.ReadLine();
                     myImportRow.AssessmentString = assessment_stringIn;
                     if (assessment_stringIn != null && assessment_stringIn != "")
@@ -81,7 +81,7 @@ namespace MDSQCT.Modules
                             // The facility fallback applies only when the file's first line is not
                             // an A0 header. One row object serves the whole file, so the header's
                             // facility and noA0 hold for every record after it.
-                            if (cnt1 == 1)  //First record for this import file
+                            if (linecnt == 1)  //First record for this import file
                             {
                                 if (assessment_stringIn.Substring(0, 2) != "A0")
                                 {
@@ -109,7 +109,7 @@ namespace MDSQCT.Modules
                                 // is reported and the line is skipped, and the loop goes on.
                                 if (assessment_stringIn.Length != 1812)
                                 {
-                                    Share.ShowMessageBox("Line " + cnt1.ToString() + "  in file does not contain valid MDS data for import type (not 1812/1814 or 3688/3690 byte string).  Line will be ignored by import.", "ImportFile", MessageBoxButton.OK, MessageBoxImage.Error);
+                                    Share.ShowMessageBox("Line " + linecnt.ToString() + "  in file does not contain valid MDS data for import type (not 1812/1814 or 3688/3690 byte string).  Line will be ignored by import.", "ImportFile", MessageBoxButton.OK, MessageBoxImage.Error);
                                 }
                                 else
                                 {
@@ -163,14 +163,14 @@ namespace MDSQCT.Modules
                             {
                                 if (assessment_stringIn.Trim() != "")
                                 {
-                                    Share.ShowMessageBox("Line " + cnt1.ToString() + "in file does not contain valid MDS data for import(Each String must contain an A0, X0, B0,M0 in first 2 characters). Line will be ignored by import.", "Import File", MessageBoxButton.OK, MessageBoxImage.Error);
+                                    Share.ShowMessageBox("Line " + linecnt.ToString() + "in file does not contain valid MDS data for import(Each String must contain an A0, X0, B0,M0 in first 2 characters). Line will be ignored by import.", "Import File", MessageBoxButton.OK, MessageBoxImage.Error);
                                 }
                             }
                         }
                         // Swing Bed Import
                         else if (myImportRow.TheType == "SWB")
                         {
-                            if (cnt1 == 1)  //First record for this import file
+                            if (linecnt == 1)  //First record for this import file
                             {
                                 if (assessment_stringIn.Substring(0, 2) != "A3")
                                 {
@@ -193,7 +193,7 @@ namespace MDSQCT.Modules
                             {
                                 if (assessment_stringIn.Length != 1812)
                                 {
-                                    Share.ShowMessageBox("Line " + cnt1.ToString() + "  in file does not contain valid MDS data for import type (not 1812/1814 or 3688/3690 byte string).  Line will be ignored by import.", "ImportFile", MessageBoxButton.OK, MessageBoxImage.Error);
+                                    Share.ShowMessageBox("Line " + linecnt.ToString() + "  in file does not contain valid MDS data for import type (not 1812/1814 or 3688/3690 byte string).  Line will be ignored by import.", "ImportFile", MessageBoxButton.OK, MessageBoxImage.Error);
                                 }
                                 else
                                 {
@@ -233,7 +233,7 @@ namespace MDSQCT.Modules
                             {
                                 if (assessment_stringIn != "")
                                 {
-                                    Share.ShowMessageBox("Line " + cnt1.ToString() + "  in file does not contain valid MDS data for import type (not 1812/1814 or 3688/3690 byte string).  Line will be ignored by import.", "ImportFile", MessageBoxButton.OK, MessageBoxImage.Error);
+                                    Share.ShowMessageBox("Line " + linecnt.ToString() + "  in file does not contain valid MDS data for import type (not 1812/1814 or 3688/3690 byte string).  Line will be ignored by import.", "ImportFile", MessageBoxButton.OK, MessageBoxImage.Error);
                                 }
                             }
                         }
@@ -316,7 +316,7 @@ namespace MDSQCT.Modules
             string status = "CANCEL";
             string refdate = "";
             string myMessage = "";
-            FuYesToAllMsgBox f5 = new FuYesToAllMsgBox();   // Used to controll yes all option for duplicate assessments.
+            FuYesToAllMsgBox dupAssessmentBox = new FuYesToAllMsgBox();   // Used to controll yes all option for duplicate assessments.
             string st = "";
 
             // Each asterisk becomes a blank, one character at a time, so "AB*C" becomes "AB C".
@@ -324,7 +324,7 @@ namespace MDSQCT.Modules
             myImportRow.AssessmentStringMDS = ""; //this replaces each asterisk with a blank
             for (int i = 0; i <= myImportRow.AssessmentString.Length - 1; i++)
             {
-                st = (myImportRow.AssessmentString.Substring(i, 1));
+                st = myImportRow.AssessmentString.Substring(i, 1);
                 if (st == "*")
                 {
                     st = " ";
@@ -453,16 +453,16 @@ namespace MDSQCT.Modules
                     else
                     {
                         myMessage = "Duplicate assessment - ID: Last Name=" + myImportRow.Loc_aa1c.Trim() + ", Birth Date=" + myImportRow.Loc_aa3 + ", Primary Reason For Assessment=" + myImportRow.AssessmentStringMDS.Substring(259, 2) + ", Special Reason for Assessment Code=" + myImportRow.AssessmentStringMDS.Substring(261, 1) + ", Reference Date=" + myImportRow.Refdate + ".  Record will not be imported. \n\nContinue?";
-                        f5.tbxImportDupAssessment.Text = myMessage;
-                        f5.ShowDialog();
-                        if (f5.retAction == "CONTINUE_ALL")
+                        dupAssessmentBox.tbxImportDupAssessment.Text = myMessage;
+                        dupAssessmentBox.ShowDialog();
+                        if (dupAssessmentBox.retAction == "CONTINUE_ALL")
                         {
                             // The parameter is local; the caller learns the choice only through
                             // the return value.
-                            retValAllOption = f5.retAction;
+                            retValAllOption = dupAssessmentBox.retAction;
                             return retValAllOption;
                         }
-                        else if (f5.retAction == "CONTINUE")
+                        else if (dupAssessmentBox.retAction == "CONTINUE")
                         {
                             return "CONTINUE";
                         }
@@ -508,14 +508,14 @@ namespace MDSQCT.Modules
                     else
                     {
                         myMessage = "Duplicate assessment - ID: Last Name=" + myImportRow.Loc_aa1c.Trim() + ", Birth Date=" + myImportRow.Loc_aa3 + ", Primary Reason For Assessment=" + myImportRow.AssessmentStringMDS.Substring(259, 2) + ",  PPS Scheduled Assessments=" + myImportRow.AssessmentStringMDS.Substring(261, 1) + ", Reference Date=" + myImportRow.Refdate + ".  Record will not be imported. \n\nContinue?";
-                        f5.tbxImportDupAssessment.Text = myMessage;
-                        f5.ShowDialog();
-                        if (f5.retAction == "CONTINUE_ALL")
+                        dupAssessmentBox.tbxImportDupAssessment.Text = myMessage;
+                        dupAssessmentBox.ShowDialog();
+                        if (dupAssessmentBox.retAction == "CONTINUE_ALL")
                         {
-                            retValAllOption = f5.retAction;
+                            retValAllOption = dupAssessmentBox.retAction;
                             return retValAllOption;
                         }
-                        else if (f5.retAction == "CONTINUE")
+                        else if (dupAssessmentBox.retAction == "CONTINUE")
                         {
                             return "CONTINUE";
                         }
@@ -557,7 +557,7 @@ namespace MDSQCT.Modules
             string status = "CANCEL";
             string refdate = "";
             string myMessage = "";
-            FuYesToAllMsgBox f5 = new FuYesToAllMsgBox();   // Used to controll yes all option for duplicate assessments.
+            FuYesToAllMsgBox dupAssessmentBox = new FuYesToAllMsgBox();   // Used to controll yes all option for duplicate assessments.
 
             // The values come from Substring and are never null, so only empty strings are
             // checked.
@@ -663,14 +663,14 @@ namespace MDSQCT.Modules
                     // The item subset code is the 3 characters at offset 10, the same field used
                     // as AssessmentType.
                     myMessage = "Duplicate assessment - ID: Last Name=" + myImportRow.Loc_aa1c.Trim() + ", Birth Date=" + myImportRow.Loc_aa3 + ", Item subset code=" + myImportRow.AssessmentString.Substring(10, 3) + ", Type of assessment: OBRA=" + myImportRow.AssessmentString.Substring(269, 2) + ", Type of assessment: PPS=" + myImportRow.AssessmentString.Substring(271, 2) + ", Reference Date=" + myImportRow.Refdate + ".  Record will not be imported. \n\nContinue?";
-                    f5.tbxImportDupAssessment.Text = myMessage;
-                    f5.ShowDialog();
-                    if (f5.retAction == "CONTINUE_ALL")
+                    dupAssessmentBox.tbxImportDupAssessment.Text = myMessage;
+                    dupAssessmentBox.ShowDialog();
+                    if (dupAssessmentBox.retAction == "CONTINUE_ALL")
                     {
-                        retValAllOption = f5.retAction;
+                        retValAllOption = dupAssessmentBox.retAction;
                         return retValAllOption;
                     }
-                    else if (f5.retAction == "CONTINUE")
+                    else if (dupAssessmentBox.retAction == "CONTINUE")
                     {
                         return "CONTINUE";
                     }

@@ -582,7 +582,6 @@ namespace MDSQCT.Modules
         }
         public static bool GetValidICD9Code(string locconnection, string locICD9code)
         {
-            string loc_id = "ERROR";
             bool retval = false;
             try
             {
@@ -605,14 +604,12 @@ namespace MDSQCT.Modules
             }
             catch (Exception ex)
             {
-                loc_id = "ERROR" + ex.Message;
                 Share.ShowMessageBox("Cannot read icd9 data:" + ex.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
             }
             return retval;
         }
         public static bool GetValidICD10Code(string locconnection, string locICD10code)
         {
-            string loc_id = "ERROR";
             bool retval = false;
             try
             {
@@ -635,7 +632,6 @@ namespace MDSQCT.Modules
             }
             catch (Exception ex)
             {
-                loc_id = "ERROR" + ex.Message;
                 Share.ShowMessageBox("Cannot read icd10 data:" + ex.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
             }
             return retval;
@@ -763,7 +759,7 @@ namespace MDSQCT.Modules
             string loc_sql;
             string holder = string.Empty;
             string errorMsg = string.Empty;
-            double dmyvar = 0;
+            double cmivalue = 0;
             DataSet myds1 = new DataSet();
             try
             {
@@ -779,9 +775,9 @@ namespace MDSQCT.Modules
                     acmi[0] = 0;
                     for (int i = 0; i <= acmi.Length - 1; i++)
                     {
-                        if (double.TryParse(thecase.ItemArray[i + 4].ToString(), out dmyvar))
+                        if (double.TryParse(thecase.ItemArray[i + 4].ToString(), out cmivalue))
                         {
-                            acmi[i] = dmyvar;
+                            acmi[i] = cmivalue;
                         }
 
                         sCMISetcode = thecase["setcode"].ToString() ?? "";
@@ -810,7 +806,7 @@ namespace MDSQCT.Modules
             string loc_sql;
             string holder = string.Empty;
             string errorMsg = string.Empty;
-            double dmyvar = 0;
+            double cmivalue = 0;
             DataSet myds1 = new DataSet();
             try
             {
@@ -826,9 +822,9 @@ namespace MDSQCT.Modules
                     acmi[0] = 0;
                     for (int i = 0; i <= acmi.Length - 1; i++)
                     {
-                        if (double.TryParse(thecase.ItemArray[i + 4].ToString(), out dmyvar))
+                        if (double.TryParse(thecase.ItemArray[i + 4].ToString(), out cmivalue))
                         {
-                            acmi[i] = dmyvar;
+                            acmi[i] = cmivalue;
                         }
 
                         sCMISetcode = thecase["setcode"].ToString() ?? "";
@@ -880,7 +876,7 @@ namespace MDSQCT.Modules
             {
                 loc_id = "ERROR" + ex.Message;
             }
-            return loc_id; ;
+            return loc_id;
         }
         public static string WriteExchangeTable(string locconnection, ArrayList asssessmentIDs, ref int assessment_count, string userid)
         {
@@ -920,7 +916,7 @@ namespace MDSQCT.Modules
                         for (int x = 0; x <= myds1.Tables["BASE"].Rows.Count - 1; x++)
                         {
                             mydr1 = myds1.Tables["BASE"].Rows[x];
-                            loc_fid = mydr1["fu_facility_id"].ToString(); ;
+                            loc_fid = mydr1["fu_facility_id"].ToString();
                             locexportdata = locexportdata + "\t<TABLE Name=FACILITY>" + Environment.NewLine;
                             for (int y = 0; y <= myds1.Tables["BASE"].Columns.Count - 1; y++)
                             {
@@ -1268,7 +1264,6 @@ namespace MDSQCT.Modules
             string locsql;
             string locerrormessage = "";
             bool retval = false;
-            MDSData mymdsdata = new MDSData();
             try
             {
                 if (filterid != null && filterid != string.Empty)
@@ -1329,7 +1324,6 @@ namespace MDSQCT.Modules
             string locsql;
             string locerrormessage = "";
             bool retval = false;
-            MDSData mymdsdata = new MDSData();
             try
             {
                 if (!(string.IsNullOrEmpty(filtername)))
@@ -1369,7 +1363,6 @@ namespace MDSQCT.Modules
             string ffnames = string.Empty;
             string longest = "";
             int maxsize = 0;
-            MDSData mymdsdata = new MDSData();
             try
             {
                 if (thetype == "MDS")

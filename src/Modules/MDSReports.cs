@@ -176,8 +176,6 @@ namespace MDSQCT.Modules
             string thedelimiter = "\t";
             string thenewline = "\n";
 
-            int myfontsize = myReportAssess.PubFontSize * 100 / 8;
-
             if (outputtype == "XLSX")
             {
                 thedelimiter = "\t";
@@ -623,8 +621,6 @@ namespace MDSQCT.Modules
 
             string thedelimiter = "\t";
             string thenewline = "\n";
-
-            int myfontsize = myReportAssess.PubFontSize * 100 / 8;
 
             if (outputtype == "XLSX")
             {

@@ -40,10 +40,10 @@ namespace MDSQCT.Modules
             if (datastring.Length == 3690 || datastring.Length == 3688)
             {
                 //3.0
-                var test = ";" + datastring.Trim().Substring(10, 3).Trim() + ";";
+                var typecode = ";" + datastring.Trim().Substring(10, 3).Trim() + ";";
 
 
-                if (AssessmentTypeCheck_MDS30.Contains(test))
+                if (AssessmentTypeCheck_MDS30.Contains(typecode))
                 {
                     // The date is stored as yyyyMMdd at offset 485 and rearranged here to
                     // MM/dd/yyyy. For example "20241115" becomes 11/15/2024, which is MDS30_11.
@@ -113,7 +113,7 @@ namespace MDSQCT.Modules
                         }
                     }
                 }
-                else if (AssessmentTypeCheck_SWB30.Contains(test))
+                else if (AssessmentTypeCheck_SWB30.Contains(typecode))
                 {
                     // Uses the same date position and the same cutoff ladder as the MDS 3.0
                     // branch. Any change there has to be made here as well.
@@ -187,12 +187,12 @@ namespace MDSQCT.Modules
             {
                 // A 1.x record is identified by its first two characters. This throws if the
                 // record is shorter than two characters.
-                var test = ";" + datastring.Substring(0, 2).Trim() + ";";
-                if (AssessmentTypeCheck_SWB.Contains(test))
+                var typecode = ";" + datastring.Substring(0, 2).Trim() + ";";
+                if (AssessmentTypeCheck_SWB.Contains(typecode))
                 {
                     assessmenttype = "SWB";
                 }
-                else if (AssessmentTypeCheck_MDS.Contains(test))
+                else if (AssessmentTypeCheck_MDS.Contains(typecode))
                 {
                     assessmenttype = "MDS";
                 }

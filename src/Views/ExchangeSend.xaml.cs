@@ -25,7 +25,6 @@ namespace MDSQCT.Views
         public Users MyUser = new Users();
         public ObservableCollection<ResidentListItem> ResidentList;
         public ObservableCollection<AssessmentListItem> AssessmentList;
-        public Share MyShare = new Share();
         public MDSData MyMDSData = new MDSData();
 
         public ExchangeSend()

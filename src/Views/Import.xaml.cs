@@ -41,10 +41,10 @@ namespace MDSQCT.Views
             string returnedFile = string.Empty;
 
             string myPath = string.Empty;
-            myPath = myImportGlobals.PubImportPath; ;
+            myPath = myImportGlobals.PubImportPath;
             if (string.IsNullOrEmpty(myPath) || !(Directory.Exists(myPath)))
             {
-                myPath = MDSQCT.HelperClasses.Share.QualifyPath(Environment.CurrentDirectory.ToString());
+                myPath = MDSQCT.HelperClasses.Share.QualifyPath(Environment.CurrentDirectory);
             }
 
             if (txbImportFile.Text.Trim() == "")

@@ -58,12 +58,11 @@ public partial class ReportBrowser : Window
     {
         try
         {
-            string stringPathExec = PubHelpfile;
-            using (Process me = new Process())
+            using (Process helpProcess = new Process())
             {
-                me.StartInfo.FileName = stringPathExec;
-                me.StartInfo.UseShellExecute = true;
-                me.Start();
+                helpProcess.StartInfo.FileName = PubHelpfile;
+                helpProcess.StartInfo.UseShellExecute = true;
+                helpProcess.Start();
             }
         }
         catch (Exception ex)
@@ -94,16 +93,16 @@ public partial class ReportBrowser : Window
     /// </summary>
     private void Mnu_ExExcel_Click(object sender, RoutedEventArgs e)
     {
-        var PubExportFile=string.Empty;
+        var exportFile=string.Empty;
         if (PubReport == "ASSESS")
         {
-            PubExportFile = MDSReports.RunAssessmentReportExport(ref myReportAssess, "XLSX");
-            MDSReports.RunAssessmentReport(ref myReportAssess, PubReportOptionsPath, "XLSX", PubAssessfile, PubExportFile);
+            exportFile = MDSReports.RunAssessmentReportExport(ref myReportAssess, "XLSX");
+            MDSReports.RunAssessmentReport(ref myReportAssess, PubReportOptionsPath, "XLSX", PubAssessfile, exportFile);
         }
         else    //Reviews
         {
-            PubExportFile = MDSReports.RunReviewReportExport(ref myReportAssess, "TXT");
-             MDSReports.RunReviewReport(ref myReportAssess, PubReportOptionsPath, "XLSX", PubAssessfile, PubExportFile);
+            exportFile = MDSReports.RunReviewReportExport(ref myReportAssess, "TXT");
+             MDSReports.RunReviewReport(ref myReportAssess, PubReportOptionsPath, "XLSX", PubAssessfile, exportFile);
         }
         WbReportView.Focus();
 
@@ -121,16 +120,16 @@ public partial class ReportBrowser : Window
 
     private void Mnu_ExText_Click(object sender, RoutedEventArgs e)
     {
-        var PubExportFile = string.Empty;
+        var exportFile = string.Empty;
         if (PubReport == "ASSESS")
         {
-            PubExportFile = MDSReports.RunAssessmentReportExport(ref myReportAssess, "TXT");
-            MDSReports.RunAssessmentReport(ref myReportAssess, PubReportOptionsPath, "TXT", PubAssessfile, PubExportFile);
+            exportFile = MDSReports.RunAssessmentReportExport(ref myReportAssess, "TXT");
+            MDSReports.RunAssessmentReport(ref myReportAssess, PubReportOptionsPath, "TXT", PubAssessfile, exportFile);
         }
         else
         {
-            PubExportFile = MDSReports.RunReviewReportExport(ref myReportAssess, "TXT");
-            MDSReports.RunReviewReport(ref myReportAssess, PubReportOptionsPath, "TXT", PubAssessfile, PubExportFile);
+            exportFile = MDSReports.RunReviewReportExport(ref myReportAssess, "TXT");
+            MDSReports.RunReviewReport(ref myReportAssess, PubReportOptionsPath, "TXT", PubAssessfile, exportFile);
         }
         WbReportView.Focus();
     }

@@ -7,23 +7,23 @@ namespace MDSQCT.HelperClasses
     public class ClsItems
     {
         private string sName;
-        private string iID;
+        private string sID;
         private long iNumber;
-        private string iOption;
+        private string sOption;
 
         public ClsItems()
         {
             sName = "";
-            iID = "";
+            sID = "";
             iNumber = 0;
-            iOption = "";
+            sOption = "";
         }
         public ClsItems(string Name, string ID, long IDNumber, string theOption)
         {
             sName = Name;
-            iID = ID;
+            sID = ID;
             iNumber = IDNumber;
-            iOption = theOption;
+            sOption = theOption;
         }
         public string Name
         {
@@ -32,8 +32,8 @@ namespace MDSQCT.HelperClasses
         }
         public string ItemData
         {
-            get { return iID; }
-            set { iID = value; }
+            get { return sID; }
+            set { sID = value; }
         }
         public long ItemIDNumber
         {
@@ -42,8 +42,8 @@ namespace MDSQCT.HelperClasses
         }
         public string OptionValue
         {
-            get { return iOption; }
-            set { iOption = value; }
+            get { return sOption; }
+            set { sOption = value; }
         }
 
         /// <summary>

@@ -37,7 +37,6 @@ namespace MDSQCT.Modules
             bool clear_checkbox;
             string oval = "";
             string curvar;
-            string _varname = variablename;
             string checklistvarname = "";
             string rvalue = "";
             ClsRule krule = new ClsRule();

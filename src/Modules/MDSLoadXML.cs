@@ -77,17 +77,17 @@ namespace MDSQCT.Modules
         /// </summary>
         public static void LoadP1bCalculatorDays(ref string[,] detailarr, string p1bxml, string xmltag, int arr_element)
         {
-            string b = "";
+            string onechar = "";
             string b_day_xml_string = "";
             string day_string = "";
             int day_counter = 0;
 
             b_day_xml_string = HelperClasses.XMLHelper.GetXMLString(p1bxml, xmltag);
 
-            for (int f = 0; f <= b_day_xml_string.Length - 1; f++)
+            for (int i = 0; i <= b_day_xml_string.Length - 1; i++)
             {
-                b = b_day_xml_string.Substring(f, 1);
-                if (b == "^")
+                onechar = b_day_xml_string.Substring(i, 1);
+                if (onechar == "^")
                 {
                     detailarr[day_counter, arr_element] = day_string;
                     day_counter += 1;
@@ -95,7 +95,7 @@ namespace MDSQCT.Modules
                 }
                 else
                 {
-                    day_string += b;
+                    day_string += onechar;
                 }
             }
 

@@ -127,7 +127,7 @@ namespace MDSQCT.Modules
                     filename = filename + "_v1.20.1";
                 }
                 // The path resolves against the application folder.
-                fileaddr = Share.QualifyPath(AppDomain.CurrentDomain.BaseDirectory.ToString()) + "Documents\\" + filename + ".PDF";
+                fileaddr = Share.QualifyPath(AppDomain.CurrentDomain.BaseDirectory) + "Documents\\" + filename + ".PDF";
 
                 if (!File.Exists(fileaddr))
                 {
@@ -1434,11 +1434,7 @@ namespace MDSQCT.Modules
             foreach (var item in myRevAssess.Mvars1)
             {
                 mkey = item.Key;
-                if (mkey == "A1005A" || mkey == "A1200" || mkey == "A1500" || mkey == "GG0130A5")
-                {
-                    System.Diagnostics.Debug.Print("stop here");
-                }
-                var res1 = BuildMatch(myRevAssess.Mvars1[mkey].edittype, myRevAssess.Mvars1[mkey].origval, "", ref matchstr, ref denomstr, ref matchcodstr, myRevAssess.Mvars1[mkey].ajudval, ref matchstradjudorig, ref matchcodstradjudorig, ref matchstradjudreab, ref matchcodstradjudreab, myRevAssess.Mvars1[mkey].reason, singleadjudicate, reviewmarkcomplete);
+                BuildMatch(myRevAssess.Mvars1[mkey].edittype, myRevAssess.Mvars1[mkey].origval, "", ref matchstr, ref denomstr, ref matchcodstr, myRevAssess.Mvars1[mkey].ajudval, ref matchstradjudorig, ref matchcodstradjudorig, ref matchstradjudreab, ref matchcodstradjudreab, myRevAssess.Mvars1[mkey].reason, singleadjudicate, reviewmarkcomplete);
                 // The parsed strings are always digits, because BuildMatch resets them before any
                 // work.
                 myRevAssess.Mvars1[mkey].denomcnt = Int32.Parse(denomstr);

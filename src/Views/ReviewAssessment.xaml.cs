@@ -371,7 +371,7 @@ namespace MDSQCT.Views
             formAbout.txbCurrentUserId.Text = MyReviewGlobals.PubUserid;
             formAbout.txbVersionDate.Text = MyReviewGlobals.PubVersiondate;
             formAbout.txbVersionId.Text = MyReviewGlobals.PubVersion;
-            bool? result = formAbout.ShowDialog();
+            formAbout.ShowDialog();
             formAbout.Close();
             formAbout = null;
         }
@@ -480,7 +480,7 @@ namespace MDSQCT.Views
             // configured path must already exist, or the report stops here.
             if (MyReviewGlobals.PubReportPath == string.Empty)
             {
-                tmpfiletodisplay = System.Environment.CurrentDirectory.ToString() + @"\reports\";
+                tmpfiletodisplay = System.Environment.CurrentDirectory + @"\reports\";
             }
             else
             {
@@ -653,7 +653,7 @@ namespace MDSQCT.Views
                         myReviewAssessment.Rug_detail_list_review = ruglist;
 
                         var thepdpm = new ClsPDPMItem();//this only needs to be set if the version changes
-                        var mds_import = new ClsPDPMItem();
+                        var pdpmItem = new ClsPDPMItem();
                         string v_A0310A = string.Empty, v_A0310B = string.Empty;
                         DateTime V_assessmentdate;
                         
@@ -662,8 +662,8 @@ namespace MDSQCT.Views
 
 
                         //pdpm for review
-                        mds_import.Thepubtype = myReviewAssessment.Pubtype;
-                        mds_import.Mdsrecord = myReviewAssessment.Assessment_string_review;
+                        pdpmItem.Thepubtype = myReviewAssessment.Pubtype;
+                        pdpmItem.Mdsrecord = myReviewAssessment.Assessment_string_review;
                         // The date is built as MM/DD/YYYY from fixed positions in the flat record.
                         // Zero-based 489–490 is the month, 491–492 is the day and 485–488 is the
                         // year. For example, "2024" at 485, "03" at 489 and "07" at 491 give
@@ -676,7 +676,7 @@ namespace MDSQCT.Views
                             // AssessmentDate at its default, and the grouper still runs.
                             if (DateTime.TryParse(dday, out V_assessmentdate))
                             {
-                                mds_import.AssessmentDate = V_assessmentdate;
+                                pdpmItem.AssessmentDate = V_assessmentdate;
                             }
                         }
 
@@ -688,7 +688,7 @@ namespace MDSQCT.Views
                             // Index 1826 is zero-based, so this is position 1827 of the record,
                             // the STATE_PDPM_OBRA_CD position named in the PDPM explanation text.
                             // Only one character is read.
-                            mds_import.STATE_PDPM_OBRA_CD = myReviewAssessment.Assessment_string_review.Substring(1826, 1);
+                            pdpmItem.STATE_PDPM_OBRA_CD = myReviewAssessment.Assessment_string_review.Substring(1826, 1);
                             // Both gate values are the review's answers, as the grouped review
                             // string holds them.
                             v_A0310A = ReviewValue("A0310A");
@@ -702,25 +702,25 @@ namespace MDSQCT.Views
                             | myReviewAssessment.Pubtype == "MDS30_12" | myReviewAssessment.Pubtype == "SWB30_12")
                             && v_A0310A != string.Empty
                             && (";01;08;".Contains(";" + v_A0310B + ";") ||
-                                        (";99;".Contains(";" + v_A0310B + ";") && mds_import.STATE_PDPM_OBRA_CD == "1")))
+                                        (";99;".Contains(";" + v_A0310B + ";") && pdpmItem.STATE_PDPM_OBRA_CD == "1")))
                         {
-                            mds_import.Review_Assessment = true;
-                            HelperClasses.PDPM.Do_snfpdpm(ref mds_import);
-                            myReviewAssessment.Fiqc_review_pdpm = mds_import.HIPPSCode.Trim();
+                            pdpmItem.Review_Assessment = true;
+                            HelperClasses.PDPM.Do_snfpdpm(ref pdpmItem);
+                            myReviewAssessment.Fiqc_review_pdpm = pdpmItem.HIPPSCode.Trim();
                         }
                         else
                         {
                             // When the gate fails, "N/A" is stored instead of a code, so the score
                             // list always shows a value.
-                            mds_import.HIPPSCode = "N/A";
-                            mds_import.HIPPSVersionCode = "N/A";
+                            pdpmItem.HIPPSCode = "N/A";
+                            pdpmItem.HIPPSVersionCode = "N/A";
                         }
 
 
 
 
                         //@07.28.2022
-                        myReviewAssessment.Fiqc_review_pdpm = mds_import.HIPPSCode.Trim();
+                        myReviewAssessment.Fiqc_review_pdpm = pdpmItem.HIPPSCode.Trim();
 
                         Modules.MDSLoadData.LoadReviewScoresData(ref LstScore, ref ScoreList, ref myReviewAssessment);
                    } // not canceled from within review item
@@ -1174,7 +1174,7 @@ namespace MDSQCT.Views
 
 
                 var thepdpm = new ClsPDPMItem();//this only needs to be set if the version changes
-                var mds_import = new ClsPDPMItem();
+                var pdpmItem = new ClsPDPMItem();
                 string v_A0310A = string.Empty, v_A0310B = string.Empty;
                 DateTime V_assessmentdate;
                 //pdpm for original
@@ -1239,14 +1239,14 @@ namespace MDSQCT.Views
                     thepdpm.HIPPSVersionCode = "N/A";
                 }
                 //pdpm for review
-                mds_import.Thepubtype = myReviewAssessment.Pubtype;
-                mds_import.Mdsrecord = myReviewAssessment.Assessment_string_review;
+                pdpmItem.Thepubtype = myReviewAssessment.Pubtype;
+                pdpmItem.Mdsrecord = myReviewAssessment.Assessment_string_review;
                 if (myReviewAssessment.Assessment_string_review.Substring(489, 2).Trim() != string.Empty)
                 {
                     var dday = myReviewAssessment.Assessment_string_review.Substring(489, 2) + "/" + myReviewAssessment.Assessment_string_review.Substring(491, 2) + "/" + myReviewAssessment.Assessment_string_review.Substring(485, 4);
                     if (DateTime.TryParse(dday, out V_assessmentdate))
                     {
-                        mds_import.AssessmentDate = V_assessmentdate;
+                        pdpmItem.AssessmentDate = V_assessmentdate;
                     }
                 }
                 if (myReviewAssessment.Pubtype == "MDS30_9" | myReviewAssessment.Pubtype == "SWB30_9"
@@ -1254,7 +1254,7 @@ namespace MDSQCT.Views
                             | myReviewAssessment.Pubtype == "MDS30_11" | myReviewAssessment.Pubtype == "SWB30_11"
                             | myReviewAssessment.Pubtype == "MDS30_12" | myReviewAssessment.Pubtype == "SWB30_12")
                 {
-                    mds_import.STATE_PDPM_OBRA_CD = myReviewAssessment.Assessment_string_review.Substring(1826, 1);
+                    pdpmItem.STATE_PDPM_OBRA_CD = myReviewAssessment.Assessment_string_review.Substring(1826, 1);
                     v_A0310A = ReviewValue("A0310A");
                     v_A0310B = ReviewValue("A0310B");
                 }
@@ -1269,23 +1269,23 @@ namespace MDSQCT.Views
                     myReviewAssessment.Pubtype == "SWB30_12")
                     && v_A0310A != string.Empty
                     && (";01;08;".Contains(";" + v_A0310B + ";") ||
-                        (";99;".Contains(";" + v_A0310B + ";") && mds_import.STATE_PDPM_OBRA_CD == "1")))
+                        (";99;".Contains(";" + v_A0310B + ";") && pdpmItem.STATE_PDPM_OBRA_CD == "1")))
                 {
-                    mds_import.Review_Assessment = true;
-                    HelperClasses.PDPM.Do_snfpdpm(ref mds_import);
-                    myReviewAssessment.Fiqc_review_pdpm = mds_import.HIPPSCode.Trim();
+                    pdpmItem.Review_Assessment = true;
+                    HelperClasses.PDPM.Do_snfpdpm(ref pdpmItem);
+                    myReviewAssessment.Fiqc_review_pdpm = pdpmItem.HIPPSCode.Trim();
                 }
                 else
                 {
-                    mds_import.HIPPSCode = "N/A";
-                    mds_import.HIPPSVersionCode = "N/A";
+                    pdpmItem.HIPPSCode = "N/A";
+                    pdpmItem.HIPPSVersionCode = "N/A";
                 }
 
 
 
                 //@07.28.2022
                 myReviewAssessment.Fiqc_original_pdpm = thepdpm.HIPPSCode.Trim();
-                myReviewAssessment.Fiqc_review_pdpm = mds_import.HIPPSCode.Trim();
+                myReviewAssessment.Fiqc_review_pdpm = pdpmItem.HIPPSCode.Trim();
 
 
 

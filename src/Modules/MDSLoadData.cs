@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.Diagnostics;
 using System.Windows;
 using System.Windows.Controls;
 using MDSQCT.DataModel;
@@ -110,7 +109,7 @@ namespace MDSQCT.Modules
             System.Data.DataSet rstemp = new System.Data.DataSet();
             System.Data.DataRow dr;
 
-            string loc, locdesc;
+            string loc;
             string tempScreenSet = "";
             string adddesc = " Default Item Set Description=";
             string wktitle = "";
@@ -140,55 +139,55 @@ namespace MDSQCT.Modules
 
                     if (myReviewOptions.TheType == "MDS30_1" || myReviewOptions.TheType == "SWB30_1")
                     {
-                        loc = "SELECT * from MDS_D300VAL_1_02_1 where itm_mstr_key=2 and val_id='" + locrectype + "'"; ;
+                        loc = "SELECT * from MDS_D300VAL_1_02_1 where itm_mstr_key=2 and val_id='" + locrectype + "'";
                     }
                     else if (myReviewOptions.TheType == "MDS30_2" || myReviewOptions.TheType == "SWB30_2")
                     {
-                        loc = "SELECT * from MDS_D300VAL_1_10_1 where itm_mstr_key=2 and val_id='" + locrectype + "'"; ;
+                        loc = "SELECT * from MDS_D300VAL_1_10_1 where itm_mstr_key=2 and val_id='" + locrectype + "'";
                     }
                     else if (myReviewOptions.TheType == "MDS30_3" || myReviewOptions.TheType == "SWB30_3")
                     {
-                        loc = "SELECT * from MDS_D300VAL_1_13_1 where itm_mstr_key=2 and val_id='" + locrectype + "'"; ;
+                        loc = "SELECT * from MDS_D300VAL_1_13_1 where itm_mstr_key=2 and val_id='" + locrectype + "'";
                     }
                     else if (myReviewOptions.TheType == "MDS30_4" || myReviewOptions.TheType == "SWB30_4")
                     {
-                        loc = "SELECT * from MDS_D300VAL_1_14_0 where itm_mstr_key=2 and val_id='" + locrectype + "'"; ;
+                        loc = "SELECT * from MDS_D300VAL_1_14_0 where itm_mstr_key=2 and val_id='" + locrectype + "'";
                     }
                     else if (myReviewOptions.TheType == "MDS30_5" || myReviewOptions.TheType == "SWB30_5")
                     {
-                        loc = "SELECT * from MDS_D300VAL_1_15_0 where itm_mstr_key=2 and val_id='" + locrectype + "'"; ;
+                        loc = "SELECT * from MDS_D300VAL_1_15_0 where itm_mstr_key=2 and val_id='" + locrectype + "'";
                     }
                     else if (myReviewOptions.TheType == "MDS30_6" || myReviewOptions.TheType == "SWB30_6")
                     {
-                        loc = "SELECT * from MDS_D300VAL_1_16_0 where itm_mstr_key=2 and val_id='" + locrectype + "'"; ;
+                        loc = "SELECT * from MDS_D300VAL_1_16_0 where itm_mstr_key=2 and val_id='" + locrectype + "'";
                     }
                     else if (myReviewOptions.TheType == "MDS30_7" || myReviewOptions.TheType == "SWB30_7")
                     {
-                        loc = "SELECT * from MDS_D300VAL_2_01_0 where itm_mstr_key=2 and val_id='" + locrectype + "'"; ;
+                        loc = "SELECT * from MDS_D300VAL_2_01_0 where itm_mstr_key=2 and val_id='" + locrectype + "'";
                     }
                     else if (myReviewOptions.TheType == "MDS30_8" || myReviewOptions.TheType == "SWB30_8")
                     {
-                        loc = "SELECT * from MDS_D300VAL_2_02_0 where itm_mstr_key=2 and val_id='" + locrectype + "'"; ;
+                        loc = "SELECT * from MDS_D300VAL_2_02_0 where itm_mstr_key=2 and val_id='" + locrectype + "'";
                     }
                     else if (myReviewOptions.TheType == "MDS30_9" || myReviewOptions.TheType == "SWB30_9")
                     {
-                        loc = "SELECT * from MDS_D300VAL_3_00_0 where itm_mstr_key=2 and val_id='" + locrectype + "'"; ;
+                        loc = "SELECT * from MDS_D300VAL_3_00_0 where itm_mstr_key=2 and val_id='" + locrectype + "'";
                     }
                     else if (myReviewOptions.TheType == "MDS30_10" || myReviewOptions.TheType == "SWB30_10")
                     {
-                        loc = "SELECT * from MDS_D300VAL_3_01_1 where itm_mstr_key=2 and val_id='" + locrectype + "'"; ;
+                        loc = "SELECT * from MDS_D300VAL_3_01_1 where itm_mstr_key=2 and val_id='" + locrectype + "'";
                     }
                     else if (myReviewOptions.TheType == "MDS30_11" || myReviewOptions.TheType == "SWB30_11")
                     {
-                        loc = "SELECT * from MDS_D300VAL_3_01_2 where itm_mstr_key=2 and val_id='" + locrectype + "'"; ;
+                        loc = "SELECT * from MDS_D300VAL_3_01_2 where itm_mstr_key=2 and val_id='" + locrectype + "'";
                     }
                     else if (myReviewOptions.TheType == "MDS30_12" || myReviewOptions.TheType == "SWB30_12")
                     {
-                        loc = "SELECT * from MDS_D300VAL_3_10_2 where itm_mstr_key=2 and val_id='" + locrectype + "'"; ;
+                        loc = "SELECT * from MDS_D300VAL_3_10_2 where itm_mstr_key=2 and val_id='" + locrectype + "'";
                     }
                     else
                     {
-                        loc = "SELECT * from MDS_D300VAL where itm_mstr_key=2 and val_id='" + locrectype + "'"; ;
+                        loc = "SELECT * from MDS_D300VAL where itm_mstr_key=2 and val_id='" + locrectype + "'";
                     }
 
                     rstemp = MDSTransactions.OpenRecordset(loc, myReviewOptions.DictConn, ref errmsg);
@@ -952,7 +951,7 @@ namespace MDSQCT.Modules
 
 
                                 newitem.ajudval = string.Empty;
-                                newitem.origval = string.Empty; ;
+                                newitem.origval = string.Empty;
                                 newitem.reason = string.Empty;
 
 
@@ -1147,7 +1146,7 @@ namespace MDSQCT.Modules
                             newitem.fieldname = dr["fieldname"].ToString();
                             newitem.edittype = System.Convert.ToInt32(dr["edittype"]);
                             newitem.ajudval = string.Empty;
-                            newitem.origval = string.Empty; ;
+                            newitem.origval = string.Empty;
                             newitem.reason = string.Empty;
 
                             if (newitem.edittype == 2)
@@ -1387,9 +1386,8 @@ namespace MDSQCT.Modules
 
             int loc_edittype = 0;
             string locreptTitle = string.Empty;
-            string lokorigval = string.Empty;
+            string locorigval = string.Empty;
             string locoriglook = string.Empty;
-            string wk_report_title_header = string.Empty;
             string wk_prevfieldname = string.Empty;
             string wk_prevfieldtitle = string.Empty;
             bool blnscrnerror = false;
@@ -1427,19 +1425,19 @@ namespace MDSQCT.Modules
 
                         if (loc_edittype == 2)
                         {
-                            locreptTitle = "  " + myReptAssess.Mvars1[locvariableitem].location + "." + myReptAssess.Mvars1[locvariableitem].form_desc; ;
+                            locreptTitle = "  " + myReptAssess.Mvars1[locvariableitem].location + "." + myReptAssess.Mvars1[locvariableitem].form_desc;
 
-                            lokorigval = myReptAssess.Mvars1[locvariableitem].origval;
+                            locorigval = myReptAssess.Mvars1[locvariableitem].origval;
 
-                            if (lokorigval == "1")
+                            if (locorigval == "1")
                             {
                                 locoriglook = "Yes";
                             }
-                            else if (lokorigval == "0")
+                            else if (locorigval == "0")
                             {
                                 locoriglook = "No";
                             }
-                            else if (lokorigval == "-")
+                            else if (locorigval == "-")
                             {
                                 locoriglook = "- UTD";
                             }
@@ -1452,82 +1450,82 @@ namespace MDSQCT.Modules
                         else
                         {
                             locreptTitle = myReptAssess.Mvars1[locvariableitem].location + "." + myReptAssess.Mvars1[locvariableitem].form_desc;
-                            lokorigval = myReptAssess.Mvars1[locvariableitem].origval;
-                            locoriglook = lokorigval;
+                            locorigval = myReptAssess.Mvars1[locvariableitem].origval;
+                            locoriglook = locorigval;
 
                             if (myReptAssess.Pubtype == "MDS30" || myReptAssess.Pubtype == "SWB30" || AssessmentMDS30_Check.Contains(";" + myReptAssess.Pubtype + ";") || AssessmentSWB30_Check.Contains(";" + myReptAssess.Pubtype + ";"))
                             {
                                 // An empty value or '@' is shown as stored and never looked up.
-                                if (lokorigval == string.Empty || lokorigval == "@")
+                                if (locorigval == string.Empty || locorigval == "@")
                                 {
-                                    locoriglook = lokorigval;
+                                    locoriglook = locorigval;
                                 }
                                 else if (loc_edittype == 1)
                                 {
-                                    locoriglook = GetItemLookup(myReptAssess, locvariableitem, lokorigval);
+                                    locoriglook = GetItemLookup(myReptAssess, locvariableitem, locorigval);
                                 }
                                 else if (loc_edittype == 7)
                                 {
-                                    if (lokorigval == "-" || lokorigval == "99" || lokorigval == "^")
+                                    if (locorigval == "-" || locorigval == "99" || locorigval == "^")
                                     {
-                                        locoriglook = GetItemLookup(myReptAssess, locvariableitem, lokorigval);
+                                        locoriglook = GetItemLookup(myReptAssess, locvariableitem, locorigval);
                                     }
                                 }
                                 else if (loc_edittype == 10)
                                 {
-                                    if (lokorigval == "-" || lokorigval == "^" || lokorigval == "--------")
+                                    if (locorigval == "-" || locorigval == "^" || locorigval == "--------")
                                     {
-                                        locoriglook = GetItemLookup(myReptAssess, locvariableitem, lokorigval);
+                                        locoriglook = GetItemLookup(myReptAssess, locvariableitem, locorigval);
                                     }
                                     else
                                     {
                                         // Eight-character dates are stored year first and shown as
                                         // MM/DD/YYYY. Six characters become MM/YYYY, and a
                                         // four-character year is shown as stored.
-                                        if (lokorigval.Trim().Length == 4) //ATTACHMENTS M.20 ONLY YEAR
+                                        if (locorigval.Trim().Length == 4) //ATTACHMENTS M.20 ONLY YEAR
                                         {
                                         }
-                                        else if (lokorigval.Trim().Length == 6) //ATTACHMENTS M.20 ONLY MONTH YEAR
+                                        else if (locorigval.Trim().Length == 6) //ATTACHMENTS M.20 ONLY MONTH YEAR
                                         {
-                                            locoriglook = lokorigval.Substring(4, 2) + "/" + lokorigval.Substring(0, 4);
+                                            locoriglook = locorigval.Substring(4, 2) + "/" + locorigval.Substring(0, 4);
                                         }
-                                        else if (lokorigval.Trim().Length == 8) //ATTACHMENTS M.20 MONTH DAY YEAR
+                                        else if (locorigval.Trim().Length == 8) //ATTACHMENTS M.20 MONTH DAY YEAR
                                         {
-                                            locoriglook = lokorigval.Substring(4, 2) + "/" + lokorigval.Substring(6, 2) + "/" + lokorigval.Substring(0, 4);
+                                            locoriglook = locorigval.Substring(4, 2) + "/" + locorigval.Substring(6, 2) + "/" + locorigval.Substring(0, 4);
                                         }
                                     }
                                 }
                                 else if (loc_edittype == 18)
                                 {
-                                    if (lokorigval == "-" || lokorigval == "^" || lokorigval == "+")
+                                    if (locorigval == "-" || locorigval == "^" || locorigval == "+")
                                     {
-                                        locoriglook = GetItemLookup(myReptAssess, locvariableitem, lokorigval);
+                                        locoriglook = GetItemLookup(myReptAssess, locvariableitem, locorigval);
                                     }
                                 }
                                 else if (loc_edittype == 6)
                                 {
-                                    locoriglook = GetItemLookup(myReptAssess, locvariableitem, lokorigval);
+                                    locoriglook = GetItemLookup(myReptAssess, locvariableitem, locorigval);
                                     // '^' is removed from ICD display text after the lookup.
                                     locoriglook = locoriglook.Replace("^", "");
                                 }
                             }
                             else
                             {
-                                if (lokorigval != string.Empty && (loc_edittype == 1 || loc_edittype == 7))
+                                if (locorigval != string.Empty && (loc_edittype == 1 || loc_edittype == 7))
                                 {
-                                    locoriglook = GetItemLookup(myReptAssess, locvariableitem, lokorigval);
+                                    locoriglook = GetItemLookup(myReptAssess, locvariableitem, locorigval);
                                 }
                                 else if (loc_edittype == 10)
                                 {
-                                    if (lokorigval + string.Empty != string.Empty)
+                                    if (locorigval + string.Empty != string.Empty)
                                     {
-                                        if (lokorigval.Length == 8) //ATTACHMENTS M.20 MONTH DAY YEAR
+                                        if (locorigval.Length == 8) //ATTACHMENTS M.20 MONTH DAY YEAR
                                         {
-                                            locoriglook = lokorigval = lokorigval.Substring(4, 2) + "/" + lokorigval.Substring(6, 2) + "/" + lokorigval.Substring(0, 4);
+                                            locoriglook = locorigval = locorigval.Substring(4, 2) + "/" + locorigval.Substring(6, 2) + "/" + locorigval.Substring(0, 4);
                                             // If the rearranged text is not a valid date for the
                                             // current culture, the raw stored value is shown
                                             // instead.
-                                            if (DateTime.TryParse(lokorigval, out DateTime wkdate) == false)
+                                            if (DateTime.TryParse(locorigval, out DateTime wkdate) == false)
                                             {
                                                 locoriglook = myReptAssess.Mvars1[locvariableitem].origval;
                                             }
@@ -1556,7 +1554,6 @@ namespace MDSQCT.Modules
         /// </summary>
         public static bool LoadReportReviewCollection(ref Review myReptAssess)
         {
-            string locrecid = string.Empty;
 
             int loc_edittype = 0;
             string locreptTitle = string.Empty;
@@ -1598,7 +1595,7 @@ namespace MDSQCT.Modules
 
                         if (loc_edittype == 2)
                         {
-                            locreptTitle = "  " + myReptAssess.Mvars1[locvariableitem].location + "." + myReptAssess.Mvars1[locvariableitem].form_desc; ;
+                            locreptTitle = "  " + myReptAssess.Mvars1[locvariableitem].location + "." + myReptAssess.Mvars1[locvariableitem].form_desc;
 
                             locorigval = myReptAssess.Mvars1[locvariableitem].origval;
 
@@ -1847,9 +1844,7 @@ namespace MDSQCT.Modules
 
 
             bool blnResults = true;
-            string loclocation;
             string delimiter = "";
-            string varholder = "";
 
             try
             {
@@ -1877,7 +1872,6 @@ namespace MDSQCT.Modules
                 string locloadtext;
                 int rec1;
                 int counter;
-                int countfalg;
                 int where;
 
                 ///Proceed
@@ -1907,7 +1901,6 @@ namespace MDSQCT.Modules
                     string column1reason = string.Empty;
                     string column1var = string.Empty;
                     bool column1boolean = false;
-                    bool column2boolean = false;
                     bool col3boolean = false;
                     bool col4boolean = false;
                     bool col5boolean = false;
@@ -1984,12 +1977,7 @@ namespace MDSQCT.Modules
                         // keyed. An unknown name throws KeyNotFoundException here; the empty
                         // catch below skips the whole entry, including its note.
                         myRevAssess.Mvars1[column1var.Trim().ToUpper()].ajudval = column1answer;
-                        myRevAssess.Mvars1[column1var.Trim().ToUpper()].reason = column1reason; ;
-
-                        if (string.IsNullOrEmpty(column1reason) == false)
-                        {
-                            Debug.Print("This is a test");
-                        }
+                        myRevAssess.Mvars1[column1var.Trim().ToUpper()].reason = column1reason;
 
                         // =============   Load Note ============
                         locvarstartpos = Share.FindString(where, myRevAssess.Xmldata, "<Vnote>");
@@ -2029,7 +2017,6 @@ namespace MDSQCT.Modules
 
         public static bool LoadReasons(ref Review myRevAssess, string selecteditem, string reasonselected, ref ComboBox cbReasons)
         {
-            ClsItems item = new ClsItems();
             ClsLookup newlookup = new ClsLookup();
             string key = string.Empty;
 
@@ -2084,7 +2071,6 @@ namespace MDSQCT.Modules
         }
         public static bool LoadReviewSpecialLookupValue(ref Review myRevAssess, ref ReviewDataEntryItem myRevDEItem, string selecteditem, string reviewitemselected, ref ComboBox cbSpecial)
         {
-            ClsItems item = new ClsItems();
             ClsLookup newlookup = new ClsLookup();
             string key = string.Empty;
             int selectid = -1;
@@ -2187,7 +2173,7 @@ namespace MDSQCT.Modules
             bool blnsection5exclude = false;
             string locsortby = "";
             string locreptTitle = string.Empty;
-            string lokorigval = string.Empty;
+            string locorigval = string.Empty;
             string locoriglook = string.Empty;
             string locorigjdval = string.Empty;
             string locjudgmentlook = string.Empty;
@@ -2198,11 +2184,9 @@ namespace MDSQCT.Modules
             string wk_prevfieldname = string.Empty;
             string wk_prevfieldtitle = string.Empty;
             DateTime wkdate;
-            ReviewAssessmentItemsList newitemlist = new ReviewAssessmentItemsList();
 
             ReviewItemsList = new System.Collections.ObjectModel.ObservableCollection<ReviewAssessmentItemsList>();
 
-            List<ReviewAssessmentItemsList> myReviewAssessItemsList = new List<ReviewAssessmentItemsList>();
 
             try
             {
@@ -2444,17 +2428,17 @@ namespace MDSQCT.Modules
                         if (loc_edittype == 2)
                         {
                             locreptTitle = "  " + myRevAssess.Mvars1[locvariableitem].location.ToUpperInvariant() + "." + myRevAssess.Mvars1[locvariableitem].form_desc;
-                            lokorigval = myRevAssess.Mvars1[locvariableitem].origval;
+                            locorigval = myRevAssess.Mvars1[locvariableitem].origval;
 
-                            if (lokorigval == "1")
+                            if (locorigval == "1")
                             {
                                 locoriglook = "Yes";
                             }
-                            else if (lokorigval == "0")
+                            else if (locorigval == "0")
                             {
                                 locoriglook = "No";
                             }
-                            else if (lokorigval == "-")
+                            else if (locorigval == "-")
                             {
                                 locoriglook = "- UTD";
                             }
@@ -2490,77 +2474,77 @@ namespace MDSQCT.Modules
                         else
                         {
                             locreptTitle = myRevAssess.Mvars1[locvariableitem].location.ToUpperInvariant() + "." + myRevAssess.Mvars1[locvariableitem].form_desc;
-                            lokorigval = myRevAssess.Mvars1[locvariableitem].origval;
-                            locoriglook = lokorigval;
+                            locorigval = myRevAssess.Mvars1[locvariableitem].origval;
+                            locoriglook = locorigval;
 
                             if (myRevAssess.Pubtype == "MDS30" || myRevAssess.Pubtype == "SWB30" || AssessmentMDS30_Check.Contains(";" + myRevAssess.Pubtype + ";") || AssessmentSWB30_Check.Contains(";" + myRevAssess.Pubtype + ";"))
                             {
 
-                                if (lokorigval == string.Empty || lokorigval == "@")
+                                if (locorigval == string.Empty || locorigval == "@")
                                 {
-                                    locoriglook = lokorigval;
+                                    locoriglook = locorigval;
                                 }
                                 else if (loc_edittype == 1)
                                 {
-                                    locoriglook = GetItemLookup(myRevAssess, locvariableitem, lokorigval);
+                                    locoriglook = GetItemLookup(myRevAssess, locvariableitem, locorigval);
                                 }
                                 else if (loc_edittype == 7)
                                 {
-                                    if (lokorigval == "-" || lokorigval == "^" || lokorigval == "99")
+                                    if (locorigval == "-" || locorigval == "^" || locorigval == "99")
                                     {
-                                        locoriglook = GetItemLookup(myRevAssess, locvariableitem, lokorigval);
+                                        locoriglook = GetItemLookup(myRevAssess, locvariableitem, locorigval);
                                     }
 
                                 }
                                 else if (loc_edittype == 10)
                                 {
-                                    if (lokorigval == "-" || lokorigval == "^" || lokorigval == "--------")
+                                    if (locorigval == "-" || locorigval == "^" || locorigval == "--------")
                                     {
-                                        locoriglook = GetItemLookup(myRevAssess, locvariableitem, lokorigval);
+                                        locoriglook = GetItemLookup(myRevAssess, locvariableitem, locorigval);
                                     }
                                     else
                                     {
-                                        if (lokorigval.Trim().Length == 4) //ATTACHMENTS M.20 ONLY YEAR
+                                        if (locorigval.Trim().Length == 4) //ATTACHMENTS M.20 ONLY YEAR
                                         {
                                         }
-                                        else if (lokorigval.Trim().Length == 6) //ATTACHMENTS M.20 ONLY MONTH YEAR
+                                        else if (locorigval.Trim().Length == 6) //ATTACHMENTS M.20 ONLY MONTH YEAR
                                         {
-                                            locoriglook = lokorigval.Substring(4, 2) + "/" + lokorigval.Substring(0, 4);
+                                            locoriglook = locorigval.Substring(4, 2) + "/" + locorigval.Substring(0, 4);
                                         }
-                                        else if (lokorigval.Trim().Length == 8) //ATTACHMENTS M.20 MONTH DAY YEAR
+                                        else if (locorigval.Trim().Length == 8) //ATTACHMENTS M.20 MONTH DAY YEAR
                                         {
-                                            locoriglook = lokorigval.Substring(4, 2) + "/" + lokorigval.Substring(6, 2) + "/" + lokorigval.Substring(0, 4);
+                                            locoriglook = locorigval.Substring(4, 2) + "/" + locorigval.Substring(6, 2) + "/" + locorigval.Substring(0, 4);
                                         }
                                     }
                                 }
                                 else if (loc_edittype == 18)
                                 {
-                                    if (lokorigval == "-" || lokorigval == "^" || lokorigval == "+")
+                                    if (locorigval == "-" || locorigval == "^" || locorigval == "+")
                                     {
-                                        locoriglook = GetItemLookup(myRevAssess, locvariableitem, lokorigval);
+                                        locoriglook = GetItemLookup(myRevAssess, locvariableitem, locorigval);
                                     }
 
                                 }
                                 else if (loc_edittype == 6)
                                 {
-                                    locoriglook = GetItemLookup(myRevAssess, locvariableitem, lokorigval);
+                                    locoriglook = GetItemLookup(myRevAssess, locvariableitem, locorigval);
                                     locoriglook = locoriglook.Replace("^", "");
                                 }
                             }
                             else
                             {
-                                if (lokorigval != string.Empty && (loc_edittype == 1 || loc_edittype == 7))
+                                if (locorigval != string.Empty && (loc_edittype == 1 || loc_edittype == 7))
                                 {
-                                    locoriglook = GetItemLookup(myRevAssess, locvariableitem, lokorigval);
+                                    locoriglook = GetItemLookup(myRevAssess, locvariableitem, locorigval);
                                 }
                                 else if (loc_edittype == 10)
                                 {
-                                    if (lokorigval + string.Empty != string.Empty)
+                                    if (locorigval + string.Empty != string.Empty)
                                     {
-                                        if (lokorigval.Length == 8) //ATTACHMENTS M.20 MONTH DAY YEAR
+                                        if (locorigval.Length == 8) //ATTACHMENTS M.20 MONTH DAY YEAR
                                         {
-                                            locoriglook = lokorigval = lokorigval.Substring(4, 2) + "/" + lokorigval.Substring(6, 2) + "/" + lokorigval.Substring(0, 4);
-                                            if (DateTime.TryParse(lokorigval, out wkdate) == false)
+                                            locoriglook = locorigval = locorigval.Substring(4, 2) + "/" + locorigval.Substring(6, 2) + "/" + locorigval.Substring(0, 4);
+                                            if (DateTime.TryParse(locorigval, out wkdate) == false)
                                             {
                                                 locoriglook = myRevAssess.Mvars1[locvariableitem].origval;
                                             }

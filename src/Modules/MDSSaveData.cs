@@ -552,7 +552,6 @@ namespace MDSQCT.Modules
 
 
 
-                ClsVarsShort myVarShort = new ClsVarsShort();
                 int z = -1;
                 foreach (KeyValuePair<string, ClsVarsShort> kvp in myRevAssess.Mvars_export_collection)
                 {
@@ -645,7 +644,6 @@ namespace MDSQCT.Modules
 
             string myitems = string.Empty;
             string myitems_group = string.Empty;
-            string myitems_all = string.Empty;
 
             localXML = "\t\t<P1B_CALCULATOR>" + EOL;
             //do individual residents first

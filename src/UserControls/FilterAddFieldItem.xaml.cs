@@ -149,7 +149,6 @@ public partial class FilterAddFieldItem : Window
         {
             for (int i = 0; i <= LstvFieldItems.SelectedItems.Count - 1; i++)
             {
-                Ifilter_field_edit_list = new FilterEditFieldsList();
                 Ifilter_field_edit_list = (FilterEditFieldsList)LstvFieldItems.SelectedItems[i];
                 Iselected_list = Iselected_list + Ifilter_field_edit_list.FieldExportOrder.ToString() + ";";
             }

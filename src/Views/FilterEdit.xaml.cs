@@ -182,7 +182,6 @@ namespace MDSQCT.Views
             string myTableName = string.Empty;
             string myFilterTableActionType = string.Empty;
 
-            int myItems = 0;
             FilterEditFieldsList myItemFields = new FilterEditFieldsList();
             FilterEditScreensList myScreenFields = new FilterEditScreensList();
 
@@ -423,7 +422,7 @@ namespace MDSQCT.Views
 
                 for (i = 0; i <= myFilterEditItems.Count - 1; i++)
                 {
-                    myItemFields = myFilterEditItems[i] as FilterEditFieldsList;
+                    myItemFields = myFilterEditItems[i];
                     if (mySelectedItems.Contains(";" + myItemFields.FieldExportOrder + ";"))
                     {
                         myFilterEditItems.Remove(myItemFields);
@@ -433,7 +432,7 @@ namespace MDSQCT.Views
 
                 for (i = 0; i <= myFilterEditItems.Count - 1; i++)
                 {
-                    myItemFields = myFilterEditItems[i] as FilterEditFieldsList;
+                    myItemFields = myFilterEditItems[i];
                     myItemFields.ListRowNumber = i + 1;
                     myFilterEditItems[i] = myItemFields;
                 }
@@ -473,7 +472,7 @@ namespace MDSQCT.Views
 
             for (i = 0; i <= myFilterEditScreens.Count - 1; i++)
             {
-                myScreenFields = myFilterEditScreens[i] as FilterEditScreensList;
+                myScreenFields = myFilterEditScreens[i];
                 if (mySelectedItems.Contains(";" + myScreenFields.ScreenDescription + ";"))
                 {
                     myFilterEditScreens.Remove(myScreenFields);
@@ -483,7 +482,7 @@ namespace MDSQCT.Views
 
             for (i = 0; i <= myFilterEditScreens.Count - 1; i++)
             {
-                myScreenFields = myFilterEditScreens[i] as FilterEditScreensList;
+                myScreenFields = myFilterEditScreens[i];
                 myScreenFields.ListRowNumber = i + 1;
                 myFilterEditScreens[i] = myScreenFields;
             }

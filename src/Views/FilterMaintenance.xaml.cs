@@ -46,8 +46,6 @@ namespace MDSQCT.Views
          private void BtnAddFilter_Click(object sender, RoutedEventArgs e)
         {
             string returnedFilterName = string.Empty;
-            string returnedFilterId = string.Empty;
-            FilterListItem myFilterList = new FilterListItem();
 
             FilterTypes myFilterType = new FilterTypes();
             myFilterType.InitializeStartup();
@@ -66,7 +64,6 @@ namespace MDSQCT.Views
                 myfilEdit.ShowDialog();
 
                 returnedFilterName = myfilEdit.Pubfiltername;
-                returnedFilterId = myfilEdit.Pubfilterid;
                 if (!string.IsNullOrEmpty(returnedFilterName))
                 {
                     // Reload the filter collection list box
@@ -98,7 +95,6 @@ namespace MDSQCT.Views
         private void BtnEditFilter_Click(object sender, RoutedEventArgs e)
         {
             string returnedFilterName = string.Empty;
-            string returnedFilterId = string.Empty;
             if (LstvFilters.SelectedItems.Count == 0)
             {
                 Share.ShowMessageBox("A Filter must be selected to edit.", "Edit Filter", MessageBoxButton.OK, MessageBoxImage.Error);
@@ -117,7 +113,6 @@ namespace MDSQCT.Views
             myfilEdit.ShowDialog();
 
             returnedFilterName = myfilEdit.Pubfiltername;
-            returnedFilterId = myfilEdit.Pubfilterid;
             if (!string.IsNullOrEmpty(returnedFilterName))
             {
                 // Reload the filter collection list box

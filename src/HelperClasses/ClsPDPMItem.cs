@@ -15,7 +15,7 @@ namespace MDSQCT.HelperClasses
         public DateTime? AssessmentDate { get; set; }
         public string STATE_PDPM_OBRA_CD { get; set; }
         public bool Review_Assessment { get; set; }
-        public string HIIPSCodeOriginalCorrectedValue { get; set; }
+        public string HIPPSCodeOriginalCorrectedValue { get; set; }
         public string HIPPSVersionCodeOriginalCorrectedValue { get; set; }
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Text;
 using System.Runtime.InteropServices;
 
 namespace MDSQCT.HelperClasses
@@ -34,9 +33,8 @@ namespace MDSQCT.HelperClasses
             int ierrorcode = -1;
             // Starts at zero so that a call that never sets the pointer leaves PtrToStringAnsi
             // returning null, and the Substring calls below then land in the catch.
-            IntPtr x = (IntPtr)0;
+            IntPtr outRecordPtr = IntPtr.Zero;
             string outrecord;
-            StringBuilder strErrCode = new StringBuilder(6);
 
             string snfpdpm_rec = PDPMGrouperItem.Mdsrecord;
 
@@ -44,12 +42,12 @@ namespace MDSQCT.HelperClasses
             {
                 // The return value is not checked, and only the error code out-parameter is
                 // recorded on the item.
-                int ireturn = PDPMGrouper(snfpdpm_rec, ref x, ref ierrorcode);
+                PDPMGrouper(snfpdpm_rec, ref outRecordPtr, ref ierrorcode);
 
                 // The native buffer is copied into a managed string before any slicing happens,
                 // and afterwards the pointer is dropped without freeing it here.
-                outrecord = Marshal.PtrToStringAnsi(x);
-                x = (IntPtr)0;
+                outrecord = Marshal.PtrToStringAnsi(outRecordPtr);
+                outRecordPtr = IntPtr.Zero;
 
                 calltolog = "call completed";
 
@@ -77,7 +75,7 @@ namespace MDSQCT.HelperClasses
                         // must be at least 3085 characters long or the catch sets HIPPSCode to
                         // "ERROR".
                         string originalHippsversionCodeValue = PDPMGrouperItem.Mdsrecord.Substring(3078, 7);
-                        PDPMGrouperItem.HIIPSCodeOriginalCorrectedValue = originalHippsCodeValue;
+                        PDPMGrouperItem.HIPPSCodeOriginalCorrectedValue = originalHippsCodeValue;
                         PDPMGrouperItem.HIPPSVersionCodeOriginalCorrectedValue = originalHippsversionCodeValue;
 
                         // For a record shorter than 1356 characters these calls throw, and the

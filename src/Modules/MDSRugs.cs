@@ -123,7 +123,6 @@ namespace MDSQCT.Modules
         /// </summary>
         public static void DoRUGS(string thetype, string urban_or_rural, string datastring, ref string rug_value, ref string model_used, bool doflip, string dictconn, ref string adl_score, ref string details_list)
         {
-            bool doit;
             ClsRUGs medirug = new();
             ClsRUGs staterug = new();
             ClsRUGs_SWB medirug_swb = new();
@@ -149,7 +148,7 @@ namespace MDSQCT.Modules
                     {
                         medirug_swb = new ClsRUGs_SWB();
                         staterug_swb = new ClsRUGs_SWB();
-                        doit = DoRUGSSWB(datastring, ref medirug_swb, ref staterug_swb, urban_or_rural, ref model_used, doflip, dictconn);
+                        DoRUGSSWB(datastring, ref medirug_swb, ref staterug_swb, urban_or_rural, ref model_used, doflip, dictconn);
                         // This takes the first three characters of the assessment code, which the
                         // helpers build as a three-character code followed by the version. A
                         // shorter non-empty code would throw, and the catch below turns that into
@@ -176,7 +175,7 @@ namespace MDSQCT.Modules
                     {
                         medirug = new ClsRUGs();
                         staterug = new ClsRUGs();
-                        doit = DoRUGSMDS(datastring, ref medirug, ref staterug, urban_or_rural, ref model_used, doflip, dictconn);
+                        DoRUGSMDS(datastring, ref medirug, ref staterug, urban_or_rural, ref model_used, doflip, dictconn);
                         if(!string.IsNullOrEmpty(staterug.AssessmentRUG))
                         {
                             rugcheckvalue = staterug.AssessmentRUG[..3];
@@ -194,7 +193,7 @@ namespace MDSQCT.Modules
                     }
                     else
                     {
-                        doit = DoRUGsMDS30(ref datastring, urban_or_rural, dictconn, ref rug_value, ref adl_score, ref details_list, thetype);
+                        DoRUGsMDS30(ref datastring, urban_or_rural, dictconn, ref rug_value, ref adl_score, ref details_list, thetype);
                     }
                 }
             }
@@ -209,7 +208,7 @@ namespace MDSQCT.Modules
         /// </summary>
         public static string GetARD(string thetype, string locdatastring)
         {
-            string tjri = string.Empty;
+            string treason = string.Empty;
             string tard = string.Empty;
 
 
@@ -218,16 +217,16 @@ namespace MDSQCT.Modules
             // code 09 from offset 369. Any other code leaves the ARD empty.
             if (thetype == "SWB")
             {
-                tjri = locdatastring.Substring(259, 2).Trim();
-                if (tjri == "00" || tjri == "11")
+                treason = locdatastring.Substring(259, 2).Trim();
+                if (treason == "00" || treason == "11")
                 {
                     tard = locdatastring.Substring(360, 8).Trim();
                 }
-                else if (tjri == "06" || tjri == "07")
+                else if (treason == "06" || treason == "07")
                 {
                     tard = locdatastring.Substring(894, 8).Trim();
                 }
-                else if (tjri == "09")
+                else if (treason == "09")
                 {
                     tard = locdatastring.Substring(369, 8).Trim();
                 }
@@ -242,19 +241,19 @@ namespace MDSQCT.Modules
             }
             else
             {
-                tjri = locdatastring.Substring(259, 2).Trim();
+                treason = locdatastring.Substring(259, 2).Trim();
                 // The MDS layout accepts more codes than SWB: 00 to 05 and 10 read from offset
                 // 360, and 06 to 08 read from offset 894. The record has to be longer than 902
                 // characters, or the 894 read throws.
-                if (tjri == "00" || tjri == "01" || tjri == "02" || tjri == "03" || tjri == "04" || tjri == "05" || tjri == "10")
+                if (treason == "00" || treason == "01" || treason == "02" || treason == "03" || treason == "04" || treason == "05" || treason == "10")
                 {
                     tard = locdatastring.Substring(360, 8).Trim();
                 }
-                else if (tjri == "06" || tjri == "07" || tjri == "08")
+                else if (treason == "06" || treason == "07" || treason == "08")
                 {
                     tard = locdatastring.Substring(894, 8).Trim();
                 }
-                else if (tjri == "09")
+                else if (treason == "09")
                 {
                     tard = locdatastring.Substring(369, 8).Trim();
                 }
@@ -274,7 +273,6 @@ namespace MDSQCT.Modules
         {
             string retval = string.Empty;
             string iolddatastring = string.Empty;
-            long rugreturn;
             string l_Mcare_short_stay;
             string sMdsRecord;
             // The 72-entry array is replaced by the one GetCMISet30 returns, so it is the only
@@ -379,7 +377,7 @@ namespace MDSQCT.Modules
                         // not load a set, the array is all zeros rather than null, so the call
                         // still goes ahead. Any string the library writes back has to fit the
                         // capacity of the StringBuilder passed in.
-                        rugreturn = RugCalcIV(smdsrecord, srehabtype, smodel,
+                        RugCalcIV(smdsrecord, srehabtype, smodel,
                             ref rug30cmi[0],
                             ref l_mcare_short_stay,
                             sAI_code,
@@ -422,9 +420,8 @@ namespace MDSQCT.Modules
                             sDllVersion,
                             ref lError);
                     }
-                    catch (Exception except1)
+                    catch (Exception)
                     {
-                        string errmessage1 = except1.Message;
                         rug_value = "ERROR";
                         adl_score = "ERROR";
                         return false;
@@ -518,7 +515,6 @@ namespace MDSQCT.Modules
         {
             bool retval = false;
             CultureInfo r_culture = new CultureInfo("en-us", true);
-            string medirugout = string.Empty;
             string stateruout = string.Empty;
             string ardvalue = string.Empty;
             string rm;
@@ -548,14 +544,10 @@ namespace MDSQCT.Modules
             int iError = -1;
             bool medirugbool;
             bool statebool;
-            DataSet ds_cmilookup = new DataSet();
-            DataRow DW_0;
             string cmisetname = string.Empty;
             string cmisetcode = string.Empty;
             DateTime ard;
             ard = new DateTime();
-            string locdatastring = string.Empty;
-            string ijri = string.Empty;
             sRugHier = new StringBuilder("   ");
             sRugMax = new StringBuilder("   ");
             nRugHier = 0;
@@ -923,7 +915,6 @@ namespace MDSQCT.Modules
         {
             bool retval = false;
             CultureInfo r_culture = new CultureInfo("en-us", true);
-            string medirugout = string.Empty;
             string stateruout = string.Empty;
             string ardvalue = string.Empty;
             string rm;
@@ -953,14 +944,10 @@ namespace MDSQCT.Modules
             int iError = -1;
             bool medirugbool;
             bool statebool;
-            DataSet ds_cmilookup = new DataSet();
-            DataRow DW_0;
             string cmisetname = string.Empty;
             string cmisetcode = string.Empty;
             DateTime ard;
             ard = new DateTime();
-            string locdatastring = string.Empty;
-            string ijri = string.Empty;
 
             sRugHier = new StringBuilder("   ");
             sRugMax = new StringBuilder("   ");

@@ -652,7 +652,6 @@ namespace MDSQCT.Views
                         if (!string.IsNullOrEmpty(sdlscore)) myReviewAssessment.Fiqc_review_adl = sdlscore;
                         myReviewAssessment.Rug_detail_list_review = ruglist;
 
-                        var thepdpm = new ClsPDPMItem();//this only needs to be set if the version changes
                         var pdpmItem = new ClsPDPMItem();
                         string v_A0310A = string.Empty, v_A0310B = string.Empty;
                         DateTime V_assessmentdate;
@@ -1225,11 +1224,11 @@ namespace MDSQCT.Views
                     // A corrected value is appended in parentheses only when it differs from the
                     // computed code. For example, "ABCD1" with a corrected value "ABCD2" becomes
                     // "ABCD1 (ABCD2)".
-                    if (string.IsNullOrWhiteSpace(thepdpm.HIIPSCodeOriginalCorrectedValue) == false)
+                    if (string.IsNullOrWhiteSpace(thepdpm.HIPPSCodeOriginalCorrectedValue) == false)
                     {
-                        if (thepdpm.HIPPSCode.Trim() != thepdpm.HIIPSCodeOriginalCorrectedValue.Trim())
+                        if (thepdpm.HIPPSCode.Trim() != thepdpm.HIPPSCodeOriginalCorrectedValue.Trim())
                         {
-                            thepdpm.HIPPSCode += " (" + thepdpm.HIIPSCodeOriginalCorrectedValue.Trim() + ")";
+                            thepdpm.HIPPSCode += " (" + thepdpm.HIPPSCodeOriginalCorrectedValue.Trim() + ")";
                         }
                     }
                 }

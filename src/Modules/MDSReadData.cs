@@ -757,7 +757,6 @@ namespace MDSQCT.Modules
         {
             string locerrormessage = "ERROR";
             string loc_sql;
-            string holder = string.Empty;
             string errorMsg = string.Empty;
             double cmivalue = 0;
             DataSet myds1 = new DataSet();
@@ -804,7 +803,6 @@ namespace MDSQCT.Modules
         {
             string locerrormessage = "ERROR";
             string loc_sql;
-            string holder = string.Empty;
             string errorMsg = string.Empty;
             double cmivalue = 0;
             DataSet myds1 = new DataSet();

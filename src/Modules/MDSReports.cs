@@ -275,11 +275,8 @@ namespace MDSQCT.Modules
         public static void RunAssessmentReport(ref MDSQCT.DataModel.Review myReptAssess, string reportpath, string filetype, string htmlfilename, string inreportext)
         {
             // Run report in specified format type
-            ClsEOPDF myPDF = new ClsEOPDF();
-            ClsVarsShort myTempVars = new ClsVarsShort();
 
             string myFile = string.Empty;
-            string myPath = string.Empty;
             string myReportpath = string.Empty;
             string myPDFrtn = string.Empty;
 
@@ -520,10 +517,8 @@ namespace MDSQCT.Modules
         public static void RunReviewReport(ref MDSQCT.DataModel.Review myReptAssess, string reportpath, string filetype, string htmlfilename, string inreportext)
         {
             // Run report in specified format type
-            ClsVarsShort myTempVars = new ClsVarsShort();
 
             string myFile = string.Empty;
-            string myPath = string.Empty;
             string myReportpath = string.Empty;
             string myPDFrtn = string.Empty;
 

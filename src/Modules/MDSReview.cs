@@ -1105,7 +1105,6 @@ namespace MDSQCT.Modules
                 int TransIndexScore = 0;
                 int ToiletIndexScore = 0;
                 int EatingIndexScore = 0;
-                string eat_because = string.Empty;
                 string as_relevant = string.Empty;
                 string locadlscoretxt = string.Empty;
                 string locadlexplaintxt = string.Empty;
@@ -1819,7 +1818,6 @@ namespace MDSQCT.Modules
             string locrvwstr = string.Empty;
             string locrvwstrval = string.Empty;
             string locvalstr = string.Empty;
-            string locreastr = string.Empty;
             string mkey = string.Empty;
             string my_loc = string.Empty;
             try
@@ -1846,7 +1844,6 @@ namespace MDSQCT.Modules
                         // Items with newid 0 contribute nothing to the string.
                         if (myRevAssess.Mvars1[my_loc].newid == 0) { continue; }
                         locvalstr = myRevAssess.Mvars1[my_loc].ajudval + string.Empty;
-                        locreastr = myRevAssess.Mvars1[my_loc].reason + string.Empty;
                         // CR and LF entries skip value formatting. The next switch gives them a
                         // newline instead.
                         switch (myRevAssess.Mvars1[my_loc].fieldname.Trim())
@@ -1902,7 +1899,6 @@ namespace MDSQCT.Modules
                         my_loc = myRevAssess.Mvars1[mkey].location.ToUpperInvariant();
                         if (myRevAssess.Mvars1[my_loc].newid == 0) { continue; }
                         locvalstr = myRevAssess.Mvars1[my_loc].ajudval + string.Empty;
-                        locreastr = myRevAssess.Mvars1[my_loc].reason + string.Empty;
                         switch (myRevAssess.Mvars1[my_loc].fieldname.Trim())
                         {
                             case "CR":
@@ -2295,7 +2291,6 @@ namespace MDSQCT.Modules
             string resultnote = "";
             string loctoday = "";
             AssessmentListItem theAssessment = new AssessmentListItem();
-            ResidentListItem aRes = new ResidentListItem();
 
             theresult = pubreviewdone;
             resultnote = pubreviewstatus;

@@ -5,7 +5,6 @@ namespace MDSQCT.DataModel
     /// </summary>
     public class ReviewScoreList
     {
-        //List 1
         public int ListRowNumber { get; set; }
         public string? ScoreType { get; set; }
         public string? OrginalAssessment { get; set; }

@@ -2724,7 +2724,7 @@ namespace MDSQCT.Modules
         /// Fills six fixed score rows. Empty PDPM and RUG values show as "N/A". Errors are
         /// swallowed and leave the list unchanged.
         /// </summary>
-        public static void LoadReviewScoresData(ref ListView lsvScores, ref ObservableCollection<ReviewScoreList> ScoreLList, ref Review myRevAssess)
+        public static void LoadReviewScoresData(ref ListView lsvScores, ref ObservableCollection<ReviewScoreList> ScoreList, ref Review myRevAssess)
         {
 
             ReviewScoreList rSec = new ReviewScoreList();
@@ -2732,7 +2732,7 @@ namespace MDSQCT.Modules
             long revscorechange = myRevAssess.Numerator; // Numerator
             long revscorechangeto = myRevAssess.Denominator; // Denominator
 
-            ScoreLList = new System.Collections.ObjectModel.ObservableCollection<ReviewScoreList>();
+            ScoreList = new System.Collections.ObjectModel.ObservableCollection<ReviewScoreList>();
 
             try
             {
@@ -2740,7 +2740,7 @@ namespace MDSQCT.Modules
                 rSec.ScoreType = "MDSQCT PDPM";
                 rSec.OrginalAssessment = string.IsNullOrEmpty(myRevAssess.Fiqc_original_pdpm) ? "N/A" : myRevAssess.Fiqc_original_pdpm;
                 rSec.ReviewAssesment = string.IsNullOrEmpty(myRevAssess.Fiqc_review_pdpm) ? "N/A" : myRevAssess.Fiqc_review_pdpm;
-                ScoreLList.Add(rSec);
+                ScoreList.Add(rSec);
                 rSec = null;
 
                 rSec = new ReviewScoreList();
@@ -2748,7 +2748,7 @@ namespace MDSQCT.Modules
                 rSec.ScoreType = "MDSQCT RUG";
                 rSec.OrginalAssessment = string.IsNullOrEmpty(myRevAssess.Fiqc_original_rug) ? "N/A" : myRevAssess.Fiqc_original_rug;
                 rSec.ReviewAssesment = string.IsNullOrEmpty(myRevAssess.Fiqc_review_rug) ? "N/A" : myRevAssess.Fiqc_review_rug;
-                ScoreLList.Add(rSec);
+                ScoreList.Add(rSec);
                 rSec = null;
 
                 rSec = new ReviewScoreList();
@@ -2756,7 +2756,7 @@ namespace MDSQCT.Modules
                 rSec.ScoreType = "Facility RUG";
                 rSec.OrginalAssessment = myRevAssess.Facility_rug;
                 rSec.ReviewAssesment = "N/A";
-                ScoreLList.Add(rSec);
+                ScoreList.Add(rSec);
                 rSec = null;
 
                 rSec = new ReviewScoreList();
@@ -2764,7 +2764,7 @@ namespace MDSQCT.Modules
                 rSec.ScoreType = "State RUG";
                 rSec.OrginalAssessment = myRevAssess.State_rug;
                 rSec.ReviewAssesment = "N/A";
-                ScoreLList.Add(rSec);
+                ScoreList.Add(rSec);
                 rSec = null;
 
                 rSec = new ReviewScoreList();
@@ -2772,7 +2772,7 @@ namespace MDSQCT.Modules
                 rSec.ScoreType = "ADL Score";
                 rSec.OrginalAssessment = myRevAssess.Fiqc_original_adl;
                 rSec.ReviewAssesment = myRevAssess.Fiqc_review_adl;
-                ScoreLList.Add(rSec);
+                ScoreList.Add(rSec);
                 rSec = null;
 
                 rSec = new ReviewScoreList();
@@ -2795,10 +2795,10 @@ namespace MDSQCT.Modules
 
                 myRevAssess.MatchScore = myRevAssess.Numerator.ToString() + "(" + string.Format("{0:P}", ratio) + ")";
                 rSec.ReviewAssesment = myRevAssess.MatchScore;
-                ScoreLList.Add(rSec);
+                ScoreList.Add(rSec);
                 rSec = null;
 
-                lsvScores.ItemsSource = ScoreLList;
+                lsvScores.ItemsSource = ScoreList;
                 lsvScores.Items.Refresh();
             }
             catch { }

@@ -1338,7 +1338,7 @@ namespace MDSQCT.Modules
             int i;
             string mdescrip = string.Empty;
             string pc = string.Empty;
-            string m = string.Empty;
+            string cmiset = string.Empty;
 
             // Only "A02" selects the E02 or E04 sets. Any other value, including null or empty,
             // selects E01 or E03. In each case, "MDS30" and "SWB30" take the first set of the pair
@@ -1349,10 +1349,10 @@ namespace MDSQCT.Modules
                 {
                     case "MDS30":
                     case "SWB30":
-                        m = "E02";
+                        cmiset = "E02";
                         break;
                     default:
-                        m = "E04";
+                        cmiset = "E04";
                         break;
                 }
             }
@@ -1362,15 +1362,15 @@ namespace MDSQCT.Modules
                 {
                     case "MDS30":
                     case "SWB30":
-                        m = "E01";
+                        cmiset = "E01";
                         break;
                     default:
-                        m = "E03";
+                        cmiset = "E03";
                         break;
                 }
             }
             //Get00 RUG CMI values
-            if (!MDSReadData.GetCMIData30(m, dictconn, ref rug30cmi, ref mdescrip, ref pc))
+            if (!MDSReadData.GetCMIData30(cmiset, dictconn, ref rug30cmi, ref mdescrip, ref pc))
             {
                 for (i = 0; i <= (rug30cmi.Length - 1); i++)
                 {

@@ -281,7 +281,6 @@ namespace MDSQCT.HelperClasses
         {
             string locfilname = filname;
             locfilname = locfilname.Replace("/", "");
-            locfilname = locfilname.Replace("/", " ");
             locfilname = locfilname.Replace("\\", " ");
             locfilname = locfilname.Replace("'", " ");
             locfilname = locfilname.Replace("\"", " ");
@@ -294,7 +293,6 @@ namespace MDSQCT.HelperClasses
             locfilname = locfilname.Replace("+", " ");
             locfilname = locfilname.Replace(".", " ");
             locfilname = locfilname.Replace(",", " ");
-            locfilname = locfilname.Replace(".", " ");
             locfilname = locfilname.Replace(";", " ");
 
             return locfilname;
